@@ -1,0 +1,10 @@
+namespace ZendaDex.Core.Services
+{
+    /// <summary>
+    /// Shows a short message to the user and returns nothing, so no result comes back.
+    /// </summary>
+    public interface IToastService
+    {
+        void ShowToast(string message);
+    }
+}

@@ -1,0 +1,25 @@
+using System.Linq;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZendaDex.Core.ViewModels;
+using ZendaDex.Core.Views;
+using ZendaDex.Core.Services;
+
+
+namespace ZendaDex.Core.Views
+{
+    [XamlCompilationAttribute(XamlCompilationOptions.Skip)]
+    public class ReceiveStoreTransferFullScannerViewMain : BaseContentPage<ReceiveStoreTransferFullScannerViewModel>
+    {
+        /// <summary>
+        /// The parameterless constructor passes only null to the base, so it skips the IAppServices
+        /// overload; XAML compilation is skipped for this page.
+        /// </summary>
+        public ReceiveStoreTransferFullScannerViewMain() : base(null) { }
+        public ReceiveStoreTransferFullScannerViewMain(IAppServices service) : base(service, null)
+        {
+           
+        }
+    }
+}
