@@ -1,0 +1,205 @@
+// Stands in for the store REST server's request handling: the wire protocol of
+// src/AIMSiRestClient/Client.cs (GET arguments as query parameters, POST/PUT as a JSON body,
+// headers Token and APIKey, a Status block in every answer).
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace StoreServer
+{
+    /// <summary>
+    /// Answers one call; returns a new object of response fields, never one the store holds
+    /// (Status is added to it by the caller). Null means no fields.
+    /// </summary>
+    public delegate JsonObject Handler(Request request);
+
+    /// <summary>
+    /// One call as a handler sees it: its arguments, headers, the store and the signed-on employee.
+    /// </summary>
+    public sealed class Request
+    {
+        public string Name { get; init; }
+        public string Method { get; init; }
+        public Store Store { get; init; }
+        /// <summary>
+        /// Query parameters and JSON body fields together, names read ignoring case.
+        /// </summary>
+        public JsonObject Args { get; init; }
+        public IHeaderDictionary Headers { get; init; }
+        public string Token { get; set; }
+        public Store.Session Session { get; set; }
+        public JsonObject Employee => Session?.Employee;
+
+        /// <summary>
+        /// The first of the named arguments that is present and not blank.
+        /// </summary>
+        public string Arg(params string[] names)
+        {
+            return names.Select(n => Args.Str(n)).FirstOrDefault(v => !string.IsNullOrWhiteSpace(v));
+        }
+
+        public bool Flag(string name, bool fallback)
+        {
+            return Args.Flag(name, fallback);
+        }
+
+        public string Header(string name)
+        {
+            return Headers.TryGetValue(name, out var value) && !string.IsNullOrEmpty(value) ? value.ToString() : null;
+        }
+
+        public static CallError Fail(string message, string code = "Error")
+        {
+            return new CallError(message, code, false);
+        }
+    }
+
+    /// <summary>
+    /// Thrown by a handler to answer with an error Status; Login asks the app to sign in again.
+    /// </summary>
+    public sealed class CallError : Exception
+    {
+        public CallError(string message, string code, bool login) : base(message)
+        {
+            Code = code;
+            Login = login;
+        }
+
+        public string Code { get; }
+        public bool Login { get; }
+    }
+
+    /// <summary>
+    /// The calls by name ("Name" for any verb, "POST Name" for one verb) and the checks every call
+    /// passes: the API key, the call's existence and, unless open, the sign-on token.
+    /// </summary>
+    public sealed class Calls
+    {
+        #region [ Registry ]
+
+        private readonly Dictionary<string, (Handler Run, bool Open)> map = new Dictionary<string, (Handler, bool)>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Adds a call; an open call is answered without a sign-on token.
+        /// </summary>
+        public Calls Add(string name, Handler run, bool open = false)
+        {
+            map[name] = (run, open);
+            return this;
+        }
+
+        #endregion
+
+        #region [ Answer ]
+
+        public async Task Answer(HttpContext http, Store store, string name)
+        {
+            JsonObject result;
+            JsonObject status = Status("Ok", false, "", "");
+            int code = 200;
+            try
+            {
+                var request = new Request
+                {
+                    Name = name ?? "",
+                    Method = http.Request.Method.ToUpperInvariant(),
+                    Store = store,
+                    Args = await ReadArgs(http.Request),
+                    Headers = http.Request.Headers
+                };
+                lock (store)
+                {
+                    result = Run(request) ?? new JsonObject();
+                }
+            }
+            catch (CallError e)
+            {
+                result = new JsonObject();
+                status = Status(e.Login ? "Unauthorized" : "Error", e.Login, e.Code, e.Message);
+            }
+            catch (Exception e)
+            {
+                result = new JsonObject();
+                status = Status("Error", false, "ServerError", e.Message);
+                code = 500;
+            }
+
+            result["Status"] = status;
+            http.Response.StatusCode = code;
+            http.Response.ContentType = "application/json; charset=utf-8";
+            await http.Response.WriteAsync(result.ToJsonString());
+        }
+
+        private JsonObject Run(Request r)
+        {
+            var key = r.Header("APIKey");
+            if (key != null && !r.Store.IsApiKey(key))
+            {
+                throw Request.Fail("Invalid API key.", "InvalidApiKey");
+            }
+
+            if (!map.TryGetValue(r.Method + " " + r.Name, out var call) && !map.TryGetValue(r.Name, out call))
+            {
+                bool otherVerb = map.Keys.Any(k => k.EndsWith(" " + r.Name, StringComparison.OrdinalIgnoreCase));
+                throw Request.Fail(otherVerb ? $"Call {r.Name} does not accept {r.Method}." : $"Unknown call {r.Name}", "UnknownCall");
+            }
+
+            r.Token = r.Header("Token");
+            r.Session = r.Store.SessionFor(r.Token);
+            if (r.Session == null && !call.Open)
+            {
+                throw new CallError(r.Token == null ? "Please sign in." : "Your session has expired. Please sign in again.", "LoginRequired", true);
+            }
+            return call.Run(r);
+        }
+
+        /// <summary>
+        /// Query parameters, then the JSON body's fields over them.
+        /// </summary>
+        private static async Task<JsonObject> ReadArgs(HttpRequest http)
+        {
+            var options = new JsonNodeOptions { PropertyNameCaseInsensitive = true };
+            var args = new JsonObject(options);
+            foreach (var q in http.Query)
+            {
+                args[q.Key] = q.Value.ToString();
+            }
+
+            var text = await new StreamReader(http.Body).ReadToEndAsync();
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return args;
+            }
+            JsonObject body;
+            try
+            {
+                body = JsonNode.Parse(text, options) as JsonObject;
+            }
+            catch (JsonException)
+            {
+                body = null;
+            }
+            if (body == null)
+            {
+                throw Request.Fail("The request body is not a JSON object.", "BadRequest");
+            }
+            foreach (var field in body)
+            {
+                args[field.Key] = field.Value?.DeepClone();
+            }
+            return args;
+        }
+
+        private static JsonObject Status(string statusCode, bool login, string errorCode, string message)
+        {
+            return new JsonObject
+            {
+                ["StatusCode"] = statusCode,
+                ["Login"] = login ? "True" : "False",
+                ["ErrorCode"] = errorCode,
+                ["ErrorMessage"] = message
+            };
+        }
+
+        #endregion
+    }
+}
