@@ -1,6 +1,5 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
-using ZendaDex.IOC.Services.Branding;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
@@ -14,12 +13,12 @@ namespace ZendaDex.Core.Controls
         public static Color GetBackgroundColor(bool isPopup)
         {
             // Popups use the popup body colour; pages use the view background colour.
-            return isPopup ? BrandingColors.PopupBodyBackgroundColor.ToColor() : BrandingColors.ViewBackgroundColor.ToColor();
+            return isPopup ? IOC.Services.Branding.BrandingColors.PopupBodyBackgroundColor.ToColor() : IOC.Services.Branding.BrandingColors.ViewBackgroundColor.ToColor();
         }
         // Gets Text Color
         public static Color GetTextColor(bool isPopup)
         {
-            return isPopup ? BrandingColors.PopupBodyTextColor.ToColor() : Color.Black;
+            return isPopup ? IOC.Services.Branding.BrandingColors.PopupBodyTextColor.ToColor() : Color.Black;
         }
 
         /// <summary>

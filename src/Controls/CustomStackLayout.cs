@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using IOC.Services.Branding;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
@@ -17,7 +16,7 @@ namespace ZendaDex.Core.Controls
             HorizontalOptions = LayoutOptions.FillAndExpand;
             Padding = new Thickness(padding, padding, padding, padding);
             Spacing = spacing;
-            BackgroundColor = BrandingColors.ViewBackgroundColor.ToColor();
+            BackgroundColor = IOC.Services.Branding.BrandingColors.ViewBackgroundColor.ToColor();
 
             if (controls != null && controls.Count > 0)
             {

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
-using BrandingColors = IOC.Services.Branding.BrandingColors;
 
 namespace ZendaDex.Core.Controls
 {
@@ -34,7 +33,7 @@ namespace ZendaDex.Core.Controls
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 FontSize = 16,
                 FontAttributes = FontAttributes.Bold,
-                TextColor = BrandingColors.ListCellTextColor.ToColor()
+                TextColor = IOC.Services.Branding.BrandingColors.ListCellTextColor.ToColor()
             };
 
             var address = new Label
@@ -42,7 +41,7 @@ namespace ZendaDex.Core.Controls
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 FontSize = 12,
-                TextColor = BrandingColors.ListCellTextColor.ToColor()
+                TextColor = IOC.Services.Branding.BrandingColors.ListCellTextColor.ToColor()
             };
 
             nameLabel.SetBinding(Label.TextProperty, "DistrictName");
@@ -55,7 +54,7 @@ namespace ZendaDex.Core.Controls
                 Padding = 5,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = BrandingColors.ListCellBackgroundColor.ToColor()
+                BackgroundColor = IOC.Services.Branding.BrandingColors.ListCellBackgroundColor.ToColor()
             };
 
             grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(18) });

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.IOC.Services.Branding;
 using System;
 using Xamarin.Forms;
 
@@ -20,8 +19,8 @@ namespace ZendaDex.Core.Controls
         /// </summary>
         public EditDropDown()
         {
-            TextColor = BrandingColors.EditTextColor.ToColor();
-            BackgroundColor = BrandingColors.EditBackgroundColor.ToColor();
+            TextColor = IOC.Services.Branding.BrandingColors.EditTextColor.ToColor();
+            BackgroundColor = IOC.Services.Branding.BrandingColors.EditBackgroundColor.ToColor();
         }
 
         public object GetValue()

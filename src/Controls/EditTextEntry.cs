@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.IOC.Services.Branding;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls
@@ -24,8 +23,8 @@ namespace ZendaDex.Core.Controls
         {
             Placeholder = placeholder;
             IsPassword = isPassword;
-            TextColor = BrandingColors.EditTextColor.ToColor();
-            BackgroundColor = BrandingColors.EditBackgroundColor.ToColor();
+            TextColor = IOC.Services.Branding.BrandingColors.EditTextColor.ToColor();
+            BackgroundColor = IOC.Services.Branding.BrandingColors.EditBackgroundColor.ToColor();
         }
 
         /// <summary>

@@ -1,0 +1,24 @@
+using ZendaDex.Core.Helpers;
+
+namespace ZendaDex.Core.Extensions
+{
+    /// <summary>
+    /// Copies same-named simple properties from one object into another through AutoMapper and
+    /// returns the target, so calls chain: Create().CopyFrom(item).
+    /// </summary>
+    public static class CopyExtensions
+    {
+        public static T CopyFrom<T>(this T target, object source)
+        {
+            return AutoMapper.CopyPropertyValues(source, target);
+        }
+
+        /// <summary>
+        /// As CopyFrom, but null source values leave the target's values as they are.
+        /// </summary>
+        public static T CopyFromNotNulls<T>(this T target, object source)
+        {
+            return AutoMapper.CopyPropertyValuesNotNulls(source, target);
+        }
+    }
+}
