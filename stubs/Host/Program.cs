@@ -1,0 +1,36 @@
+// The Host is the phone's stand-in: a console program that runs the app's pages without a
+// renderer and takes the user's taps and typing as text commands on standard input.
+using System;
+using Xamarin.Forms;
+
+namespace ZendaDex.Host
+{
+    /// <summary>Starts the app on the phone and runs each line of standard input as a command.</summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var appType = Type.GetType("ZendaDex.Core.App, ZendaDex.Core");
+            if (appType == null)
+            {
+                Console.Error.WriteLine("ZendaDex.Core.App not found");
+                return 1;
+            }
+            return Run(() => (Application)Activator.CreateInstance(appType));
+        }
+
+        /// <summary>The command loop: prints what starting the app and each command printed; echoes commands read from a file or pipe.</summary>
+        public static int Run(Func<Application> createApp)
+        {
+            using var phone = new Phone();
+            Console.Write(phone.Start(createApp));
+            string line;
+            while (!phone.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+                Console.Write(phone.Execute(line));
+            }
+            return 0;
+        }
+    }
+}
