@@ -1,6 +1,6 @@
 using System;
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 
 namespace ZendaDex.Core.Controls
 {

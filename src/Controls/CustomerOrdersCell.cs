@@ -1,4 +1,4 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

@@ -1,5 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

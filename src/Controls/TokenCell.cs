@@ -1,4 +1,4 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.SiAIM;
 using Xamarin.Forms;

@@ -1,4 +1,4 @@
-using ZendaDex.Core.QuateTroRestClient.RestResponseModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
 

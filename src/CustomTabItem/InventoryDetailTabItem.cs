@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ZendaDex.Core.QuateTroRestClient.RestResponseModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

@@ -2,7 +2,7 @@ using System;
 using IOC;
 using Microsoft.AppCenter.Analytics;
 
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
 	[Serializable]
 	public class RestConfig

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Specialized;
 using RestSharp;
 
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
 	// this class is used to keep the queue of rest requests
 	[Serializable]

@@ -10,9 +10,9 @@ using ModelResponses = ZendaDex.Core.Models.RestResponseModel.RestResponseModels
 using GenericResponses = ZendaDex.Core.Models.RestResponseModel.GenericModels.RestResponseModels;
 using System.Linq;
 
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class AccessList : StandardResponse
         {
@@ -999,7 +999,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class GetCustomerHistory : StandardResponse
         {
@@ -1508,7 +1508,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class InventoryLookup : StandardResponse
         {
@@ -1739,7 +1739,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //GetPOSTotals Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class PosResponseItem
         {
@@ -1767,7 +1767,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //SubmitPOSTransaction Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         /// <summary>
         /// Derives from StandardResponse, so each error entry can carry its own Status next to
@@ -1790,7 +1790,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //UpdateAch Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class UpdateAch : StandardResponse
         {
@@ -1798,7 +1798,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //GetApiVersion Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class GetApiVersion : StandardResponse
         {
@@ -1807,7 +1807,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //SearchVendors Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class SearchVendors : StandardResponse
         {
@@ -1816,7 +1816,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //TransferInventoryOut Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class TransferInventoryOut : StandardResponse
         {
@@ -1834,7 +1834,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //TransferReasons Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class TransferReasons : StandardResponse
         {
@@ -1852,7 +1852,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     //------------------------------------------------
     //Common GenericObjects
     //------------------------------------------------
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class VendorInfo : StandardResponse
         {
@@ -1864,7 +1864,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     //------------------------------------------------
     //InventoryImageList Objects
     //------------------------------------------------
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class InventoryImage : StandardResponse
         {
@@ -1872,7 +1872,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class SearchContactManagement : StandardResponse
         {

@@ -1,4 +1,4 @@
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
     /// <summary>
     /// Plain record for one school district and how many schools it has.

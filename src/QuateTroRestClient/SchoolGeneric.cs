@@ -1,4 +1,4 @@
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
     /// <summary>
     /// Plain record for one school. District is kept as text here, not as a district Id.

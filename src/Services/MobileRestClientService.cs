@@ -1,7 +1,7 @@
 using Plugin.Media.Abstractions;
 using System;
 using System.Threading.Tasks;
-using static ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Services
 {

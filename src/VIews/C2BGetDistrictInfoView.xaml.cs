@@ -1,4 +1,4 @@
-using ZendaDex.Core.QuateTroRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Services;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;

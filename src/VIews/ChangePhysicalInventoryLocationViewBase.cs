@@ -7,7 +7,6 @@ using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Syncfusion.XForms.ComboBox;
-using ZendaDex.Core.AIMSiRestClient.Models;
 
 namespace ZendaDex.Core.Views
 {

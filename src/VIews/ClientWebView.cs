@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using ZendaDex.Core.Constants;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;
-using ZendaDex.Core.AIMSiRestClient.RestService;
 using Plugin.Media.Abstractions;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Extensions;

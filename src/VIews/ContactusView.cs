@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using ZendaDex.Core.Constants;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;
-using ZendaDex.Core.AIMSiRestClient.RestService;
 using Plugin.Media.Abstractions;
 
 namespace ZendaDex.Core.Views

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Input;
-using ZendaDex.Core.QuateTroRestClient.RestRequestModels;
-using ZendaDex.Core.QuateTroRestClient.RestResponseModels;
-using ZendaDex.Core.QuateTroRestClient.RestResponseModels.GetCustomerTokens;
+using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.Config;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.CustomArgs;

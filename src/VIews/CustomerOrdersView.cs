@@ -7,7 +7,7 @@ using ZendaDex.Core.Controls;
 using Xamarin.Forms.Xaml;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 using ZendaDex.Core.Services;
 using Syncfusion.SfDataGrid.XForms;
 using ZendaDex.Core.Models;

@@ -10,7 +10,6 @@ using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using Syncfusion.SfDataGrid.XForms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.LoadCustomerServiceTicketData;
 
 namespace ZendaDex.Core.Views
 {

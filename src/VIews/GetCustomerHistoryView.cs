@@ -16,7 +16,7 @@ using Syncfusion.XForms.ComboBox;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.GlobalDefault;
 using ZendaDex.Core.WebServices.Logging;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 
 namespace ZendaDex.Core.Views
 {

@@ -3,7 +3,7 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Controls;
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 
 using ZendaDex.Core.Extensions;
 

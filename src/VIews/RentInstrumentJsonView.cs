@@ -14,7 +14,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models;
 using Syncfusion.XForms.Buttons;
 using Newtonsoft.Json;
-using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.RentalService;
 
 namespace ZendaDex.Core.Views
 {

@@ -1,6 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.ManufacturersResponse;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.ManufacturersResponse;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Prism;

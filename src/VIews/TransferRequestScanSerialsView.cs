@@ -8,7 +8,6 @@ using ZendaDex.Core.AIMSiRestClient;
 using Xamarin.Forms.Xaml;
 using ZendaDex.Core.Messages;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.AIMSiRestClient.Models;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.Models;

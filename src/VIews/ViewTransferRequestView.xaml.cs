@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.AIMSiRestClient;
-using ZendaDex.Core.AIMSiRestClient.Models;
 
 namespace ZendaDex.Core.Views
 {

@@ -10,11 +10,9 @@ using ZendaDex.Core.Converters;
 using TinyIoC;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestRequestModels.AdditionalData;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.ServiceCalls;
 using ZendaDex.Core.Services.Cache;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.AdditionalData;
 using static ZendaDex.Core.ViewModels.BaseViewModel;
 using ZendaDex.Core.Services.PreCache;
 

@@ -3,9 +3,7 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CreditCardOnFile;
 using ZendaDex.Core.Helper;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.RemoveCCOnFile;
 using ZendaDex.Core.AIMSiRestClient;
 
 namespace ZendaDex.Core.ViewModels

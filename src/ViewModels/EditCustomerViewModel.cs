@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZendaDex.Core.AIMSiRestClient.RestQueue;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.JsonForm;

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZendaDex.Core.Classes;
-using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.ResponseBase;
 
 namespace ZendaDex.Core.ViewModels
 {

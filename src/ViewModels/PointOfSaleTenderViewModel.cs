@@ -7,10 +7,8 @@ using Prism.Navigation;
 
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetPOSLocations;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.AIMSiRestClient;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CreditCardOnFile;
 using ZendaDex.Core.Helper;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;
