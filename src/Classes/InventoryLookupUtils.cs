@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using InventoryLookup = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryLookup;
 using ZendaDex.Core.Models;
 using System.Linq;
 using System.Threading.Tasks;

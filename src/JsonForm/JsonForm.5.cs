@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using AddCustomer = ZendaDex.Core.AIMSiRestClient.RestRequestModels.AddCustomer;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Resources.Converters;
 using FFImageLoading.Svg.Forms;

@@ -7,6 +7,7 @@ using ZendaDex.Core.JsonForm.Views;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using C2BGetInstrumentDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BGetInstrumentDetail;
 using ZendaDex.Core.AIMControlManager;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
-using Location = ZendaDex.Core.AIMSiRestClient.RestRequestModels.Location;
 
 namespace ZendaDex.Core.Services
 {

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Threading;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
+using UpdateCC = ZendaDex.Core.AIMSiRestClient.RestRequestModels.UpdateCC;
 using ZendaDex.Core.CustomArgs;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.Config;
 using ZendaDex.Core.Controls;

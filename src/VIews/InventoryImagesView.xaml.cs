@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestResponseModels.InventoryDetail;
 using System.Linq;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.CustomTabItem;

@@ -9,6 +9,7 @@ using ZendaDex.Core.Extensions;
 using Xamarin.Essentials;
 using ZendaDex.Core.DataProviders;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestResponseModels.InventoryDetail;
 using Syncfusion.XForms.ComboBox;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.GlobalDefault;

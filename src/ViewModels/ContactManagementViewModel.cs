@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using SearchContactManagement = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchContactManagement;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.ViewModels

@@ -1,6 +1,13 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using OnlineContractPOS = ZendaDex.Core.AIMSiRestClient.RestRequestModels.OnlineContractPOS;
+using SearchCustomers = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchCustomers;
+using InventoryLookup = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryLookup;
+using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryDetail;
+using C2BToggleContractLock = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BToggleContractLock;
+using C2BSetContractSerial = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BSetContractSerial;
+using ContractPackingSlip = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContractPackingSlip;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;

@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using GetCustomerTokens = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetCustomerTokens;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

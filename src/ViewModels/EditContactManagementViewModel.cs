@@ -1,6 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using EditContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.EditContactRecord;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;

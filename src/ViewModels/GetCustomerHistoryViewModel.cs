@@ -1,5 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using GetCustomerHistory = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using PrintReceipt = ZendaDex.Core.AIMSiRestClient.RestRequestModels.PrintReceipt;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

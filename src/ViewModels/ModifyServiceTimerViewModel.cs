@@ -3,6 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using SearchCustomers = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchCustomers;
+using ServiceTicketFullDetails = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ServiceTicketFullDetails;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;

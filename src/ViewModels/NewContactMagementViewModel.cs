@@ -1,6 +1,9 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using FileAttachment = ZendaDex.Core.AIMSiRestClient.RestRequestModels.FileAttachment;
+using AddContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.AddContactRecord;
+using ContactActions = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContactActions;
 using ZendaDex.Core.Constants;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;

@@ -20,6 +20,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
+using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
 using ZendaDex.Core.Helpers.APIExtensions;
 using XLabs.Ioc;

@@ -7,6 +7,8 @@ using SignaturePad.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient;
+using RestRequestModels = ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using RestResponseModels = ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.JsonForm;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;

@@ -1,5 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using ReturnLoaners = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ReturnLoaners;
+using ReturnLoanersPost = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ReturnLoanersPost;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;

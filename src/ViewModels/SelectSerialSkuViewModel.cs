@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using ListCustomerPOs = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ListCustomerPOs;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
