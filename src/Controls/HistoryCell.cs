@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
+using Image = Xamarin.Forms.Image;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

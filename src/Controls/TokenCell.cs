@@ -3,6 +3,8 @@ using ZendaDex.Core.Extensions;
 using ZendaDex.Core.SiAIM;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using Image = Xamarin.Forms.Image;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 
 namespace ZendaDex.Core.Controls
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using Image = Xamarin.Forms.Image;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

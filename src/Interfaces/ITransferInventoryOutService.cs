@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using VendorInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.VendorInfo;
 using ZendaDex.Core.Models;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;

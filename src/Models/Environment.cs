@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.Enum;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
 

@@ -1,6 +1,4 @@
-using ZendaDex.Core.Enum;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Resources;
 using System;
 
 namespace ZendaDex.Core.Models

@@ -1,7 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Enum;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -235,6 +234,39 @@ namespace ZendaDex.Core.Models
         public List<PosResponseItem> PosResponseItems { get; set; }
         public List<InventoryLookupModel> InventoryRecords { get; set; }
         public List<ScanItemWithDiscount> WithDiscountItems { get; set; }
+    }
+    #endregion
+
+    #region Search Inventory
+
+    /// <summary>
+    /// One row of the inventory search; Photo is loaded from the record's icon URL.
+    /// </summary>
+    public class SearchInventoryRecordModel
+    {
+        public int Pk { get; set; }
+        public string Sku { get; set; }
+        public string Model { get; set; }
+        public string Description { get; set; }
+        public double OurPrice { get; set; }
+        public double CustomerPrice { get; set; }
+        public double AvailableQuantity { get; set; }
+        public ImageSource Photo { get; set; }
+
+        public static SearchInventoryRecordModel Create(SearchInventoryRecord record)
+        {
+            return new SearchInventoryRecordModel
+            {
+                Pk = record.Pk,
+                Sku = record.Sku,
+                Model = record.Model,
+                Description = record.Description,
+                OurPrice = record.OurPrice,
+                CustomerPrice = record.CustomerPrice,
+                AvailableQuantity = record.AvailableQuantity,
+                Photo = string.IsNullOrEmpty(record.IconUrl) ? null : ImageSource.FromUri(new Uri(record.IconUrl))
+            };
+        }
     }
     #endregion
 }

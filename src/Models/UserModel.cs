@@ -1,5 +1,3 @@
-using ZendaDex.Core.Enum;
-
 namespace ZendaDex.Core.Models
 {
     /// <summary>

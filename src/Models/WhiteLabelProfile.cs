@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using ZendaDex.Core.Extensions;
 using Xamarin.Forms;
-using XLabs.Platform.Device;
 
 namespace ZendaDex.Core.Models
 {

@@ -1,6 +1,4 @@
 using System;
-using IOC;
-using Microsoft.AppCenter.Analytics;
 
 namespace ZendaDex.Core.AIMSiRestClient
 {

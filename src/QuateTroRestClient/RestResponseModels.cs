@@ -33,7 +33,7 @@ namespace ZendaDex.Core.AIMSiRestClient
         public class BrandingResponse : StandardResponse
         {
             /// <summary>
-            /// Resolves to the nested Environment class below, not System.Environment.
+            /// Resolves to the Environment class below, not System.Environment.
             /// </summary>
             public Environment Environment { get; set; }
             public BrandingObj Branding { get; set; }
@@ -60,7 +60,7 @@ namespace ZendaDex.Core.AIMSiRestClient
             public C2BInstrumentDetailGeneric InstrumentDetails { get; set; }
             /// <summary>
             /// The alias points to MobileLayout in
-            /// ZendaDex.Core.Models.RestResponseModel.RestResponseModels. That is a different class
+            /// ZendaDex.Core.Models.RestResponseModel.RestResponseModels. That is a different namespace
             /// that happens to share the name RestResponseModels with this one.
             /// </summary>
             public ModelResponses.MobileLayout MobileLayout { get; set; }
@@ -606,7 +606,7 @@ namespace ZendaDex.Core.AIMSiRestClient
         }
 
         /// <summary>
-        /// This nested class shadows System.Environment anywhere inside RestResponseModels. To use
+        /// This class shadows System.Environment anywhere inside RestResponseModels. To use
         /// the runtime Environment here, write System.Environment in full.
         /// </summary>
         public class Environment
@@ -769,6 +769,15 @@ namespace ZendaDex.Core.AIMSiRestClient
             public List<InventoryDetailByLocation> LocationDetails { get; set; }
             public List<string> Substitutes { get; set; }
             public List<string> Barcodes { get; set; }
+        }
+
+        /// <summary>
+        /// One attribute of a variant, shown as a name and value row.
+        /// </summary>
+        public class InventoryDetailByVariantChild
+        {
+            public string Name { get; set; }
+            public string Value { get; set; }
         }
 
         public class InventoryHistoryObj
@@ -1189,8 +1198,8 @@ namespace ZendaDex.Core.AIMSiRestClient
         {
             public List<Schedule> InstructorSchedule { get; set; }
             /// <summary>
-            /// Comes from the GenericModels RestResponseModels class through its alias, not from
-            /// this class.
+            /// Comes from the GenericModels RestResponseModels namespace through its alias, not from
+            /// this namespace.
             /// </summary>
             public GenericResponses.InstructorTimeInfo InstructorTimeInfo { get; set; }
             public List<ScheduleByInstructor> ScheduleByInstructor { get; set; }
@@ -3058,5 +3067,19 @@ namespace ZendaDex.Core.AIMSiRestClient
         public class UpdateCustomer : StandardResponse
         {
         }
+    }
+}
+
+namespace ZendaDex.Core.Models.RestResponseModel.RestResponseModels
+{
+    /// <summary>
+    /// A server-built form, in the JSON shape of JsonForm's Form; the lower-case names match the
+    /// JSON keys.
+    /// </summary>
+    public class MobileLayout
+    {
+        public string title { get; set; }
+        public string returnurl { get; set; }
+        public List<ZendaDex.Core.AIMSiRestClient.RestResponseModels.Section> sections { get; set; }
     }
 }

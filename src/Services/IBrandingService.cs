@@ -1,4 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using BrandingColors = ZendaDex.Core.Models.BrandingColors;
+using BrandingImages = ZendaDex.Core.Models.BrandingImages;
+using MenuCaptions = ZendaDex.Core.Models.MenuCaptions;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;
 

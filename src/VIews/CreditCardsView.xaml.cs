@@ -4,6 +4,7 @@ using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 using ZendaDex.Core.Config;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.CustomArgs;

@@ -5,6 +5,7 @@ using ZendaDex.Core.Models.RestResponseModel.RestResponseModels;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using MobileLayout = ZendaDex.Core.Models.RestResponseModel.RestResponseModels.MobileLayout;
 using Syncfusion.SfComboBox.XForms;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Classes;

@@ -4,6 +4,7 @@ using ZendaDex.Core.Services;
 using ZendaDex.Core.Controls;
 using Xamarin.Forms;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 
 using ZendaDex.Core.Extensions;
 

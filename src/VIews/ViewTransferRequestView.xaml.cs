@@ -11,6 +11,8 @@ using System.Runtime.CompilerServices;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.AIMSiRestClient;
+using Transfer = ZendaDex.Core.AIMSiRestClient.RestResponseModels.Transfer;
+using TransferDetails = ZendaDex.Core.AIMSiRestClient.RestResponseModels.TransferDetails;
 
 namespace ZendaDex.Core.Views
 {

@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using UnfinishedContract = ZendaDex.Core.AIMSiRestClient.RestResponseModels.UnfinishedContract;
 using ZendaDex.Core.Helpers;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;

@@ -25,7 +25,6 @@ using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
 using ZendaDex.Core.Helpers.APIExtensions;
 using XLabs.Ioc;
-using LocationInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.LocationBySerialResponse.LocationInfo;
 using PageOrientation = ZendaDex.Core.JsonForm.Models.PageOrientation;
 
 #endregion

@@ -11,6 +11,7 @@ using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.Sub
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.AIMSiRestClient;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 using ZendaDex.Core.Helper;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;

@@ -14,6 +14,7 @@ using ZendaDex.Core.Extensions;
 using ZendaDex.Core.INavigation;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Models.RestResponseModel.GenericModels;
+using Environment = System.Environment;
 using ZendaDex.Core.Services;
 using Plugin.AudioRecorder;
 using Xamarin.Forms;
