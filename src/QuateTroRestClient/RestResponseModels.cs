@@ -10,9 +10,9 @@ using ModelResponses = ZendaDex.Core.Models.RestResponseModel.RestResponseModels
 using GenericResponses = ZendaDex.Core.Models.RestResponseModel.GenericModels.RestResponseModels;
 using System.Linq;
 
-namespace ZendaDex.Core.QuateTroRestClient
+namespace ZendaDex.Core.AIMSiRestClient
 {
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class AccessList : StandardResponse
         {
@@ -33,7 +33,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         public class BrandingResponse : StandardResponse
         {
             /// <summary>
-            /// Resolves to the nested Environment class below, not System.Environment.
+            /// Resolves to the Environment class below, not System.Environment.
             /// </summary>
             public Environment Environment { get; set; }
             public BrandingObj Branding { get; set; }
@@ -60,7 +60,7 @@ namespace ZendaDex.Core.QuateTroRestClient
             public C2BInstrumentDetailGeneric InstrumentDetails { get; set; }
             /// <summary>
             /// The alias points to MobileLayout in
-            /// ZendaDex.Core.Models.RestResponseModel.RestResponseModels. That is a different class
+            /// ZendaDex.Core.Models.RestResponseModel.RestResponseModels. That is a different namespace
             /// that happens to share the name RestResponseModels with this one.
             /// </summary>
             public ModelResponses.MobileLayout MobileLayout { get; set; }
@@ -606,7 +606,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
 
         /// <summary>
-        /// This nested class shadows System.Environment anywhere inside RestResponseModels. To use
+        /// This class shadows System.Environment anywhere inside RestResponseModels. To use
         /// the runtime Environment here, write System.Environment in full.
         /// </summary>
         public class Environment
@@ -769,6 +769,15 @@ namespace ZendaDex.Core.QuateTroRestClient
             public List<InventoryDetailByLocation> LocationDetails { get; set; }
             public List<string> Substitutes { get; set; }
             public List<string> Barcodes { get; set; }
+        }
+
+        /// <summary>
+        /// One attribute of a variant, shown as a name and value row.
+        /// </summary>
+        public class InventoryDetailByVariantChild
+        {
+            public string Name { get; set; }
+            public string Value { get; set; }
         }
 
         public class InventoryHistoryObj
@@ -999,7 +1008,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class GetCustomerHistory : StandardResponse
         {
@@ -1189,8 +1198,8 @@ namespace ZendaDex.Core.QuateTroRestClient
         {
             public List<Schedule> InstructorSchedule { get; set; }
             /// <summary>
-            /// Comes from the GenericModels RestResponseModels class through its alias, not from
-            /// this class.
+            /// Comes from the GenericModels RestResponseModels namespace through its alias, not from
+            /// this namespace.
             /// </summary>
             public GenericResponses.InstructorTimeInfo InstructorTimeInfo { get; set; }
             public List<ScheduleByInstructor> ScheduleByInstructor { get; set; }
@@ -1508,7 +1517,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class InventoryLookup : StandardResponse
         {
@@ -1739,7 +1748,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //GetPOSTotals Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class PosResponseItem
         {
@@ -1767,7 +1776,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //SubmitPOSTransaction Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         /// <summary>
         /// Derives from StandardResponse, so each error entry can carry its own Status next to
@@ -1790,7 +1799,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //UpdateAch Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class UpdateAch : StandardResponse
         {
@@ -1798,7 +1807,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //GetApiVersion Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class GetApiVersion : StandardResponse
         {
@@ -1807,7 +1816,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //SearchVendors Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class SearchVendors : StandardResponse
         {
@@ -1816,7 +1825,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //TransferInventoryOut Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class TransferInventoryOut : StandardResponse
         {
@@ -1834,7 +1843,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     }
 
     //TransferReasons Classes
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class TransferReasons : StandardResponse
         {
@@ -1852,7 +1861,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     //------------------------------------------------
     //Common GenericObjects
     //------------------------------------------------
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class VendorInfo : StandardResponse
         {
@@ -1864,7 +1873,7 @@ namespace ZendaDex.Core.QuateTroRestClient
     //------------------------------------------------
     //InventoryImageList Objects
     //------------------------------------------------
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class InventoryImage : StandardResponse
         {
@@ -1872,7 +1881,7 @@ namespace ZendaDex.Core.QuateTroRestClient
         }
     }
 
-    public partial class RestResponseModels
+    namespace RestResponseModels
     {
         public class SearchContactManagement : StandardResponse
         {
@@ -3058,5 +3067,19 @@ namespace ZendaDex.Core.QuateTroRestClient
         public class UpdateCustomer : StandardResponse
         {
         }
+    }
+}
+
+namespace ZendaDex.Core.Models.RestResponseModel.RestResponseModels
+{
+    /// <summary>
+    /// A server-built form, in the JSON shape of JsonForm's Form; the lower-case names match the
+    /// JSON keys.
+    /// </summary>
+    public class MobileLayout
+    {
+        public string title { get; set; }
+        public string returnurl { get; set; }
+        public List<ZendaDex.Core.AIMSiRestClient.RestResponseModels.Section> sections { get; set; }
     }
 }

@@ -1,6 +1,9 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using FileAttachment = ZendaDex.Core.AIMSiRestClient.RestRequestModels.FileAttachment;
+using AddContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.AddContactRecord;
+using ContactActions = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContactActions;
 using ZendaDex.Core.Constants;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
@@ -14,7 +17,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZendaDex.Core.Classes;
-using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.ResponseBase;
 
 namespace ZendaDex.Core.ViewModels
 {

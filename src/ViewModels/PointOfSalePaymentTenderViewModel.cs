@@ -20,11 +20,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CustomerDetailsResponse;
+using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
+using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
 using ZendaDex.Core.Helpers.APIExtensions;
 using XLabs.Ioc;
-using LocationInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.LocationBySerialResponse.LocationInfo;
 using PageOrientation = ZendaDex.Core.JsonForm.Models.PageOrientation;
 
 #endregion

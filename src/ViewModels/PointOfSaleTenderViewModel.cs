@@ -7,10 +7,11 @@ using Prism.Navigation;
 
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetPOSLocations;
+using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
+using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
+using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.AIMSiRestClient;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels.CreditCardOnFile;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 using ZendaDex.Core.Helper;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;
