@@ -2,7 +2,6 @@ using Syncfusion.XForms.ComboBox;
 using Syncfusion.XForms.DataGrid;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using static ZendaDex.Core.Extensions.ColorExtentions;
 
 namespace ZendaDex.Core.Controls

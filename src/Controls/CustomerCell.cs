@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 
 namespace ZendaDex.Core.Controls

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 
 namespace ZendaDex.Core.Controls

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 using System.Windows.Input;

@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

@@ -1,8 +1,6 @@
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.SiAIM;
 using Xamarin.Forms;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 

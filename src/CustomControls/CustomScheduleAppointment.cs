@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;

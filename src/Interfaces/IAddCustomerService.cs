@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Interfaces
 {

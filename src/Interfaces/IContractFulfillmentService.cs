@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System;
 using System.Collections.Generic;
 

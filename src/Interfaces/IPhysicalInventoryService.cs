@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.Models;
 

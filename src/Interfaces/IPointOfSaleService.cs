@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using TransferDetails = ZendaDex.Core.AIMSiRestClient.RestResponseModels.TransferDetails;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;

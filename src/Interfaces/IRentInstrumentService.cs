@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Interfaces
 {

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using VendorInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.VendorInfo;
 using ZendaDex.Core.Models;

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using System.Collections.Generic;
 using System.Linq;

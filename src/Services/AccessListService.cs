@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using AccessControlListEnums = ZendaDex.Core.Enums.AccessControlListEnums;
 
 

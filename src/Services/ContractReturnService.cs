@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 
 namespace ZendaDex.Core.Services

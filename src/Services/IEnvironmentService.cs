@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Services
 {

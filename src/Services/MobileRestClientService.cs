@@ -1,7 +1,6 @@
 using Plugin.Media.Abstractions;
 using System;
 using System.Threading.Tasks;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Services
 {

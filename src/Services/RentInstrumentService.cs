@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 
 namespace ZendaDex.Core.Services

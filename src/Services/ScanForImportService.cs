@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
 

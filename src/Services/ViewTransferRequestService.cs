@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Transfer = ZendaDex.Core.AIMSiRestClient.RestResponseModels.Transfer;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;

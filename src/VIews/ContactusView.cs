@@ -3,7 +3,6 @@ using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.AutoComplete;
 using Xamarin.Forms;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;
 using Plugin.Media.Abstractions;

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Enums;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;

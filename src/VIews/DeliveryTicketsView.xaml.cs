@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;

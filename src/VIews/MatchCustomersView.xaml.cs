@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;

@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
-    using ZendaDex.Core.Classes.MAUI;
 
     public partial class PickOrdersView : PickOrdersViewBase
     {

@@ -1,5 +1,4 @@
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Controls;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@
 
 using System;
 using System.Linq;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;

@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using Syncfusion.XForms.ComboBox;

@@ -10,7 +10,6 @@ using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using Syncfusion.DataSource;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Interfaces;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models;
 using Syncfusion.XForms.Buttons;
 using Newtonsoft.Json;

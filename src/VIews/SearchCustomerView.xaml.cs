@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.DataGrid;
 using ZendaDex.Core.Extensions;

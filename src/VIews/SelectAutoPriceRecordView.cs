@@ -5,7 +5,6 @@ using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.Generic;
 
 

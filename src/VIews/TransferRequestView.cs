@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.VIews;
 using Xamarin.Forms;

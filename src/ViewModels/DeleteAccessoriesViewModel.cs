@@ -1,4 +1,3 @@
-using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
 using System.Linq;
