@@ -1,0 +1,75 @@
+// Stand-in for Syncfusion's SfDataPager (Syncfusion.SfDataGrid.XForms package): splits rows into
+// pages and, with on-demand paging, asks its owner to load each page it moves to.
+using System;
+using Xamarin.Forms;
+
+namespace Syncfusion.SfDataGrid.XForms.DataPager
+{
+    public class SfDataPager : View
+    {
+        #region [ Properties ]
+
+        public int PageSize { get; set; } = 10;
+
+        /// <summary>
+        /// Number of pages; the owner sets it once it knows the total row count.
+        /// </summary>
+        public int PageCount { get; set; }
+
+        /// <summary>
+        /// The page shown now, from 0.
+        /// </summary>
+        public int PageIndex { get; private set; }
+
+        /// <summary>
+        /// When true, moving to a page raises OnDemandLoading for that page's rows.
+        /// </summary>
+        public bool UseOnDemandPaging { get; set; }
+
+        public bool EnableGridPaging { get; set; }
+        public AppearanceManager AppearanceManager { get; set; } = new AppearanceManager();
+
+        #endregion
+
+        public event EventHandler<OnDemandLoadingEventArgs> OnDemandLoading;
+
+        /// <summary>
+        /// Moves to page pageIndex (from 0) and, with on-demand paging, raises OnDemandLoading with
+        /// that page's first row and size. Pages outside 0..PageCount-1 are ignored.
+        /// </summary>
+        public void MoveToPage(int pageIndex)
+        {
+            if (pageIndex < 0 || pageIndex >= PageCount)
+            {
+                return;
+            }
+            PageIndex = pageIndex;
+            if (UseOnDemandPaging)
+            {
+                OnDemandLoading?.Invoke(this, new OnDemandLoadingEventArgs(pageIndex * PageSize, PageSize));
+            }
+        }
+    }
+
+    public class OnDemandLoadingEventArgs : EventArgs
+    {
+        public OnDemandLoadingEventArgs(int startIndex, int pageSize)
+        {
+            StartIndex = startIndex;
+            PageSize = pageSize;
+        }
+
+        /// <summary>
+        /// Offset of the page's first row among all rows.
+        /// </summary>
+        public int StartIndex { get; }
+        public int PageSize { get; }
+    }
+
+    /// <summary>
+    /// Look of the pager's buttons; derived managers change it.
+    /// </summary>
+    public class AppearanceManager
+    {
+    }
+}
