@@ -1,5 +1,4 @@
 using Syncfusion.XForms.ComboBox;
-using Syncfusion.XForms.DataGrid;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
 using static ZendaDex.Core.Extensions.ColorExtentions;

@@ -4,7 +4,6 @@ using System.IO;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;
 using Syncfusion.XForms.ComboBox;
-using Syncfusion.XForms.DataGrid;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
 using ZXing;

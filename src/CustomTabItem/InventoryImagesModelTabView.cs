@@ -3,7 +3,6 @@ using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using PCLStorage;
-using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.SfCarousel.XForms;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.CustomControls;
 using Syncfusion.SfPdfViewer.XForms;
-using Syncfusion.SfPopupLayout.XForms;
 using Syncfusion.SfDataGrid.XForms;
 
 namespace ZendaDex.Core.CustomTabItem

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using ZendaDex.Core.Helpers;
 using Syncfusion.SfPdfViewer.XForms;
-using Syncfusion.SfPopupLayout.XForms;
 using Xamarin.Forms.PlatformConfiguration;
 
 namespace ZendaDex.Core.CustomTabItem

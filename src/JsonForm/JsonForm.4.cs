@@ -2,8 +2,6 @@ using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;
 using SignaturePad.Forms;
-using Syncfusion.SfAutoComplete.XForms;
-using Syncfusion.SfComboBox.XForms;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.ComboBox;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
-using Syncfusion.SfAutoComplete.XForms;
 
 namespace ZendaDex.Core.Services
 {

@@ -1,7 +1,6 @@
 using System;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.ViewModels;
-using Syncfusion.XForms.AutoComplete;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using Syncfusion.DataSource;
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using ZendaDex.Core.Models.RestResponseModel.RestResponseModels;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using MobileLayout = ZendaDex.Core.Models.RestResponseModel.RestResponseModels.MobileLayout;
-using Syncfusion.SfComboBox.XForms;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;

@@ -7,7 +7,6 @@ using ZendaDex.Core.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using ZendaDex.Core.DataGrid;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using Syncfusion.DataSource;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.SfDataGrid.XForms.Controls;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using System.Linq;
