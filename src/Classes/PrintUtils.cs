@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetLocations = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetLocations;
 using GetWorkstations = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetWorkstations;
 using BarcodeLabels = ZendaDex.Core.AIMSiRestClient.RestRequestModels.BarcodeLabels;

@@ -1,6 +1,7 @@
 using Syncfusion.XForms.ComboBox;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using static ZendaDex.Core.Extensions.ColorExtentions;
 
 namespace ZendaDex.Core.Controls

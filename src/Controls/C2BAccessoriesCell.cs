@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

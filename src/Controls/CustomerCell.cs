@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 
 namespace ZendaDex.Core.Controls

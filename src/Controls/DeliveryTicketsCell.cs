@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Input;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 using Environment = System.Environment;
 using ZendaDex.Core.Services;

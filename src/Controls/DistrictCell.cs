@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 
 namespace ZendaDex.Core.Controls

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 using Image = Xamarin.Forms.Image;
 using Xamarin.Forms;

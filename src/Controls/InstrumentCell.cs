@@ -1,4 +1,5 @@
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ZendaDex.Core.Popups;
 using ZendaDex.Core.ViewModels;
 
 namespace ZendaDex.Core.Controls

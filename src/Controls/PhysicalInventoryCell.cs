@@ -1,3 +1,4 @@
+using ZendaDex.Core.SqlTables;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZendaDex.Core.Models;

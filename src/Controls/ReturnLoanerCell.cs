@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

@@ -1,4 +1,5 @@
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.SiAIM;
 using System;
 using Xamarin.Forms;
 

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System;
 using Xamarin.Forms;
 

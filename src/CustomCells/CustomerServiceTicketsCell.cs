@@ -1,4 +1,5 @@
 using ZendaDex.Core.Models;
+using ZendaDex.Core.Util;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomCells

@@ -1,3 +1,4 @@
+using ZendaDex.Core.Util;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomCells

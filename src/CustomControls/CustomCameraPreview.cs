@@ -3,6 +3,7 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
+using IOC;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing;

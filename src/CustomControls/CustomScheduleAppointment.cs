@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
 

@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.Abstractions;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;

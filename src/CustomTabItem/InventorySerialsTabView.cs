@@ -1,4 +1,5 @@
 using ZendaDex.Core;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Interfaces
 {

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.Generic;
 
 namespace ZendaDex.Core.Interfaces

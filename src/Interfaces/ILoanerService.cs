@@ -1,4 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
+using ZendaDex.Core.ContractFulfillmentHelpers;
 using Newtonsoft.Json;
 
 namespace ZendaDex.Core.Interfaces

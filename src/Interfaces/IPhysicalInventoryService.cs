@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.Models;
 

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using TransferDetails = ZendaDex.Core.AIMSiRestClient.RestResponseModels.TransferDetails;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Interfaces
 {

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using VendorInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.VendorInfo;
 using ZendaDex.Core.Models;

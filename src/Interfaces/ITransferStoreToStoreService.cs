@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using C2BGetInstrumentDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BGetInstrumentDetail;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using AccessControlListEnums = ZendaDex.Core.Enums.AccessControlListEnums;
 
 

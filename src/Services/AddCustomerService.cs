@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 
 namespace ZendaDex.Core.Services

@@ -1,5 +1,6 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;
+using ZendaDex.Core.Services.Contracts;
 using Xamarin.Essentials;
 
 namespace ZendaDex.Core.Services

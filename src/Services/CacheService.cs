@@ -6,9 +6,11 @@ namespace ZendaDex.Core.Services
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
     using ZendaDex.Core.Enums;
     using ZendaDex.Core.Extensions;
     using ZendaDex.Core.Models;
+    using ZendaDex.Core.Services.Contracts;
     using Xamarin.Essentials;
     using LocationInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.LocationInfo;
 

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ContactManagementRecord = ZendaDex.Core.AIMSiRestClient.RestResponseModels.ContactManagementRecord;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;

@@ -3,6 +3,7 @@ namespace ZendaDex.Core.Services
 	using System.Collections.Generic;
 
     using ZendaDex.Core.Models;
+    using ZendaDex.Core.Services.Contracts;
 
     using Xamarin.Forms;
 

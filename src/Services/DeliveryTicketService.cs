@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Interfaces;
 using Xamarin.Forms;

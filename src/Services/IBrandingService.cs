@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using BrandingColors = ZendaDex.Core.Models.BrandingColors;
 using BrandingImages = ZendaDex.Core.Models.BrandingImages;
 using MenuCaptions = ZendaDex.Core.Models.MenuCaptions;

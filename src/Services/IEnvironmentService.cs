@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Services
 {

@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,5 +1,6 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
+using ZendaDex.Core.Services.Interfaces.Data;
 using Android.Graphics;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using Plugin.Media.Abstractions;
 using System;
 using System.Threading.Tasks;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.Services
 {

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
 

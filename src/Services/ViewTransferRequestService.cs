@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Transfer = ZendaDex.Core.AIMSiRestClient.RestResponseModels.Transfer;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;

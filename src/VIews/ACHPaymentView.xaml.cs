@@ -7,6 +7,7 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
+    using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
     using ZendaDex.Core.Extensions;
 
     public partial class ACHPaymentView : ACHPaymentViewBase

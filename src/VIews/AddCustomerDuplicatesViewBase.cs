@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using XLabs.Ioc;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 

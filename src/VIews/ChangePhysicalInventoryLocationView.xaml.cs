@@ -1,8 +1,11 @@
 using Android.Content;
 using System;
 using System.Runtime.CompilerServices;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Controls;
+using ZendaDex.Core.ControlsEx.Views;
 using ZendaDex.Core.Services;
+using ZendaDex.Core.Utilities;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;
 using Xamarin.Forms;

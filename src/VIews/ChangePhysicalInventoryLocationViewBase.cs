@@ -5,6 +5,7 @@ using ZendaDex.Core.Services;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.Controls;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Syncfusion.XForms.ComboBox;
 
 namespace ZendaDex.Core.Views

@@ -1,5 +1,6 @@
 namespace ZendaDex.Core.Views
 {
+    using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
     using ZendaDex.Core.Classes;
     using ZendaDex.Core.Services;
     using ZendaDex.Core.ViewModels;

@@ -6,6 +6,7 @@ using Syncfusion.XForms.Buttons;
 using ZendaDex.Core.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfDataGrid.XForms.DataPager;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;
 using System.Collections.Generic;
 using ZendaDex.Core.Classes;

@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;

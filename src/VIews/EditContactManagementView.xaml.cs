@@ -5,6 +5,7 @@ namespace ZendaDex.Core.Views
     using Syncfusion.XForms.ComboBox;
     using System.ComponentModel;
     using Xamarin.Forms;
+    using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
     using System;
 
 

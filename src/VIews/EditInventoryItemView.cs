@@ -1,4 +1,5 @@
 using ZendaDex.Core.Classes;
+using ZendaDex.Core.Constants;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.CustomTabItem;
 using ZendaDex.Core.Extensions;
@@ -10,6 +11,7 @@ using Syncfusion.XForms.ComboBox;
 using Syncfusion.SfNumericTextBox.XForms;
 using System;
 using System.Collections.Generic;
+using ZendaDex.Core.IOC;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 

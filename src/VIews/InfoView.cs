@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
+using ZendaDex.Core.Entities;
 
 namespace ZendaDex.Core.Views
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;

@@ -7,6 +7,7 @@ using ZendaDex.Core.Models;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Linq;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.XForms.Buttons;

@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
@@ -10,6 +11,7 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
+    using ZendaDex.Core.Classes.MAUI;
 
     public partial class PickOrdersView : PickOrdersViewBase
     {

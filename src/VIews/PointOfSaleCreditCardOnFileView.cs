@@ -1,4 +1,5 @@
 using ZendaDex.Core.ViewModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Controls;
 using Xamarin.Forms;

@@ -2,6 +2,7 @@
 
 using System;
 using System.Linq;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;

@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using Syncfusion.XForms.ComboBox;

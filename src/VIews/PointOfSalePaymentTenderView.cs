@@ -5,6 +5,7 @@ using ZendaDex.Core.ViewModels;
 
 using System.Collections.Generic;
 
+using Microsoft.AppCenter.Crashes;
 
 using Xamarin.Forms;
 

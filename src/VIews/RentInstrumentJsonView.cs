@@ -9,6 +9,7 @@ using ZendaDex.Core.DataGrid;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Interfaces;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models;
 using Syncfusion.XForms.Buttons;
 using Newtonsoft.Json;

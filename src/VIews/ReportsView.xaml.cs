@@ -1,5 +1,6 @@
 using System;
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;

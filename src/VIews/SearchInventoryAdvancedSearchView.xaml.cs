@@ -1,7 +1,10 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.ManufacturersResponse;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.Prism;
+using ZendaDex.Core.Resources;
 using ZendaDex.Core.Services;
 using Syncfusion.XForms.ComboBox;
 using System;

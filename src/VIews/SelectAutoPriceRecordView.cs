@@ -5,6 +5,7 @@ using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.Generic;
 
 

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
+using ZendaDex.Core.Managers;
 using Plugin.AudioRecorder;
 
 namespace ZendaDex.Core.Views

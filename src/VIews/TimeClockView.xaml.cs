@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
@@ -9,6 +10,7 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
+    using ZendaDex.Core.Classes.MAUI;
     using Syncfusion.XForms.ComboBox;
 
     public partial class TimeClockView : TimeClockViewBase

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;

@@ -1,3 +1,4 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.VIews;
 using Xamarin.Forms;

@@ -1,4 +1,5 @@
 using System;
+using ZendaDex.Core.SharedCode;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

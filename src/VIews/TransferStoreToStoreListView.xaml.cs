@@ -1,6 +1,7 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using System;
 using System.Linq;
 using Xamarin.Forms;

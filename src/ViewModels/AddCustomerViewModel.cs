@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.JsonForm;
 using ZendaDex.Core.JsonForm.Models;

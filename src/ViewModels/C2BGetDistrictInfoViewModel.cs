@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using C2BGetDistrictInfo = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BGetDistrictInfo;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

@@ -4,6 +4,7 @@ using System.Linq;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetLocations = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetLocations;
 using ZendaDex.Core.Models.RestResponseModel.GenericModels;
 

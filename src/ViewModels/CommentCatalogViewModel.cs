@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using CommentCatalog = ZendaDex.Core.AIMSiRestClient.RestRequestModels.CommentCatalog;
 using ZendaDex.Core.Services;
 using System;

@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SearchContactManagement = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchContactManagement;
 using Xamarin.Forms;
 

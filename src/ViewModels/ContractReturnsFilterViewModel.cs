@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient;
 using RestRequestModels = ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;

@@ -1,10 +1,13 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetCustomerTokens = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetCustomerTokens;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
+using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using System;
 using Xamarin.Forms;
 

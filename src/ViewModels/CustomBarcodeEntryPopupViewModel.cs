@@ -1,6 +1,7 @@
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using System.Windows.Input;
+using Prism.Commands;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.Controls.BaseControls;
 using ZendaDex.Core.Services;
 using System.Linq;
+using ZendaDex.Core.Controls.Popups;
 using ZendaDex.Core.Helpers;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;

@@ -1,6 +1,9 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
+using Prism.AppModel;
+using Prism.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,11 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using EditContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.EditContactRecord;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -1,8 +1,10 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryDetail;
 using InventoryLookup = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryLookup;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
+using ZendaDex.Core.Pages;
 using ZendaDex.Core.Services;
 using Newtonsoft.Json;
 using PCLStorage;

@@ -1,4 +1,5 @@
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.Resx;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.ViewModels

@@ -1,11 +1,14 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetCustomerHistory = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 using PrintReceipt = ZendaDex.Core.AIMSiRestClient.RestRequestModels.PrintReceipt;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
+using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,9 +1,11 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using UnfinishedContract = ZendaDex.Core.AIMSiRestClient.RestResponseModels.UnfinishedContract;
 using ZendaDex.Core.Helpers;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;
+using Prism.Navigation;
 
 namespace ZendaDex.Core.ViewModels
 {

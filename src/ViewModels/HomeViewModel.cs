@@ -1,3 +1,4 @@
+using ZendaDex.Core.Resx;
 using ZendaDex.Core.Services;
 
 namespace ZendaDex.Core.ViewModels

@@ -1,8 +1,10 @@
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.Resx;
 using System.Windows.Input;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SignOn = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SignOn;
 using GetApiVersion = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetApiVersion;
 using GetLocations = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetLocations;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZendaDex.Core.Services;
 using RestRequestModels = ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Linq;
 using Xamarin.Forms;
 using ZendaDex.Core.Helpers;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SearchCustomers = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchCustomers;
 using ServiceTicketFullDetails = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ServiceTicketFullDetails;
 using ZendaDex.Core.Classes;

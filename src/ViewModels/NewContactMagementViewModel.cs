@@ -1,10 +1,14 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using FileAttachment = ZendaDex.Core.AIMSiRestClient.RestRequestModels.FileAttachment;
 using AddContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.AddContactRecord;
 using ContactActions = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContactActions;
+using ZendaDex.Core.Constants;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
+using ZendaDex.Core.Services.Interfaces;
+using ZendaDex.Core.Services.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,7 @@
 using Xamarin.Forms;
 using ZendaDex.Core.Extensions;
+using ZendaDex.Core.Resx;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.IO;
 
 namespace ZendaDex.Core.ViewModels

@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using PostCustomerOrderFulfillment = ZendaDex.Core.AIMSiRestClient.RestRequestModels.PostCustomerOrderFulfillment;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;

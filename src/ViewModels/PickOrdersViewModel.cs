@@ -1,5 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetCustomerOrderFulfillment = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetCustomerOrderFulfillment;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;

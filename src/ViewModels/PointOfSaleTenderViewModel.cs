@@ -3,13 +3,16 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
+using Prism.Navigation;
 
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.AIMSiRestClient;
 using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
+using ZendaDex.Core.Helper;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;
 

@@ -1,8 +1,11 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
+using ZendaDex.Core.Utilities;
+using ZendaDex.Core.Validations;
 using PCLStorage;
 using Plugin.Fingerprint;
 using Plugin.Settings;

@@ -1,8 +1,10 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Transfer = ZendaDex.Core.Models.Transfer;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
+using ZendaDex.Core.Models.ConsignmentSales;
 using ZendaDex.Core.Models.RestRequestModel.RestRequestModels;
 using ZendaDex.Core.Services;
 using System;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using System.Threading.Tasks;
 using ZendaDex.Core.AIMSiRestClient;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Transfer = ZendaDex.Core.Models.Transfer;
 using TransferDetails = ZendaDex.Core.AIMSiRestClient.RestResponseModels.TransferDetails;
 using ZendaDex.Core.Classes;

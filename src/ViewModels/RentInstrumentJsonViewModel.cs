@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using SignaturePad.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient;
 using RestRequestModels = ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using RestResponseModels = ZendaDex.Core.AIMSiRestClient.RestResponseModels;

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.ViewModels
 {

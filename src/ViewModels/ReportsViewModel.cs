@@ -2,10 +2,12 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.ViewModels

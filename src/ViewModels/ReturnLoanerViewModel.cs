@@ -1,9 +1,12 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ReturnLoaners = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ReturnLoaners;
 using ReturnLoanersPost = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ReturnLoanersPost;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
+using MediaManager;
+using MediaManager.Library;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

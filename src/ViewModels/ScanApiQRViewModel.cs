@@ -1,4 +1,5 @@
 using ZendaDex.Core.Controls;
+using ZendaDex.Core.Controls.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient;
 

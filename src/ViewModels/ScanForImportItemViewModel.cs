@@ -1,10 +1,13 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using ZendaDex.Core;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
+using Prism.Services;
 using Xamarin.Forms;
+using XLabs.Ioc;
 
 namespace ZendaDex.Core.ViewModels
 {

@@ -1,10 +1,13 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ContractFullDetails = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContractFullDetails;
 using SearchCustomers = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchCustomers;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
+using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 using Syncfusion.SfDataGrid.XForms.DataPager;
 using System;
 using System.Collections.Generic;

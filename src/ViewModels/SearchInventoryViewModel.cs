@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.Services;

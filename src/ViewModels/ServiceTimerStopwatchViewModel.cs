@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ServiceTicketFullDetails = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ServiceTicketFullDetails;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;

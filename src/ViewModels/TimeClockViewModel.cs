@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetLocations = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetLocations;
 using TimeClock = ZendaDex.Core.AIMSiRestClient.RestRequestModels.TimeClock;
 using TimeClockGet = ZendaDex.Core.AIMSiRestClient.RestResponseModels.TimeClockGet;

@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models.RestRequestModel.RestRequestModels;
 using ZendaDex.Core.Services;
 using System;

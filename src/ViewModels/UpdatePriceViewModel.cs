@@ -1,4 +1,6 @@
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
+using Prism.Navigation;
 
 namespace ZendaDex.Core.ViewModels
 {

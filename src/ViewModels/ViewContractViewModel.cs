@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ContractFullDetails = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ContractFullDetails;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.Extensions.WebObjectsJSON;
 using ZendaDex.Core.JsonForm.Models;
 using ZendaDex.Core.Models;
 using Xamarin.Forms;
