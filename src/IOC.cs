@@ -4,7 +4,6 @@ using ZendaDex.Core.Services;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Views;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Services.WebService;
 using SignaturePad.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfNumericTextBox.XForms;

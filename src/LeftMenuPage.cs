@@ -11,7 +11,6 @@ using System.Security.Cryptography;
 using ZendaDex.Core.Services;
 using Xamarin.Essentials;
 using ZendaDex.Core.Menu;
-using ZendaDex.Core.Util;
 
 namespace ZendaDex.Core
 {

@@ -1,6 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.SiAIM;
-using ZendaDex.Core.Utilities;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Controls

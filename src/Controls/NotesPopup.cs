@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using ZendaDex.Core.Popups;
 using ZendaDex.Core.ViewModels;
 
 namespace ZendaDex.Core.Controls

@@ -1,4 +1,3 @@
-using ZendaDex.Core.SqlTables;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZendaDex.Core.Models;

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.SiAIM;
 using System;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.SiAIM;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Image = Xamarin.Forms.Image;

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Util;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomCells

@@ -1,4 +1,3 @@
-using ZendaDex.Core.Util;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomCells

@@ -3,7 +3,6 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
-using IOC;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing;

@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.Abstractions;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;

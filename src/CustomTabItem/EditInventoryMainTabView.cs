@@ -1,10 +1,8 @@
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Models.ItemDetail;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Views;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using Prism.Mvvm;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
 using System;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Interfaces;
-using ZendaDex.Core.Interfaces.Common;
-using ZendaDex.Core.Interfaces.TabPages.Inventory;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.TextInputLayout;
 using Syncfusion.SfNumericTextBox.XForms;

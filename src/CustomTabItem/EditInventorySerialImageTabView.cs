@@ -1,4 +1,3 @@
-using ZendaDex.Core.BaseForm;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Models;

@@ -1,9 +1,6 @@
 using System;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.DataStructures;
-using ZendaDex.Core.Images;
-using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
 using PCLStorage;
 using Syncfusion.SfCarousel.XForms;

@@ -2,9 +2,7 @@ namespace ZendaDex.Core.CustomTabItem
 {
     using System;
     using ZendaDex.Core.Classes;
-    using ZendaDex.Core.Control;
     using ZendaDex.Core.Controls;
-    using ZendaDex.Core.Converters;
     using ZendaDex.Core.Extensions;
     using Syncfusion.SfCarousel.XForms;
     using Syncfusion.SfDataGrid.XForms;

@@ -1,6 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.ContractFulfillmentHelpers;
 using Newtonsoft.Json;
 
 namespace ZendaDex.Core.Interfaces

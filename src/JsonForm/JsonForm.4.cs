@@ -1,8 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;
-using ZendaDex.Core.JsonForm.Validation;
-using IOC;
 using SignaturePad.Forms;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.ComboBox;

@@ -1,8 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using AddCustomer = ZendaDex.Core.AIMSiRestClient.RestRequestModels.AddCustomer;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resources.Converters;
-using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;
 using SignaturePad.Forms;
 using System;
@@ -12,11 +10,8 @@ using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.Global;
-using ZendaDex.Core.Resources.Controls;
 using Xamarin.Essentials;
 using static System.Net.Mime.MediaTypeNames;
-using ZendaDex.Core.Controls.SignaturePad;
 using Element = ZendaDex.Core.JsonForm.Models.Element;
 
 namespace ZendaDex.Core.JsonForm

@@ -5,7 +5,6 @@ using Element = ZendaDex.Core.JsonForm.Models.Element;
 using UnfinishedContract = ZendaDex.Core.AIMSiRestClient.RestResponseModels.UnfinishedContract;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;
-using ZendaDex.Core.Services.Utilities;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Views;
 using Xamarin.Forms;

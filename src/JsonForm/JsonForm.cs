@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.JsonForm.Interface;
-using ZendaDex.Core.JsonForm.Views;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using C2BGetInstrumentDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.C2BGetInstrumentDetail;
-using ZendaDex.Core.AIMControlManager;
 using Newtonsoft.Json;
 
 

@@ -1,6 +1,5 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Services.Contracts;
 using Xamarin.Essentials;
 
 namespace ZendaDex.Core.Services

@@ -10,7 +10,6 @@ namespace ZendaDex.Core.Services
     using ZendaDex.Core.Enums;
     using ZendaDex.Core.Extensions;
     using ZendaDex.Core.Models;
-    using ZendaDex.Core.Services.Contracts;
     using Xamarin.Essentials;
     using LocationInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.LocationInfo;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Services.Contracts;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;

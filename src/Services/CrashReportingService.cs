@@ -3,7 +3,6 @@ namespace ZendaDex.Core.Services
 	using System;
     using ZendaDex.Core.Extensions;
     using ZendaDex.Core.Models;
-    using ZendaDex.Core.Services.Contracts;
     using System.Collections.Generic;
     using Newtonsoft.Json;
     using RestSharp;

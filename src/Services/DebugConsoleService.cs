@@ -3,7 +3,6 @@ namespace ZendaDex.Core.Services
 	using System.Collections.Generic;
 
     using ZendaDex.Core.Models;
-    using ZendaDex.Core.Services.Contracts;
 
     using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Services.Interfaces.Data;
 using Android.Graphics;
 using System;
 using System.Collections.Generic;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.Global;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
-using ZendaDex.ViewModels;
-using Syncfusion.SfAutoComplete.XForms;
 
 namespace ZendaDex.Core.Services
 {

@@ -2,7 +2,6 @@ using System;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Classes.AppConstants;
 using Syncfusion.SfDataGrid.XForms;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 namespace ZendaDex.Core.Views

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using XLabs.Ioc;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 

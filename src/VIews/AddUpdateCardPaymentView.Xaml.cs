@@ -1,6 +1,5 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.Views.Converters;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

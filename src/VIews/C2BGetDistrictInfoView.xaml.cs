@@ -1,6 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Services;
-using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Models.MenuModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;

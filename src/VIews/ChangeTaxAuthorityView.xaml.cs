@@ -2,7 +2,6 @@ using System;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models.RestResponseModel.GenericModels;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.ViewModels.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Data.Repositories.Business;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.SfChart.XForms;

@@ -1,7 +1,6 @@
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;
 using Plugin.Media.Abstractions;

@@ -2,7 +2,6 @@ using System;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Services;
 using Xamarin.Forms.Xaml;
 using Plugin.Media.Abstractions;

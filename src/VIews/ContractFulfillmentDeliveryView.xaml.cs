@@ -5,7 +5,6 @@ using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.Models.Output;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -5,13 +5,10 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens;
 using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
-using ZendaDex.Core.Config;
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.CustomArgs;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

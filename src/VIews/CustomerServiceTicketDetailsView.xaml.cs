@@ -1,5 +1,4 @@
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Classes.AppConstants;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;

@@ -1,15 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.Resources;
-using XLabs.Platform.Services.Media;
-using XLabs;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.InfoItems;
 using Newtonsoft.Json;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Popups;
-using ZendaDex.Core.Trucks;
 
 namespace ZendaDex.Core.Views
 {

@@ -3,7 +3,6 @@ namespace ZendaDex.Core.Views
     using ZendaDex.Core.ViewModels;
     using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
     using ZendaDex.Core.Controls;
-    using ZendaDex.Core.Data;
     using ZXing.Net.Mobile.Forms;
     using Xamarin.Forms;
     using System;

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.CustomTabItem;
 using ZendaDex.Core.Extensions;
@@ -11,7 +10,6 @@ using Syncfusion.XForms.ComboBox;
 using Syncfusion.SfNumericTextBox.XForms;
 using System;
 using System.Collections.Generic;
-using ZendaDex.Core.IOC;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
 

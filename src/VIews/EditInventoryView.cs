@@ -1,11 +1,8 @@
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.Controls.Search;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.DataGrid;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.IOC;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;

@@ -1,7 +1,6 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Models.BrandingModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;

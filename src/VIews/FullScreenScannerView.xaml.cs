@@ -5,7 +5,6 @@ using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Ioc;
 using Xamarin.Essentials; 
 using System.Threading.Tasks;
 

@@ -9,13 +9,10 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using System.Linq;
 using Xamarin.Essentials;
-using ZendaDex.Core.DataProviders;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.IO;
 using Syncfusion.XForms.ComboBox;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.GlobalDefault;
-using ZendaDex.Core.WebServices.Logging;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory;
 
 namespace ZendaDex.Core.Views

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using ZendaDex.Core.Entities;
 
 namespace ZendaDex.Core.Views
 {

@@ -11,7 +11,6 @@ using ZendaDex.Core.Services;
 using ZendaDex.Core.Extensions;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Connectivity;
-using ZendaDex.Android.Scanners;
 using ZendaDex.Core.DataGrid;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Models;

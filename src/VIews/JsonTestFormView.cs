@@ -10,7 +10,6 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.JsonForm.Models;
-using ZendaDex.Core.Models.BrandingModels;
 using ZendaDex.Core.Models;
 using Newtonsoft.Json;
 using ZendaDex.Core.JsonForm;

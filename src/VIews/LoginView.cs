@@ -6,7 +6,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using AIMSi.Utils;
 using System.Linq;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
 using ZendaDex.Core.Extensions;
-using Plugin.CurrentActivity;
 using Xamarin.Essentials;
 
 namespace ZendaDex.Core.Views

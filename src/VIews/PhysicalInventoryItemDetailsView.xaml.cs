@@ -1,16 +1,12 @@
-using ZendaDex.Core.Views.BaseTemplates;
 using System;
 using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZendaDex.Core.Views.ViewCells;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Classes.Common;
 using PCLStorage;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Helpers.Validator;
 using ZendaDex.Core.Controls;
 using ZXing;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;

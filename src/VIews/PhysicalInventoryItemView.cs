@@ -1,7 +1,6 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Views.ViewCells;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Views

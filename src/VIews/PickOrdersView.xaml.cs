@@ -11,7 +11,6 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
-    using ZendaDex.Core.Classes.MAUI;
 
     public partial class PickOrdersView : PickOrdersViewBase
     {

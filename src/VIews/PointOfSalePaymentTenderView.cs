@@ -5,7 +5,6 @@ using ZendaDex.Core.ViewModels;
 
 using System.Collections.Generic;
 
-using Microsoft.AppCenter.Crashes;
 
 using Xamarin.Forms;
 

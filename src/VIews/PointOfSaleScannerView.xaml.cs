@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ZendaDex.Core.Helper;
 using ZendaDex.Core.ViewModels;
 using SignaturePad.Forms;
 using Syncfusion.SfPdfViewer.XForms;

@@ -5,10 +5,6 @@ using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Classes;
-using XCL.Behaviours;
-using XCL.Core.Behaviors;
-using Nuance.SpeechKit;
-using ZendaDex.Core.Properties;
 
 namespace ZendaDex.Core.Views
 {

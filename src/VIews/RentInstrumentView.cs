@@ -1,6 +1,5 @@
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resx;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Views;
@@ -9,7 +8,6 @@ using Syncfusion.XForms.PopupLayout;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZendaDex.Core.Constants;
 using Syncfusion.XForms.Buttons;
 
 namespace ZendaDex.Core.Views

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Utilities;
 
 namespace ZendaDex.Core.Views
 {

@@ -3,7 +3,6 @@ using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using Microsoft.AppCenter.Analytics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;

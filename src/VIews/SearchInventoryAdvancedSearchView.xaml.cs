@@ -3,8 +3,6 @@ using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingRes
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.ManufacturersResponse;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Prism;
-using ZendaDex.Core.Resources;
 using ZendaDex.Core.Services;
 using Syncfusion.XForms.ComboBox;
 using System;

@@ -2,9 +2,7 @@ using System;
 
 using Xamarin.Forms;
 
-using XCL.Core.Behaviors;
 
-using ZendaDex.Core.Data;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Contracts;
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.Data.Repositories.Business;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Helper;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;

@@ -1,7 +1,6 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.IOC;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.Views

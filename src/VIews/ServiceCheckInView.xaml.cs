@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.Managers;
 using Plugin.AudioRecorder;
 
 namespace ZendaDex.Core.Views

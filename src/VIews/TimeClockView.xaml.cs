@@ -10,7 +10,6 @@ using Xamarin.Forms.Internals;
 namespace ZendaDex.Core.Views
 {
     using ZendaDex.Core.AIMSiRestClient;
-    using ZendaDex.Core.Classes.MAUI;
     using Syncfusion.XForms.ComboBox;
 
     public partial class TimeClockView : TimeClockViewBase

@@ -1,6 +1,5 @@
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -6,7 +6,6 @@ using ZendaDex.Core.Helpers;
 using System.Collections.Generic;
 using ZendaDex.Core.AIMSiRestClient;
 using Xamarin.Forms.Xaml;
-using ZendaDex.Core.Messages;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.CustomControls;

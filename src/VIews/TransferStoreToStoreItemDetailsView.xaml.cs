@@ -1,5 +1,4 @@
 using System;
-using ZendaDex.Core.SharedCode;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

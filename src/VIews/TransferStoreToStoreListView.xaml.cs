@@ -1,7 +1,6 @@
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using System;
 using System.Linq;
 using Xamarin.Forms;

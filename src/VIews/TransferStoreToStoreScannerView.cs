@@ -1,8 +1,6 @@
 using System;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.SharedCode;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;

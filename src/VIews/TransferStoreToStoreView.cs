@@ -2,7 +2,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using ZendaDex.Core.Views.ViewCells;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

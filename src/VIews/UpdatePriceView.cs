@@ -7,13 +7,10 @@ using Xamarin.Forms;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using Xamarin.Essentials;
-using ZendaDex.Core.DataProviders;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestResponseModels.InventoryDetail;
 using Syncfusion.XForms.ComboBox;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.GlobalDefault;
-using ZendaDex.Core.WebServices.Logging;
 
 namespace ZendaDex.Core.Views
 {

@@ -2,7 +2,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;
-using Prism.Mvvm;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;

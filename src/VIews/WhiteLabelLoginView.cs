@@ -3,7 +3,6 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
-using AIMSi.Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Forms;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;

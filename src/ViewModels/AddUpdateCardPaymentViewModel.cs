@@ -1,20 +1,12 @@
-using Prism.Commands;
-using Prism.Navigation;
-using Prism.Services;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.CustomControls;
-using ZendaDex.Core.Globalization;
-using ZendaDex.Core.Converters;
 using TinyIoC;
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.ServiceCalls;
-using ZendaDex.Core.Services.Cache;
 using static ZendaDex.Core.ViewModels.BaseViewModel;
-using ZendaDex.Core.Services.PreCache;
 
 namespace ZendaDex.Core.ViewModels
 {

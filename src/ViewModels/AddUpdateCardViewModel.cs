@@ -1,12 +1,9 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.Messages;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
-using TinyMessenger;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Views;
-using ZendaDex.Core.Classes.AppConstants;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 
 namespace ZendaDex.Core.ViewModels

@@ -5,9 +5,7 @@ using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using System;
 using Xamarin.Forms;
 

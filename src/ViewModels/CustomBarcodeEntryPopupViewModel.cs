@@ -1,7 +1,6 @@
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
 using System.Windows.Input;
-using Prism.Commands;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

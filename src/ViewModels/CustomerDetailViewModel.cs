@@ -1,9 +1,7 @@
-using Prism.Navigation;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
-using ZendaDex.Core.Helper;
 using ZendaDex.Core.AIMSiRestClient;
 
 namespace ZendaDex.Core.ViewModels

@@ -2,8 +2,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
-using Prism.AppModel;
-using Prism.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using EditContactRecord = ZendaDex.Core.AIMSiRestClient.RestRequestModels.EditCo
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -4,7 +4,6 @@ using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.JsonForm;
-using ZendaDex.Core.JsonForm.InputControls;
 using ZendaDex.Core.JsonForm.Models;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;

@@ -4,7 +4,6 @@ using InventoryDetail = ZendaDex.Core.AIMSiRestClient.RestRequestModels.Inventor
 using InventoryLookup = ZendaDex.Core.AIMSiRestClient.RestRequestModels.InventoryLookup;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Pages;
 using ZendaDex.Core.Services;
 using Newtonsoft.Json;
 using PCLStorage;

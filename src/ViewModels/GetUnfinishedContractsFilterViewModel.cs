@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Models;
-using Prism.Navigation;
 
 namespace ZendaDex.Core.ViewModels
 {

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resx;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.ViewModels

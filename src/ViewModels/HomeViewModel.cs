@@ -1,4 +1,3 @@
-using ZendaDex.Core.Resx;
 using ZendaDex.Core.Services;
 
 namespace ZendaDex.Core.ViewModels

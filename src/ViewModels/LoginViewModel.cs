@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resx;
 using System.Windows.Input;
 using Xamarin.Forms;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;

@@ -6,7 +6,6 @@ using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using Plugin.Settings.Abstractions;
-using Prism.Commands;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 #endregion snippet_Namespaces

@@ -4,7 +4,6 @@ using System.Linq;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Classes.Interfaces;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resx;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using System.IO;
 

@@ -1,16 +1,10 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Constants;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Misc;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.ViewModels.ItemMaster;
-using ZendaDex.Core.Views.ItemMaster;
-using ZendaDex.Core.Views.Menus;
-using ZendaDex.Core.Views.PointOfSale;
 using Plugin.Media;
 using System;
 using System.Collections.ObjectModel;

@@ -11,8 +11,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using Prism.Commands;
-using Prism.Navigation;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Color = Xamarin.Forms.Color;

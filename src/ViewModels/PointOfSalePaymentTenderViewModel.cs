@@ -8,11 +8,8 @@ using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.JsonForm;
 using ZendaDex.Core.JsonForm.Models;
-using ZendaDex.Core.JsonForm.UiObjects;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using PELREVANCore.Shared;
-using PELREVANCore.Shared.Security;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -23,8 +20,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
-using ZendaDex.Core.Helpers.APIExtensions;
-using XLabs.Ioc;
 using PageOrientation = ZendaDex.Core.JsonForm.Models.PageOrientation;
 
 #endregion

@@ -4,8 +4,6 @@ using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using ZendaDex.Core.Utilities;
-using ZendaDex.Core.Validations;
 using PCLStorage;
 using Plugin.Fingerprint;
 using Plugin.Settings;

@@ -4,7 +4,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using Transfer = ZendaDex.Core.Models.Transfer;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Models.ConsignmentSales;
 using ZendaDex.Core.Models.RestRequestModel.RestRequestModels;
 using ZendaDex.Core.Services;
 using System;

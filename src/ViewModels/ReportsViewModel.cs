@@ -7,7 +7,6 @@ using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.ViewModels

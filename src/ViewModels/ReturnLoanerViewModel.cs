@@ -5,8 +5,6 @@ using ReturnLoanersPost = ZendaDex.Core.AIMSiRestClient.RestRequestModels.Return
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
-using MediaManager;
-using MediaManager.Library;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

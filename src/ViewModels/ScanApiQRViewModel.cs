@@ -1,5 +1,4 @@
 using ZendaDex.Core.Controls;
-using ZendaDex.Core.Controls.Models;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.AIMSiRestClient;
 

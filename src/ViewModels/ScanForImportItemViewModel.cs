@@ -5,9 +5,7 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
-using Prism.Services;
 using Xamarin.Forms;
-using XLabs.Ioc;
 
 namespace ZendaDex.Core.ViewModels
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resources;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
 using ZXing;

@@ -5,9 +5,7 @@ using SearchCustomers = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SearchCu
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Repositories;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 using Syncfusion.SfDataGrid.XForms.DataPager;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Models;
-using ZendaDex.Core.Resources;
 using ZendaDex.Core.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,14 +1,12 @@
 using System;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
-using ZendaDex.Core.Controls.BaseControls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.Interfaces;
 using ZendaDex.Core.Models;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
-using XLabs.Ioc;
 
 namespace ZendaDex.Core.ViewModels
 {

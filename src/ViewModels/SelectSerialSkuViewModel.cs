@@ -7,7 +7,6 @@ using ListCustomerPOs = ZendaDex.Core.AIMSiRestClient.RestRequestModels.ListCust
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Helpers;
-using ZendaDex.Core.Pages;
 using ZendaDex.Core.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using ZendaDex.Core.Extensions;
-using ZendaDex.Core.Resx;
 
 namespace ZendaDex.Core.ViewModels
 {

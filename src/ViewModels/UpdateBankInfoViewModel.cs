@@ -1,7 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
-using ZendaDex.Core.Constants;
-using ZendaDex.Core.Misc;
 using ZendaDex.Core.Services;
 using System;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Services;
-using Prism.Navigation;
 
 namespace ZendaDex.Core.ViewModels
 {

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
-using ZendaDex.Core.Rest;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.Views;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZendaDex.Core.Extensions.WebObjectsJSON;
 using ZendaDex.Core.JsonForm.Models;
 using ZendaDex.Core.Models;
 using Xamarin.Forms;

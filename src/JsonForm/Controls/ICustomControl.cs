@@ -1,10 +1,8 @@
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Helpers;
 using ZendaDex.Core.JsonForm.Models;
-using Acr.UserDialogs;
 using Plugin.Settings.Abstractions;
 using Xamarin.Forms;
-using Microsoft.Practices.Unity;
 using ZendaDex.Core.Enums;
 
 namespace ZendaDex.Core.JsonForm.Controls
