@@ -42,14 +42,50 @@ namespace StoreServer
             return Args.Flag(name, fallback);
         }
 
+        /// <summary>
+        /// The first of the named arguments read as a number, or null when none is a number.
+        /// </summary>
+        public decimal? Num(params string[] names)
+        {
+            foreach (var n in names)
+            {
+                if (decimal.TryParse(Args.Str(n), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var d))
+                {
+                    return d;
+                }
+            }
+            return null;
+        }
+
+        public long Long(params string[] names)
+        {
+            return (long)(Num(names) ?? 0m);
+        }
+
+        /// <summary>
+        /// The first of the named arguments that is a JSON list (empty when none is).
+        /// </summary>
+        public JsonArray List(params string[] names)
+        {
+            return names.Select(n => Args[n] as JsonArray).FirstOrDefault(a => a != null) ?? new JsonArray();
+        }
+
+        /// <summary>
+        /// The signed-on employee's location (a signed-on customer's home location).
+        /// </summary>
+        public JsonObject Location => Store.Find("Locations", "Id", Employee?.Str("LocationId"));
+
         public string Header(string name)
         {
             return Headers.TryGetValue(name, out var value) && !string.IsNullOrEmpty(value) ? value.ToString() : null;
         }
 
-        public static CallError Fail(string message, string code = "Error")
+        /// <summary>
+        /// An error answer; data holds response fields sent along with the error Status.
+        /// </summary>
+        public static CallError Fail(string message, string code = "Error", JsonObject data = null)
         {
-            return new CallError(message, code, false);
+            return new CallError(message, code, false) { Data = data };
         }
     }
 
@@ -66,6 +102,7 @@ namespace StoreServer
 
         public string Code { get; }
         public bool Login { get; }
+        public new JsonObject Data { get; init; }
     }
 
     /// <summary>
@@ -91,10 +128,12 @@ namespace StoreServer
 
         #region [ Answer ]
 
+        private static readonly JsonSerializerOptions Output = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
         public async Task Answer(HttpContext http, Store store, string name)
         {
             JsonObject result;
-            JsonObject status = Status("Ok", false, "", "");
+            JsonObject status = Status("Ok", false, null, null);
             int code = 200;
             try
             {
@@ -113,7 +152,7 @@ namespace StoreServer
             }
             catch (CallError e)
             {
-                result = new JsonObject();
+                result = e.Data ?? new JsonObject();
                 status = Status(e.Login ? "Unauthorized" : "Error", e.Login, e.Code, e.Message);
             }
             catch (Exception e)
@@ -126,7 +165,7 @@ namespace StoreServer
             result["Status"] = status;
             http.Response.StatusCode = code;
             http.Response.ContentType = "application/json; charset=utf-8";
-            await http.Response.WriteAsync(result.ToJsonString());
+            await http.Response.WriteAsync(result.ToJsonString(Output));
         }
 
         private JsonObject Run(Request r)

@@ -64,6 +64,47 @@ namespace StoreServer
             return List("ApiKeys").Any(k => k.Str("Key") == key);
         }
 
+        /// <summary>
+        /// One more than the highest value of the key field in the list (first when empty).
+        /// </summary>
+        public long NextId(string name, string key, long first)
+        {
+            return Math.Max(first, List(name).Select(o => (long)o.Num(key)).DefaultIfEmpty(0).Max() + 1);
+        }
+
+        /// <summary>
+        /// Sends an email: kept in the Outbox list and written to the console.
+        /// </summary>
+        public void Mail(string to, string subject, string body, string attachment = null)
+        {
+            Array("Outbox").Add(new JsonObject
+            {
+                ["To"] = to,
+                ["Subject"] = subject,
+                ["Body"] = body,
+                ["Attachment"] = attachment,
+                ["Sent"] = DateTime.Now.ToString("s")
+            });
+            Console.WriteLine($"Mail to {to}: {subject}\n{body}");
+        }
+
+        /// <summary>
+        /// The sales-tax rate of a location (its tax authority's rate).
+        /// </summary>
+        public decimal TaxRate(JsonObject location)
+        {
+            return Find("TaxAuthorities", "Id", location?.Str("TaxAuthorityId")).Num("Rate");
+        }
+
+        #endregion
+
+        #region [ Password tokens ]
+
+        /// <summary>
+        /// Open password tokens by user name or email (lower case): the code sent and when it ends.
+        /// </summary>
+        public Dictionary<string, (string Code, DateTime Ends)> PasswordTokens { get; } = new Dictionary<string, (string, DateTime)>();
+
         #endregion
 
         #region [ Sessions ]
@@ -98,7 +139,15 @@ namespace StoreServer
     {
         public static string Str(this JsonNode node, string key)
         {
-            return node?[key] is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : null;
+            return node?[key] is JsonValue v ? v.Text() : null;
+        }
+
+        /// <summary>
+        /// A value's text (a string as it is, anything else as JSON).
+        /// </summary>
+        public static string Text(this JsonNode node)
+        {
+            return node is JsonValue v && v.TryGetValue(out string s) ? s : node?.ToJsonString();
         }
 
         public static bool Flag(this JsonNode node, string key, bool fallback = false)
@@ -109,6 +158,32 @@ namespace StoreServer
         public static decimal Num(this JsonNode node, string key)
         {
             return decimal.TryParse(node.Str(key), NumberStyles.Any, CultureInfo.InvariantCulture, out var d) ? d : 0m;
+        }
+
+        /// <summary>
+        /// A date field (default when missing or not a date).
+        /// </summary>
+        public static DateTime Date(this JsonNode node, string key)
+        {
+            return DateTime.TryParse(node.Str(key), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : default;
+        }
+
+        public static string Iso(this DateTime date)
+        {
+            return date.ToString("s", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Text held in a field, compared ignoring case ("contains").
+        /// </summary>
+        public static bool Has(this string text, string part)
+        {
+            return text != null && text.Contains(part, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static bool Same(this string a, string b)
+        {
+            return string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
