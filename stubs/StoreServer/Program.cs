@@ -26,6 +26,8 @@ namespace StoreServer
             var calls = new Calls();
             SecurityCalls.Register(calls);
             StoreInfoCalls.Register(calls);
+            InfoCalls.Register(calls);
+            AccountCalls.Register(calls);
 
             builder.Services.AddSingleton(store);
             builder.Services.AddSingleton(calls);

@@ -18,8 +18,9 @@ namespace StoreServer.Handlers
         #region [ Sign-on ]
 
         /// <summary>
-        /// Checks the employee's user name (any case) and password and issues a token with the
-        /// employee's details, location and the location's tax authority.
+        /// Checks the employee's user name or email (any case) and password, or a customer's email
+        /// and web password, and issues a token with the user's details, location and tax
+        /// authority.
         /// </summary>
         private static JsonObject SignOn(Request r)
         {
@@ -30,14 +31,17 @@ namespace StoreServer.Handlers
                 throw Request.Fail("Please enter a user name and password.", "MissingCredentials");
             }
 
-            var employee = r.Store.Find("Employees", "UserName", user);
+            var employee = AccountCalls.FindUser(r.Store, user);
             if (employee == null || employee.Str("Password") != password)
             {
                 throw Request.Fail("Invalid user name or password.", "InvalidLogin");
             }
 
+            // A customer (no user name) signs on by email to see the own account.
+            var customer = employee.Str("UserName") == null;
+            var names = customer ? (employee.Str("Name") ?? "").Split(' ', 2) : new[] { employee.Str("FirstName"), employee.Str("LastName") };
             var location = r.Store.Find("Locations", "Id", employee.Str("LocationId"));
-            var tax = r.Store.Find("TaxAuthorities", "Id", location.Str("TaxAuthorityId"));
+            var tax = r.Store.Find("TaxAuthorities", "Id", customer ? employee.Str("TaxAuthorityId") : location.Str("TaxAuthorityId"));
             return new JsonObject
             {
                 ["Token"] = r.Store.SignOn(employee, r.Arg("DeviceID") ?? r.Header("X-Device")),
@@ -45,13 +49,13 @@ namespace StoreServer.Handlers
                 ["IsSuperAdmin"] = employee.Flag("IsSuperAdmin"),
                 ["UserDetails"] = new JsonObject
                 {
-                    ["Firstname"] = employee.Str("FirstName"),
-                    ["LastName"] = employee.Str("LastName"),
+                    ["Firstname"] = names.FirstOrDefault(),
+                    ["LastName"] = names.Skip(1).FirstOrDefault() ?? "",
                     ["Email"] = employee.Str("Email"),
-                    ["Type"] = "Employee",
+                    ["Type"] = customer ? "Customer" : "Employee",
                     ["Location"] = location.Str("ShortDesc"),
                     ["LocationName"] = location.Str("Desc"),
-                    ["AccountNumber"] = null,
+                    ["AccountNumber"] = customer ? employee["Acct"]?.DeepClone() : null,
                     ["TaxAuthority"] = tax.Str("Code"),
                     ["TaxAuthorityName"] = tax.Str("Desc")
                 }
@@ -69,11 +73,12 @@ namespace StoreServer.Handlers
         #region [ Rights ]
 
         /// <summary>
-        /// The signed-on employee's rights: those of the employee's role.
+        /// The signed-on employee's rights: those of the employee's role (a customer's: those of
+        /// the Customer role).
         /// </summary>
         private static JsonObject AccessList(Request r)
         {
-            var role = r.Store.Find("Roles", "Name", r.Employee.Str("Role"));
+            var role = r.Store.Find("Roles", "Name", r.Employee.Str("Role") ?? "Customer");
             var rights = role?["Rights"] as JsonArray ?? new JsonArray();
             return new JsonObject { ["ProgramList"] = rights.Select(x => x?.DeepClone()).ToJsonArray() };
         }
