@@ -28,6 +28,9 @@ namespace StoreServer
             StoreInfoCalls.Register(calls);
             InfoCalls.Register(calls);
             AccountCalls.Register(calls);
+            InventoryCalls.Register(calls);
+            CustomerCalls.Register(calls);
+            PrintingCalls.Register(calls);
 
             builder.Services.AddSingleton(store);
             builder.Services.AddSingleton(calls);
