@@ -21,7 +21,8 @@ namespace StoreServer.Handlers
         #region [ Password ]
 
         /// <summary>
-        /// Action "forgot" (or "request"/"reset") mails a six-digit token, "verify" checks it,
+        /// Action "forgot" (or "request"/"reset") mails a six-digit token, "verify" (or
+        /// "verifycode"/"validate") checks it,
         /// "change" checks it and sets Password, "status" and "enable" report and turn on the
         /// user's mobile sign-in. Username is a staff user name or the email of a staff member or
         /// a customer with a web password.
@@ -43,6 +44,7 @@ namespace StoreServer.Handlers
                     return Reply("A password reset code was sent to " + Mask(user.Str("Email")) + ".");
                 case "verify":
                 case "verifycode":
+                case "validate":
                     CheckToken(r.Store, key, r.Arg("PasswordToken", "Token"));
                     return Reply("The code is correct.");
                 case "change":

@@ -166,12 +166,17 @@ namespace StoreServer.Handlers
                 var lines = Objects(t["Lines"]).ToList();
                 var first = lines.Count == 0 ? "" : Ledger.LineText(r.Store, lines[0]) + (lines.Count > 1 ? $" and {lines.Count - 1} more" : "");
                 var desc = t.Str("Type") == "SVC" ? $"Service: {t.Str("Item")} ({t.Str("Status")})" : $"{Ledger.TypeNames.GetValueOrDefault(t.Str("Type"))}: {first}";
-                return new JsonObject
+                var record = new JsonObject
                 {
                     ["Date"] = t.Date("Date").Iso(), ["DateStr"] = t.Date("Date").ToString("MM/dd/yyyy"), ["Ref"] = t.Str("Ref"), ["Desc"] = desc,
-                    ["Amount"] = sums.Balance, ["OrigAmount"] = sums.Total, ["Late"] = Ledger.IsLate(t, sums, today), ["RefType"] = t.Str("Type"),
-                    ["EstReceivedDate"] = t.Str("EstReceived") == null ? null : t.Date("EstReceived").Iso()
+                    ["Amount"] = sums.Balance, ["OrigAmount"] = sums.Total, ["Late"] = Ledger.IsLate(t, sums, today), ["RefType"] = t.Str("Type")
                 };
+                if (t.Str("EstReceived") != null)
+                {
+                    // A DateTime on the app's side: left out rather than sent as null.
+                    record["EstReceivedDate"] = t.Date("EstReceived").Iso();
+                }
+                return record;
             });
             var rentals = r.Store.List("Contracts").Where(c => c.Str("Acct") == acct).Select(c =>
             {
@@ -229,7 +234,7 @@ namespace StoreServer.Handlers
                 return (JsonNode)new JsonObject
                 {
                     ["BeginDate"] = start.Iso(), ["EndDate"] = (f.Returned ? c.Date("Returned") : start.AddMonths((int)c.Num("Term"))).Iso(),
-                    ["Cat"] = unit?.Item["Category"]?.DeepClone(), ["Sub"] = unit?.Item["Sub"]?.DeepClone(), ["Description"] = i.Str("Desc") ?? unit?.Item.Str("Description"),
+                    ["Cat"] = (long)(unit?.Item.Num("Category") ?? 0), ["Sub"] = (long)(unit?.Item.Num("Sub") ?? 0), ["Description"] = i.Str("Desc") ?? unit?.Item.Str("Description"),
                     ["InvType"] = unit?.Item.Str("InvType") ?? "S", ["Mfg"] = unit?.Item.Str("Mfg"), ["Qty"] = 1, ["OurPrice"] = c.Num("Price"), ["Total"] = c.Num("Price"),
                     ["Sku"] = i.Str("Sku"), ["Serial"] = i.Str("Serial"), ["Notes"] = "", ["Discount"] = 0
                 };
