@@ -26,6 +26,11 @@ namespace StoreServer
             var calls = new Calls();
             SecurityCalls.Register(calls);
             StoreInfoCalls.Register(calls);
+            InfoCalls.Register(calls);
+            AccountCalls.Register(calls);
+            InventoryCalls.Register(calls);
+            CustomerCalls.Register(calls);
+            PrintingCalls.Register(calls);
 
             builder.Services.AddSingleton(store);
             builder.Services.AddSingleton(calls);
