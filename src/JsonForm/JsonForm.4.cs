@@ -1,6 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.JsonForm.Controls;
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using SignaturePad.Forms;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.ComboBox;

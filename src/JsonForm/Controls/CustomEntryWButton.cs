@@ -1,5 +1,6 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;
 using Xamarin.Forms;

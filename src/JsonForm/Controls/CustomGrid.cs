@@ -1,4 +1,5 @@
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;
 using Xamarin.Forms;

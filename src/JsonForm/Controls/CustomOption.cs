@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
 using Xamarin.Forms;
 
