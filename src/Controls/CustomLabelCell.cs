@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.TizenSpecific;
 namespace ZendaDex.Core.Controls
 {
     public class CustomLabelCell : ViewCell

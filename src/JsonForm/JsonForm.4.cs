@@ -186,7 +186,7 @@ namespace ZendaDex.Core.JsonForm
 
             // The update-defaults switch exists only on edit screens; on add screens no extra
             // element is inserted and the dropdown handler below also does nothing.
-            if (Services.AddCustomer.IsEdit)
+            if (IOC.Services.AddCustomer.IsEdit)
             {
                 var cdfSelect = section.elements.FirstOrDefault(o => o.id == "AE_CDFSELECT");
                 if (cdfSelect != null)
@@ -350,8 +350,8 @@ namespace ZendaDex.Core.JsonForm
         private void Picker_SelectionChanged(object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)
         {
             var dropDown = (CustomDropDown)sender;
-            string defaultday = Services.AddCustomer.DefaultCusDefault;
-            if (dropDown.ID == "AE_CDFSELECT" && Services.AddCustomer.IsEdit && dropDown.Text != defaultday)
+            string defaultday = IOC.Services.AddCustomer.DefaultCusDefault;
+            if (dropDown.ID == "AE_CDFSELECT" && IOC.Services.AddCustomer.IsEdit && dropDown.Text != defaultday)
             {
                 // Elements is searched as key/value pairs, so a missing key yields a default pair
                 // whose Value is null rather than throwing.

@@ -46,7 +46,7 @@ namespace ZendaDex.Core.JsonForm
             AutoElements.Clear();
         }
 
-        public object AddElement<T>(ICustomControl<T> element)
+        public dynamic AddElement<T>(ICustomControl<T> element)
         {
             if (!string.IsNullOrEmpty(element.ID) && !Elements.ContainsKey(element.ID))
             {

@@ -99,7 +99,7 @@ namespace ZendaDex.Core.JsonForm.Controls
             // the value set just above.
             if (disabledConvergeControls.Contains(element.id))
             {
-                SetBinding(IsEnabledProperty, "disabled");
+                this.SetBinding(IsEnabledProperty, "disabled");
             }
             return this;
         }

@@ -145,7 +145,7 @@ namespace ZendaDex.Core.JsonForm.Controls
             if (text.IsEmpty()) return;
             try
             {
-                var dl = IOC.Services.DriversLicense.Parse(text);
+                var dl = IOC.Services.DriversLicense.Parse(text, IdParser.Validation.Strict);
                 if (dl != null)
                 {
                     var driversInfo = IOC.Services.DriversLicense.GetDriversMap();
@@ -188,7 +188,7 @@ namespace ZendaDex.Core.JsonForm.Controls
                 {
                     try
                     {
-                        var dl = IOC.Services.DriversLicense.Parse(code);
+                        var dl = IOC.Services.DriversLicense.Parse(code, IdParser.Validation.Strict);
                         if (dl != null)
                         {
                             var driversInfo = IOC.Services.DriversLicense.GetDriversMap();
