@@ -1,4 +1,5 @@
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
 using System;
 using System.Collections.Generic;
@@ -98,7 +99,7 @@ namespace ZendaDex.Core.JsonForm.Controls
             // the value set just above.
             if (disabledConvergeControls.Contains(element.id))
             {
-                SetBinding(IsEnabledProperty, "disabled");
+                this.SetBinding(IsEnabledProperty, "disabled");
             }
             return this;
         }

@@ -1,5 +1,6 @@
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.JsonForm.Models;
+using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -144,7 +145,7 @@ namespace ZendaDex.Core.JsonForm.Controls
             if (text.IsEmpty()) return;
             try
             {
-                var dl = IOC.Services.DriversLicense.Parse(text);
+                var dl = IOC.Services.DriversLicense.Parse(text, IdParser.Validation.Strict);
                 if (dl != null)
                 {
                     var driversInfo = IOC.Services.DriversLicense.GetDriversMap();
@@ -187,7 +188,7 @@ namespace ZendaDex.Core.JsonForm.Controls
                 {
                     try
                     {
-                        var dl = IOC.Services.DriversLicense.Parse(code);
+                        var dl = IOC.Services.DriversLicense.Parse(code, IdParser.Validation.Strict);
                         if (dl != null)
                         {
                             var driversInfo = IOC.Services.DriversLicense.GetDriversMap();
