@@ -192,7 +192,7 @@ namespace StoreServer
         }
 
         /// <summary>
-        /// Query parameters, then the JSON body's fields over them.
+        /// Query parameters, then the JSON body's (or a posted form's) fields over them.
         /// </summary>
         private static async Task<JsonObject> ReadArgs(HttpRequest http)
         {
@@ -201,6 +201,16 @@ namespace StoreServer
             foreach (var q in http.Query)
             {
                 args[q.Key] = q.Value.ToString();
+            }
+
+            if (http.HasFormContentType)
+            {
+                // A web page's form (the card page) posts its fields this way.
+                foreach (var field in await http.ReadFormAsync())
+                {
+                    args[field.Key] = field.Value.ToString();
+                }
+                return args;
             }
 
             var text = await new StreamReader(http.Body).ReadToEndAsync();

@@ -1,5 +1,6 @@
 // Stands in for the store system's sums behind receipts, customer history and rental contracts:
-// sale totals (price x quantity less discounts plus the location's tax) and a contract's
+// sale totals (price x quantity less discounts plus the tax of the sale's tax authority, its
+// location's by default) and a contract's
 // amounts due and payoff on a given day.
 using System.Text.Json.Nodes;
 
@@ -16,7 +17,8 @@ namespace StoreServer
 
         public static readonly Dictionary<string, string> TypeNames = new Dictionary<string, string>
         {
-            ["INV"] = "Invoice", ["ORD"] = "Order", ["STR"] = "Short Term Rental", ["SVC"] = "Service Ticket", ["RNT"] = "Rental Contract"
+            ["INV"] = "Invoice", ["ORD"] = "Order", ["STR"] = "Short Term Rental", ["SVC"] = "Service Ticket", ["RNT"] = "Rental Contract",
+            ["PRP"] = "Proposal", ["APR"] = "Approval", ["LNR"] = "Loaner", ["SUS"] = "Suspended Sale", ["LRT"] = "Loaner Return"
         };
 
         public static decimal LineAmount(JsonNode line)
@@ -28,11 +30,19 @@ namespace StoreServer
         {
             var lines = tx["Lines"] as JsonArray ?? new JsonArray();
             var sub = lines.Sum(LineAmount);
-            var rate = store.TaxRate(store.Find("Locations", "Id", tx.Str("Loc")));
+            var rate = Authority(store, tx).Num("Rate");
             var tax = Math.Round(sub * rate, 2, MidpointRounding.AwayFromZero);
             var deposits = (tx["Deposits"] as JsonArray ?? new JsonArray()).Sum(d => d.Num("Amount"));
             var paid = tx.Num("Paid") + deposits;
             return new Totals(sub, rate, tax, sub + tax, paid, sub + tax - paid);
+        }
+
+        /// <summary>
+        /// The tax authority of a transaction: the one it was taxed by, else its location's.
+        /// </summary>
+        public static JsonObject Authority(Store store, JsonObject tx)
+        {
+            return store.Find("TaxAuthorities", "Id", tx.Str("TaxId") ?? store.Find("Locations", "Id", tx.Str("Loc")).Str("TaxAuthorityId"));
         }
 
         /// <summary>

@@ -31,6 +31,9 @@ namespace StoreServer
             InventoryCalls.Register(calls);
             CustomerCalls.Register(calls);
             PrintingCalls.Register(calls);
+            SalesCalls.Register(calls);
+            PaymentCalls.Register(calls);
+            RentalCalls.Register(calls);
 
             builder.Services.AddSingleton(store);
             builder.Services.AddSingleton(calls);

@@ -348,7 +348,7 @@ namespace StoreServer.Handlers
         /// <summary>
         /// FormInputList as field id (upper case) to value.
         /// </summary>
-        private static Dictionary<string, string> Inputs(Request r)
+        public static Dictionary<string, string> Inputs(Request r)
         {
             var inputs = new Dictionary<string, string>();
             foreach (var input in r.List("FormInputList").OfType<JsonObject>())
@@ -425,7 +425,7 @@ namespace StoreServer.Handlers
         /// Copies the form's fields (AE_CUSNAME, AE_CUSADDRESS, ...; the drop-downs by their
         /// shown text) into the customer; other fields are kept under Fields.
         /// </summary>
-        private static void Apply(Store store, JsonObject c, Dictionary<string, string> inputs)
+        public static void Apply(Store store, JsonObject c, Dictionary<string, string> inputs)
         {
             var map = new Dictionary<string, string>
             {

@@ -79,7 +79,7 @@ namespace StoreServer.Handlers
             return unit ?? throw Request.Fail("Item Not Found.", "ItemNotFound");
         }
 
-        private static JsonObject LocEntry(JsonObject sku, long loc)
+        public static JsonObject LocEntry(JsonObject sku, long loc)
         {
             return Objects(sku["Locs"]).FirstOrDefault(l => (long)l.Num("Loc") == loc);
         }
@@ -87,7 +87,7 @@ namespace StoreServer.Handlers
         /// <summary>
         /// A price of a SKU at a location (the location's own price, else the SKU's), or of a serial.
         /// </summary>
-        private static decimal? Price(JsonObject sku, long loc, string field, JsonObject serial = null)
+        public static decimal? Price(JsonObject sku, long loc, string field, JsonObject serial = null)
         {
             var source = new[] { serial, LocEntry(sku, loc), sku }.FirstOrDefault(o => o?[field] != null);
             return source == null ? null : source.Num(field);
@@ -97,7 +97,7 @@ namespace StoreServer.Handlers
         /// On hand (not sold or rented out), out on rent and available at a location (all
         /// locations when loc is 0).
         /// </summary>
-        private static (decimal OnHand, decimal Out) Quantity(JsonObject item, JsonObject sku, long loc)
+        public static (decimal OnHand, decimal Out) Quantity(JsonObject item, JsonObject sku, long loc)
         {
             if (item.Str("InvType") == "S")
             {
@@ -112,7 +112,7 @@ namespace StoreServer.Handlers
             return (attrs as JsonObject ?? new JsonObject()).Select(a => (JsonNode)new JsonObject { ["Name"] = a.Key, ["Value"] = a.Value?.DeepClone() }).ToJsonArray();
         }
 
-        private static JsonObject LocationInfo(JsonObject location)
+        public static JsonObject LocationInfo(JsonObject location)
         {
             return location.Pick("Id", "Desc", "ShortDesc", "Region", "Latitude", "Longitude", "Active");
         }
@@ -653,7 +653,7 @@ namespace StoreServer.Handlers
             return list.Select(b => b.Text()).Where(b => !string.IsNullOrWhiteSpace(b));
         }
 
-        private static JsonObject EnsureLoc(JsonObject sku, long loc)
+        public static JsonObject EnsureLoc(JsonObject sku, long loc)
         {
             var entry = LocEntry(sku, loc);
             if (entry == null)

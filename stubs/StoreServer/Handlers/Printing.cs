@@ -60,10 +60,10 @@ namespace StoreServer.Handlers
         #region [ Receipts ]
 
         /// <summary>
-        /// The receipt of Ref (an invoice, order, short-term rental or service ticket, or a rental
-        /// contract by its Ref or, with CustomerAcct, its number): OutputType PRINT sends it to
-        /// OutputWorkstation, EMAIL mails it to OutputTo, STREAM (default) answers it as PdfStream.
-        /// EmailSubject and EmailBody come with every answer.
+        /// The receipt of Ref (a sale of any kind or a service ticket, a rental contract by its Ref
+        /// or, with CustomerAcct, its number, or an online rental by its WebRef): OutputType PRINT
+        /// sends it to OutputWorkstation, EMAIL mails it to OutputTo, STREAM (default) answers it
+        /// as PdfStream. EmailSubject and EmailBody come with every answer.
         /// </summary>
         private static JsonObject PrintReceipt(Request r)
         {
@@ -71,7 +71,8 @@ namespace StoreServer.Handlers
             var acct = r.Arg("CustomerAcct");
             var tx = r.Store.Find("Transactions", "Ref", reference);
             var contract = tx != null ? null : r.Store.List("Contracts").FirstOrDefault(c => c.Str("Ref").Same(reference) || acct != null && acct != "0" && c.Str("Acct") == acct && c.Str("Sub") == reference);
-            var owner = (tx ?? contract)?.Str("Acct");
+            var online = tx != null || contract != null ? null : r.Store.Find("OnlineContracts", "WebRef", reference);
+            var owner = (tx ?? contract ?? online)?.Str("Acct");
             if (owner == null)
             {
                 throw Request.Fail($"Receipt {reference} was not found.", "ReceiptNotFound");
@@ -81,10 +82,11 @@ namespace StoreServer.Handlers
                 throw Request.Fail($"Receipt {reference} does not belong to account {acct ?? r.Employee.Str("Acct")}.", "WrongAccount");
             }
 
-            var lines = tx != null ? SaleLines(r.Store, tx) : ContractLines(r.Store, contract);
+            var lines = tx != null ? SaleLines(r.Store, tx) : contract != null ? ContractLines(r.Store, contract) : RentalCalls.Lines(r.Store, online);
             var storeName = (r.Store.Find("ApiKeys", "Key", r.Header("APIKey")) ?? r.Store.List("ApiKeys").First(k => k.Flag("Local"))).Str("StoreName");
             lines.Insert(0, storeName.ToUpperInvariant());
-            var title = (tx != null ? Ledger.TypeNames[tx.Str("Type")] : "Rental Contract") + " " + (tx ?? contract).Str("Ref");
+            var title = tx != null ? Ledger.TypeNames.GetValueOrDefault(tx.Str("Type"), "Receipt") + " " + tx.Str("Ref")
+                : contract != null ? "Rental Contract " + contract.Str("Ref") : "Rental Agreement " + online.Str("WebRef");
             var result = new JsonObject
             {
                 ["EmailSubject"] = $"{storeName}: {title}",
@@ -141,13 +143,13 @@ namespace StoreServer.Handlers
             return new List<string>
             {
                 $"{location.Str("Desc")} ({location.Str("ShortDesc")})", title.ToUpperInvariant(), $"Date: {date:MM/dd/yyyy HH:mm}",
-                $"Customer: {customer.Str("Name")} ({source.Str("Acct")})", new string('-', 40)
+                customer == null ? "Customer: cash sale" : $"Customer: {customer.Str("Name")} ({source.Str("Acct")})", new string('-', 40)
             };
         }
 
         private static List<string> SaleLines(Store store, JsonObject tx)
         {
-            var lines = Head(store, tx, Ledger.TypeNames[tx.Str("Type")] + " " + tx.Str("Ref"), tx.Date("Date"));
+            var lines = Head(store, tx, Ledger.TypeNames.GetValueOrDefault(tx.Str("Type"), "Receipt") + " " + tx.Str("Ref"), tx.Date("Date"));
             if (tx.Str("Item") != null)
             {
                 lines.Insert(lines.Count - 1, $"Item: {tx.Str("Item")} - {tx.Str("Status")}");
@@ -173,7 +175,7 @@ namespace StoreServer.Handlers
                 }
             }
             var sums = Ledger.Sum(store, tx);
-            var tax = store.Find("TaxAuthorities", "Id", store.Find("Locations", "Id", tx.Str("Loc")).Str("TaxAuthorityId"));
+            var tax = Ledger.Authority(store, tx);
             lines.AddRange(new[]
             {
                 new string('-', 40), Row("Subtotal", Money(sums.Sub)), Row($"Tax {tax.Str("Desc")} {sums.Rate * 100:0.##}%", Money(sums.Tax)),
