@@ -57,6 +57,14 @@ namespace StoreServer
             return null;
         }
 
+        /// <summary>
+        /// The first of the named arguments that is present, read as a date (null when none is).
+        /// </summary>
+        public DateTime? Date(params string[] names)
+        {
+            return names.Where(n => !string.IsNullOrWhiteSpace(Args.Str(n))).Select(n => (DateTime?)Args.Date(n)).FirstOrDefault();
+        }
+
         public long Long(params string[] names)
         {
             return (long)(Num(names) ?? 0m);

@@ -1,7 +1,6 @@
 // Stands in for the store system's sums behind receipts, customer history and rental contracts:
 // sale totals (price x quantity less discounts plus the tax of the sale's tax authority, its
-// location's by default) and a contract's
-// amounts due and payoff on a given day.
+// location's by default) and a contract's amounts due and payoff on a given day.
 using System.Text.Json.Nodes;
 
 namespace StoreServer

@@ -34,6 +34,11 @@ namespace StoreServer
             SalesCalls.Register(calls);
             PaymentCalls.Register(calls);
             RentalCalls.Register(calls);
+            TransferCalls.Register(calls);
+            ReportCalls.Register(calls);
+            ContactCalls.Register(calls);
+            ServiceCalls.Register(calls);
+            StaffCalls.Register(calls);
 
             builder.Services.AddSingleton(store);
             builder.Services.AddSingleton(calls);

@@ -1,7 +1,7 @@
 // Stands in for the store REST server's customer calls: SearchCustomers, MatchCustomer,
-// GetCustomerHistory, ContractFullDetails, ServiceTicketFullDetails, MobileLayout, AddCustomer
-// and UpdateCustomer, as the customer search, history, contract and add/edit customer screens
-// use them.
+// GetCustomerHistory, ContractFullDetails, ServiceTicketFullDetails, CustomerInfo, MobileLayout,
+// AddCustomer and UpdateCustomer, as the customer search, history, contract, service and
+// add/edit customer screens use them.
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
@@ -16,6 +16,7 @@ namespace StoreServer.Handlers
                  .Add("GET GetCustomerHistory", GetCustomerHistory)
                  .Add("GET ContractFullDetails", ContractFullDetails)
                  .Add("GET ServiceTicketFullDetails", ServiceTicketFullDetails)
+                 .Add("GET CustomerInfo", CustomerInfo)
                  .Add("GET MobileLayout", MobileLayout)
                  .Add("POST AddCustomer", AddCustomer)
                  .Add("POST UpdateCustomer", UpdateCustomer);
@@ -130,6 +131,15 @@ namespace StoreServer.Handlers
                 ["TotalRecords"] = hits.Count,
                 ["Customers"] = page.Select(h => (JsonNode)Record(r.Store, h.Customer, details, h.On)).ToJsonArray()
             };
+        }
+
+        /// <summary>
+        /// One customer (Acct) with the account's details.
+        /// </summary>
+        private static JsonObject CustomerInfo(Request r)
+        {
+            var acct = r.Arg("Acct") ?? throw Request.Fail("Please pick a customer.", "MissingAcct");
+            return new JsonObject { ["Customer"] = Record(r.Store, Customer(r, acct), true) };
         }
 
         /// <summary>
@@ -268,7 +278,8 @@ namespace StoreServer.Handlers
         }
 
         /// <summary>
-        /// The account's service tickets (Ref narrows to one) with their services and deposits.
+        /// The account's service tickets (Ref narrows to one) with their services (time, timers)
+        /// and deposits.
         /// </summary>
         private static JsonObject ServiceTicketFullDetails(Request r)
         {
@@ -281,7 +292,7 @@ namespace StoreServer.Handlers
             var tickets = r.Store.List("Transactions").Where(t => t.Str("Type") == "SVC" && (acct == null || t.Str("Acct") == acct) && (reference == null || t.Str("Ref") == reference)).ToList();
             if (reference != null && tickets.Count == 0)
             {
-                throw Request.Fail($"Service ticket {reference} was not found.", "TicketNotFound");
+                throw Request.Fail("Service ticket does not exist.", "TicketNotFound", new JsonObject { ["Tickets"] = new JsonArray() });
             }
             foreach (var t in tickets)
             {
@@ -295,17 +306,20 @@ namespace StoreServer.Handlers
                     var n = 0;
                     return (JsonNode)new JsonObject
                     {
-                        ["RefNumber"] = t.Str("Ref"), ["Acct"] = (long)t.Num("Acct"), ["BillToCustomerAcct"] = (long)t.Num("Acct"), ["Status"] = t.Str("Status"),
+                        ["RefNumber"] = t.Str("Ref"), ["Acct"] = (long)t.Num("Acct"), ["BillToCustomerAcct"] = (long)t.Num("Acct"), ["SoldToCustomerAcct"] = (long)t.Num("Acct"),
+                        ["Status"] = t.Str("Status"), ["Invoiced"] = t.Flag("Invoiced"), ["Item"] = t.Str("Serial") ?? t.Str("Item"), ["ItemDescription"] = t.Str("Item"),
                         ["ItemDetails"] = t.Str("Item"), ["TicketDate"] = t.Date("Date").ToString("MM/dd/yyyy"), ["Timestamp"] = t.Date("Date").Iso(),
                         ["Amount"] = sums.Balance, ["OrigAmount"] = sums.Total, ["Tax"] = sums.Tax, ["Notes"] = t.Str("Notes") ?? "",
                         ["Location"] = r.Store.Find("Locations", "Id", t.Str("Loc")).Str("ShortDesc"),
                         ["Deposits"] = Objects(t["Deposits"]).Select(d => (JsonNode)new JsonObject { ["OriginalAmount"] = d.Num("Amount"), ["Amount"] = d.Num("Amount"), ["RefNumber"] = d.Str("Ref") }).ToJsonArray(),
                         ["Services"] = Objects(t["Lines"]).Select(l => (JsonNode)new JsonObject
                         {
-                            ["Id"] = (long)t.Num("Ref") * 10 + ++n, ["Description"] = l.Str("Desc"), ["Quantity"] = l.Num("Qty"), ["Rate"] = l.Num("Price"),
+                            ["Id"] = ServiceCalls.ServiceId(t, n++), ["Description"] = l.Str("Desc"), ["Quantity"] = l.Num("Qty"), ["Rate"] = l.Num("Price"),
                             ["Discount"] = l.Num("Discount"), ["Total"] = Ledger.LineAmount(l), ["Completed"] = l.Str("Completed") != null,
                             ["CompletedDate"] = l.Date("Completed").Iso(), ["DateCompleted"] = l.Str("Completed") == null ? "" : l.Date("Completed").ToString("MM/dd/yyyy"),
-                            ["Technician"] = l.Str("Technician"), ["Notes"] = l.Str("Notes") ?? "", ["Category"] = 90, ["CategoryDescription"] = "Repair Labor"
+                            ["Technician"] = l.Str("Technician"), ["Notes"] = l.Str("Notes") ?? "", ["Category"] = 90, ["CategoryDescription"] = "Repair Labor",
+                            ["Time"] = l.Num("Time"), ["TotalTime"] = l.Num("Time"), ["TimerActive"] = l.Str("TimerStart") != null,
+                            ["TimerStartTime"] = l.Str("TimerStart") == null ? null : l.Date("TimerStart").Iso()
                         }).ToJsonArray()
                     };
                 }).ToJsonArray()

@@ -44,7 +44,7 @@ namespace StoreServer.Handlers
         /// <summary>
         /// The listening workstation numbered OutputWorkstation.
         /// </summary>
-        private static JsonObject Listener(Request r)
+        public static JsonObject Listener(Request r)
         {
             var number = r.Arg("OutputWorkstation") ?? throw Request.Fail("Please select a workstation.", "MissingWorkstation");
             var station = r.Store.Find("Workstations", "UserNumber", number) ?? throw Request.Fail($"Workstation {number} does not exist.", "UnknownWorkstation");
