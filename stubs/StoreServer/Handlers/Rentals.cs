@@ -925,7 +925,7 @@ namespace StoreServer.Handlers
             var after = r.Store.Data["ScheduledReturnOptions"]?["AfterReturn"]?.DeepClone();
             foreach (var (contract, scheduled) in found)
             {
-                scheduled["Status"] = after;
+                scheduled["Status"] = after?.DeepClone();
                 scheduled["Returned"] = DateTime.Today.ToString("yyyy-MM-dd");
                 scheduled["MobileReturned"] = true;
                 contract["Returned"] = DateTime.Today.ToString("yyyy-MM-dd");

@@ -558,7 +558,7 @@ namespace StoreServer.Handlers
             var items = LoanerLines(r.Store, acct).Where(x => x.Line.Num("Returned") < x.Line.Num("Qty")).Select(x => (JsonNode)new JsonObject
             {
                 ["Id"] = x.Id, ["Date"] = x.Tx.Date("Date").Iso(), ["RefNumber"] = x.Tx.Str("Ref"), ["Quantity"] = x.Line.Num("Qty") - x.Line.Num("Returned"),
-                ["Item"] = x.Line.Str("Serial") ?? x.Line.Str("Sku"), ["Description"] = Ledger.LineText(r.Store, x.Line), ["Price"] = x.Line.Num("Price"), ["IsReturned"] = false
+                ["Item"] = x.Line.Str("Serial") ?? x.Line.Str("Sku"), ["Description"] = x.Line.Str("Desc") ?? Stock.Resolve(r.Store, x.Line)?.Item.Str("Description"), ["Price"] = x.Line.Num("Price"), ["IsReturned"] = false
             });
             return new JsonObject { ["Items"] = items.ToJsonArray() };
         }
