@@ -178,6 +178,19 @@ namespace StoreServer.Handlers
         /// </summary>
         private static JsonObject DashboardReport(Request r)
         {
+            try
+            {
+                return Chart(r);
+            }
+            catch (CallError e) when (e.Data == null)
+            {
+                // The app reads ReportItems even from an error answer.
+                throw Request.Fail(e.Message, e.Code, new JsonObject { ["ReportItems"] = new JsonArray() });
+            }
+        }
+
+        private static JsonObject Chart(Request r)
+        {
             JsonObject report;
             DateTime from, to;
             if (r.Long("ReportPrefId") > 0)

@@ -550,10 +550,12 @@ namespace StoreServer.Handlers
         /// </summary>
         private static JsonObject GetLoaners(Request r)
         {
-            var acct = r.Arg("CustomerAccount", "Acct") ?? throw Request.Fail("Please select a customer.", "MissingAcct");
+            // The app reads Items even from an error answer.
+            var none = new JsonObject { ["Items"] = new JsonArray() };
+            var acct = r.Arg("CustomerAccount", "Acct") ?? throw Request.Fail("Please select a customer.", "MissingAcct", none);
             if (r.Store.Find("Customers", "Acct", acct) == null)
             {
-                throw Request.Fail($"Customer {acct} was not found.", "CustomerNotFound");
+                throw Request.Fail($"Customer {acct} was not found.", "CustomerNotFound", none);
             }
             var items = LoanerLines(r.Store, acct).Where(x => x.Line.Num("Returned") < x.Line.Num("Qty")).Select(x => (JsonNode)new JsonObject
             {
