@@ -234,6 +234,22 @@ namespace StoreServer.Handlers
 
         private static JsonObject Contract(Store store, JsonObject c, DateTime day)
         {
+            var result = ContractFields(store, c, day);
+            // The open scheduled return of the contract, if any (its date is left out otherwise).
+            var scheduled = store.List("ScheduledReturns").FirstOrDefault(s => s.Str("Acct") == c.Str("Acct") && s.Str("Sub") == c.Str("Sub") && s.Str("Returned") == null);
+            if (scheduled != null)
+            {
+                var choices = store.Data["ScheduledReturnOptions"];
+                result["Rnt_scheduledreturnoption"] = Objects(choices?["Options"]).FirstOrDefault(o => o.Str("Id") == scheduled.Str("Option")).Str("Description");
+                result["Rnt_scheduledreturnstatus"] = Objects(choices?["Statuses"]).FirstOrDefault(o => o.Str("Id") == scheduled.Str("Status")).Str("Description");
+                result["Rnt_scheduledreturnnotes"] = scheduled.Str("Notes") ?? "";
+                result["Rnt_scheduledreturndate"] = scheduled.Date("Date").Iso();
+            }
+            return result;
+        }
+
+        private static JsonObject ContractFields(Store store, JsonObject c, DateTime day)
+        {
             var f = Ledger.Figure(store, c, day);
             var start = c.Date("Start");
             var location = store.Find("Locations", "Id", c.Str("Loc"));

@@ -865,7 +865,8 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Schedules the return of an open contract (Acct, Sub) on ReturnDate with OptionId,
-        /// StatusId and ReturnNotes; a contract has one open scheduled return at a time.
+        /// StatusId and ReturnNotes; a contract has one open scheduled return at a time, so one
+        /// already open is changed instead.
         /// </summary>
         private static JsonObject PostReturn(Request r)
         {
@@ -875,10 +876,7 @@ namespace StoreServer.Handlers
             {
                 throw Request.Fail($"No active contract found for {acct}-{sub}.", "ContractNotFound");
             }
-            if (r.Store.List("ScheduledReturns").FirstOrDefault(s => s.Str("Acct") == acct && s.Str("Sub") == sub && s.Str("Returned") == null) is JsonObject open)
-            {
-                throw Request.Fail($"Contract {acct}-{sub} already has scheduled return {open.Str("Ref")}.", "AlreadyScheduled");
-            }
+            var open = r.Store.List("ScheduledReturns").FirstOrDefault(s => s.Str("Acct") == acct && s.Str("Sub") == sub && s.Str("Returned") == null);
             if (ReturnChoice(r.Store, "Options", r.Arg("OptionId")) == null)
             {
                 throw Request.Fail("Please choose a return option.", "BadOption");
@@ -892,13 +890,20 @@ namespace StoreServer.Handlers
             {
                 throw Request.Fail("Please choose a return date from today on.", "BadDate");
             }
-            var reference = r.Store.NextId("ScheduledReturns", "Ref", 81001).ToString();
-            r.Store.Array("ScheduledReturns").Add(new JsonObject
+            if (open == null)
             {
-                ["Ref"] = reference, ["Acct"] = contract["Acct"]?.DeepClone(), ["Sub"] = contract["Sub"]?.DeepClone(), ["Option"] = long.Parse(r.Arg("OptionId")),
-                ["Status"] = long.Parse(r.Arg("StatusId")), ["Date"] = date.ToString("yyyy-MM-dd"), ["Notes"] = r.Arg("ReturnNotes"), ["LanId"] = r.Employee.Str("UserName")
-            });
-            return new JsonObject { ["Ref"] = reference };
+                open = new JsonObject
+                {
+                    ["Ref"] = r.Store.NextId("ScheduledReturns", "Ref", 81001).ToString(), ["Acct"] = contract["Acct"]?.DeepClone(), ["Sub"] = contract["Sub"]?.DeepClone()
+                };
+                r.Store.Array("ScheduledReturns").Add(open);
+            }
+            open["Option"] = long.Parse(r.Arg("OptionId"));
+            open["Status"] = long.Parse(r.Arg("StatusId"));
+            open["Date"] = date.ToString("yyyy-MM-dd");
+            open["Notes"] = r.Arg("ReturnNotes");
+            open["LanId"] = r.Employee.Str("UserName");
+            return new JsonObject { ["Ref"] = open.Str("Ref") };
         }
 
         /// <summary>
