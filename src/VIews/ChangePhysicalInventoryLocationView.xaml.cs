@@ -11,7 +11,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ZendaDex.Core.Views
 {
-    public partial class ChangePhysicalInventoryLocationView : ChangeTaxAuthorityViewBase
+    public partial class ChangePhysicalInventoryLocationView : ChangePhysicalInventoryLocationViewBase
     {
         private LocationInfo selectedLocation;
         public ChangePhysicalInventoryLocationView()

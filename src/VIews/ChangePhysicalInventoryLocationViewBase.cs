@@ -16,7 +16,7 @@ namespace ZendaDex.Core.Views
     /// </summary>
     public class ChangePhysicalInventoryLocationViewBase : BaseContentPage<ChangePhysicalInventoryLocationViewModel>
     {
-        public ChangePhysicalInventoryLocationViewBase() : base(null)
+        public ChangePhysicalInventoryLocationViewBase() : base()
         {
 
         }

@@ -41,5 +41,13 @@ namespace ZendaDex.Core.Views
     public class DashboardWFContentsViewBase : BaseContentPage<DashboardWFContentsViewModel>
     {
         public DashboardWFContentsViewBase(IAppServices service) : base(service) { }
+
+        /// <summary>
+        /// Refreshes the count of open store-to-store transfers shown on the page.
+        /// </summary>
+        protected void UpdatePendingTransfersCountView()
+        {
+            ViewModel.UpdatePendingTransfersCount();
+        }
     }
 }

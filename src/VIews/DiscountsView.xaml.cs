@@ -7,18 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace ZendaDex.Core.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-	public abstract class DiscountsViewBase : ViewBase<PointOfSaleViewModels>
-	{
-		protected DiscountsViewBase()
-		{
-		}
-
-		protected DiscountsViewBase(IAppServices services) : base(services)
-		{
-		}
-
-	}
-
 	public partial class DiscountsView : DiscountsViewBase
 	{
 		DiscountModeModel selectedDiscountMode;

@@ -63,7 +63,7 @@ namespace ZendaDex.Core.Views
         void KeyboardBtn_Clicked(object sender, EventArgs e)
         {
             // Set before popping, so the page underneath can tell that manual entry was requested.
-            this.Services.PointOfSale.KeyboardClicked = true;
+            this.Services.PhysicalInventory.KeyboardClicked = true;
             this.Navigation.PopAsync();
         }
 

@@ -144,7 +144,7 @@ namespace ZendaDex.Core.Views
             
             if (Services.PointOfSale.BlanketDiscountAvailable)
             {
-                ViewModel.BlanketDiscount = Services.PointOfSale.DiscountPercentage;
+                ViewModel.BlanketDiscount = Services.PointOfSale.BlanketDiscount;
                 ViewModel.ApplyBlanketDiscount();
             }
 

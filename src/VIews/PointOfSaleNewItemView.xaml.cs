@@ -2,6 +2,7 @@ using System;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
+using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;
 using Xamarin.Forms;
 using SelectionChangedEventArgs = Syncfusion.XForms.ComboBox.SelectionChangedEventArgs;

@@ -55,8 +55,8 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public PointOfSaleCardPaymentViewModel(IAppServices services, dynamic data) : base(services)
         {
-            WebRef = (string)data.WebRef;
-            BaseUrl = (string)data.BaseUrl;
+            WebRef = data is System.Tuple<string, string, string> page ? page.Item3 : null;
+            BaseUrl = (string)data.Item2;
             Content = this.Services.PointOfSale.HTMLcontent;
             ItemsWithDiscount = this.Services.PointOfSale.ItemsWithDiscount;
         }
@@ -92,7 +92,7 @@ namespace ZendaDex.Core.ViewModels
             IsLoading = true;
 
             SubmitPOSTransaction body;
-            // Three request shapes: "Proposal" sends the "PROPSAL" mode string, any other
+            // Three request shapes: "Proposal" sends the "PROPOSAL" mode string, any other
             // non-empty mode sends "APPROVAL" with the deposit, and an empty mode sends no mode
             // and no deposit.
             if (!Utils.IsEmpty(this.Services.PointOfSale.SelectedMode))
@@ -110,7 +110,7 @@ namespace ZendaDex.Core.ViewModels
                         CardExpiration = transaction.CardExpiration,
                         TokenPk = null,
                         SaveCard = save,
-                        TransactionMode = "PROPSAL",
+                        TransactionMode = "PROPOSAL",
                         Notes = Services.PointOfSale.Notes,
                         OnlineContractRef = Services.ContractFulfillment.CurrentContract?.Ref
                     };

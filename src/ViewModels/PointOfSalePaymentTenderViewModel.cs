@@ -20,7 +20,6 @@ using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using SubmitPOSTransaction = ZendaDex.Core.AIMSiRestClient.RestRequestModels.SubmitPOSTransaction;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using static ZendaDex.Core.AIMSiRestClient.RestResponseModels.CategoryListingResponse;
-using PageOrientation = ZendaDex.Core.JsonForm.Models.PageOrientation;
 
 #endregion
 
@@ -143,7 +142,7 @@ namespace ZendaDex.Core.ViewModels
         public StackLayout formStackLayout;
         public RangeObservableCollection<CategoryInfo> PayCatList;
 
-        public JsonForm jsonForm;
+        public Core.JsonForm.JsonForm jsonForm;
         public Form formModel;
         public long? TaxAuthorityId;
 
@@ -314,8 +313,8 @@ namespace ZendaDex.Core.ViewModels
                 }
             }
 
-            // The Suspend button is added when HasAccess returns true for HideSuspend.
-            if (IOC.Services.AccessList.HasAccess(AccessControlListEnums.HideSuspend))
+            // The Suspend button is added unless the user has the HideSuspend right.
+            if (!IOC.Services.AccessList.HasAccess(AccessControlListEnums.HideSuspend))
             {
                 Button SuspendBtn = new Button
                 {

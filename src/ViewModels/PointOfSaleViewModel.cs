@@ -271,7 +271,7 @@ namespace ZendaDex.Core.ViewModels
                     break;
                 case "Search Inventory":
                     Services.SearchInventory.FromSearchInventory = false;
-                    Services.Navigation.Push<SearchInventoryAdvancedSearchViewModel>(new { FromSearchInventory = false, PreviousPage = "Point Of Sale" });
+                    Services.Navigation.Push<SearchInventoryAdvancedSearchViewModel>(new { FromSearchInventory = false, TakeToStr = "Point Of Sale" });
                     break;
                 case "Change Location/Tax Authority":
                     Services.Navigation.Push<ChangeTaxAuthorityViewModel>();
@@ -309,7 +309,7 @@ namespace ZendaDex.Core.ViewModels
                 POSItems.Clear();
                 // This can be the same collection as POSItems (see RefreshList), in which case
                 // clearing it twice is harmless.
-                Services.PointOfSale.POSItems.Clear();
+                Services.PointOfSale.POSItems?.Clear();
                 Services.PointOfSale.Customer = null;
                 CustomerName = "Cash Sale";
                 ShowSelectCustomer = true;
@@ -704,7 +704,7 @@ namespace ZendaDex.Core.ViewModels
                         // plain line with a null Serial.
                         if (inventoryLookupModel.Serial == null && inventoryLookupModel.InventoryType == "S")
                         {
-                            if (Services.PointOfSale.SelectedMode == null || Services.PointOfSale.SelectedMode == "Approval")
+                            if (string.IsNullOrEmpty(Services.PointOfSale.SelectedMode) || Services.PointOfSale.SelectedMode == "Approval")
                             {
                                 IsVisible = false;
                                 PageEnabled = true;
@@ -1175,7 +1175,7 @@ namespace ZendaDex.Core.ViewModels
             }
             // This assumes Services.PointOfSale.POSItems is not null. FinalizeTrans sets it to
             // null on success, so calling this after a sale throws.
-            Services.PointOfSale.POSItems.Clear();
+            Services.PointOfSale.POSItems?.Clear();
             POSItems.Clear();
             ItemsWithDiscount.Clear();
             Services.PointOfSale.TaxTotal = 0;
@@ -1348,12 +1348,10 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.TaxTotal = 0;
                             Services.PointOfSale.POSItems = null;
                             Services.PointOfSale.ItemsWithDiscount = null;
-                            // Customer is cleared before the print call, so the Acct passed to
-                            // PrintUtils.Print below is always null.
-                            Services.PointOfSale.Customer = null;
                             Services.PointOfSale.Notes = "";
 
-                            PrintUtils.Print(response.RefNumber, ContentPage, false, null, Services.PointOfSale.Customer?.Acct);
+                            PrintUtils.Print(response.RefNumber, ContentPage, false, this, Services.PointOfSale.Customer?.Acct);
+                            Services.PointOfSale.Customer = null;
                             EnableFinalize = true;
                             ProcessingTransaction = false;
                         }

@@ -696,6 +696,10 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class PhysicalSpotCheck : StandardRequest
     {
+        public string LocationCode { get; set; }
+        public string BatchName { get; set; }
+        public string ExceptionChoice { get; set; }
+        public List<ScanItem> Items { get; set; }
     }
 
     public class ScanForImport : StandardRequest
