@@ -120,15 +120,15 @@ namespace ZendaDex.Core.Controls
                     new ColumnDefinition {Width = GridLength.Auto},
                 }
             };
-            topGrid.Children.Add(quantityText, column: 0, row: 0);
-            topGrid.Children.Add(skuText, column: 1, row: 0);
-            topGrid.Children.Add(descriptionText, column: 2, row: 0);
-            topGrid.Children.Add(item3p, column: 3, row: 0);
+            topGrid.Children.Add(quantityText, 0, 0);
+            topGrid.Children.Add(skuText, 1, 0);
+            topGrid.Children.Add(descriptionText, 2, 0);
+            topGrid.Children.Add(item3p, 3, 0);
             // Columns 2 and 3 are not declared in ColumnDefinitions, so the grid adds them
             // implicitly with default star width.
-            bottomGrid.Children.Add(priceEachLabel, column: 1, row: 0);
-            bottomGrid.Children.Add(discountLabel, column: 2, row: 0);
-            bottomGrid.Children.Add(priceLabel, column: 3, row: 0);
+            bottomGrid.Children.Add(priceEachLabel, 1, 0);
+            bottomGrid.Children.Add(discountLabel, 2, 0);
+            bottomGrid.Children.Add(priceLabel, 3, 0);
 
             // A single Auto column stacks the detail row above the price row, each 20 units high.
             var box = new Grid
@@ -148,8 +148,8 @@ namespace ZendaDex.Core.Controls
 
             };
 
-            box.Children.Add(topGrid, column: 0, row: 0);
-            box.Children.Add(bottomGrid, column: 0, row: 1);
+            box.Children.Add(topGrid, 0, 0);
+            box.Children.Add(bottomGrid, 0, 1);
 
             View = box;
         }

@@ -189,7 +189,7 @@ namespace ZendaDex.Core.Views
                     ViewList.AddView(
                         ViewList.AddView(ViewList.Create(null), totalsGrid)
                     , ViewModel.formStackLayout)
-                , titleTopMargin: 0
+                , 0
             );
         }
     }
