@@ -35,20 +35,20 @@ namespace ZendaDex.Core.ViewModels
 
         #region [ Methods ]
         /// <summary>
-        /// Sets the counted quantity; zero or less deletes the line.
+        /// Sets the counted quantity; text that is not a whole number is ignored, and zero or less
+        /// deletes the line and closes the page.
         /// </summary>
-        public async void Update(string quantity)
+        public void Update(string quantity)
         {
             if (!int.TryParse(quantity, out int count))
             {
-                await ContentPage.DisplayAlert("Alert!", "Please enter a whole number.", "OK");
                 return;
             }
 
             if (count <= 0)
             {
                 Delete(true);
-                await ContentPage.Navigation.PopAsync();
+                Services.Navigation.Pop();
                 return;
             }
 
