@@ -253,7 +253,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     // This changes the list shared with Services.Dashboard.ReportTypesPref and
                     // repeats on each call, so duplicates build up across selections.
-                    ReportTypesPref.Add(customReportTypesPref);
+                    ReportTypesPref?.Add(customReportTypesPref);
                 }
             }
         }
