@@ -271,7 +271,7 @@ namespace ZendaDex.Core.ViewModels
                     break;
                 case "Search Inventory":
                     Services.SearchInventory.FromSearchInventory = false;
-                    Services.Navigation.Push<SearchInventoryAdvancedSearchViewModel>(new { FromSearchInventory = false, PreviousPage = "Point Of Sale" });
+                    Services.Navigation.Push<SearchInventoryAdvancedSearchViewModel>(new { FromSearchInventory = false, TakeToStr = "Point Of Sale" });
                     break;
                 case "Change Location/Tax Authority":
                     Services.Navigation.Push<ChangeTaxAuthorityViewModel>();
@@ -309,7 +309,7 @@ namespace ZendaDex.Core.ViewModels
                 POSItems.Clear();
                 // This can be the same collection as POSItems (see RefreshList), in which case
                 // clearing it twice is harmless.
-                Services.PointOfSale.POSItems.Clear();
+                Services.PointOfSale.POSItems?.Clear();
                 Services.PointOfSale.Customer = null;
                 CustomerName = "Cash Sale";
                 ShowSelectCustomer = true;
@@ -672,7 +672,7 @@ namespace ZendaDex.Core.ViewModels
             // GetLocationInfo in the constructor sets it only when a cached location matches
             // ClientLocation.
             await InventoryLookupUtils.GetInventoryLookup(scannedItem, Services.PointOfSale.SelectedLocation.ShortDesc,
-                ContentPage, Services.PointOfSale.SelectedMode, (inventoryLookupModel) =>
+                ContentPage, Services.PointOfSale.SelectedMode ?? "", (inventoryLookupModel) =>
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
@@ -704,7 +704,7 @@ namespace ZendaDex.Core.ViewModels
                         // plain line with a null Serial.
                         if (inventoryLookupModel.Serial == null && inventoryLookupModel.InventoryType == "S")
                         {
-                            if (Services.PointOfSale.SelectedMode == null || Services.PointOfSale.SelectedMode == "Approval")
+                            if (string.IsNullOrEmpty(Services.PointOfSale.SelectedMode) || Services.PointOfSale.SelectedMode == "Approval")
                             {
                                 IsVisible = false;
                                 PageEnabled = true;
@@ -862,7 +862,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = item.Discount;
+                scanItem.Discount = (decimal?)item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
@@ -1039,7 +1039,7 @@ namespace ZendaDex.Core.ViewModels
                                 POSItems[i].Price = response.Items[i].Price;
                                 POSItems[i].PriceEach = response.Items[i].PriceEach;
                                 POSItems[i].Discount = response.Items[i].Discount;
-                                ItemsWithDiscount[i].Discount = response.Items[i].Discount;
+                                ItemsWithDiscount[i].Discount = (decimal?)response.Items[i].Discount;
                             }
                             ObservableCollection<POSItem> refreshed = new ObservableCollection<POSItem>();
                             foreach (var item in POSItems)
@@ -1175,7 +1175,7 @@ namespace ZendaDex.Core.ViewModels
             }
             // This assumes Services.PointOfSale.POSItems is not null. FinalizeTrans sets it to
             // null on success, so calling this after a sale throws.
-            Services.PointOfSale.POSItems.Clear();
+            Services.PointOfSale.POSItems?.Clear();
             POSItems.Clear();
             ItemsWithDiscount.Clear();
             Services.PointOfSale.TaxTotal = 0;
@@ -1227,7 +1227,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = item.Discount;
+                scanItem.Discount = (decimal?)item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
@@ -1348,12 +1348,10 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.TaxTotal = 0;
                             Services.PointOfSale.POSItems = null;
                             Services.PointOfSale.ItemsWithDiscount = null;
-                            // Customer is cleared before the print call, so the Acct passed to
-                            // PrintUtils.Print below is always null.
-                            Services.PointOfSale.Customer = null;
                             Services.PointOfSale.Notes = "";
 
-                            PrintUtils.Print(response.RefNumber, ContentPage, false, null, Services.PointOfSale.Customer?.Acct);
+                            PrintUtils.Print(response.RefNumber, ContentPage, false, this, Services.PointOfSale.Customer?.Acct);
+                            Services.PointOfSale.Customer = null;
                             EnableFinalize = true;
                             ProcessingTransaction = false;
                         }
@@ -1396,7 +1394,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = item.Discount;
+                scanItem.Discount = (decimal?)item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
