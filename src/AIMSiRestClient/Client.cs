@@ -323,10 +323,10 @@ namespace ZendaDex.Core.AIMSiRestClient
 
         public void ResetLogin(string newApiKey)
         {
-            // The environment endpoint must be set before ResetLogin() runs, because ResetLogin()
-            // reads it back as the new RestUrl.
-            Core.IOC.Services.Environment.Environment.ApiEndpoint = "https://webservice.example/services30/api";
-            Core.IOC.Services.Cache.ApiEndpoint = "https://webservice.example/services30/api";
+            // The endpoint is the environment's setting (Environments.json or the cache);
+            // ResetLogin() reads it back as the new RestUrl.
+            var endpoint = Core.IOC.Services.Environment.Environment.ApiEndpoint;
+            Core.IOC.Services.Cache.ApiEndpoint = endpoint;
 
             Core.IOC.Services.Environment.Environment.ApiKey = newApiKey;
             Core.IOC.Services.Cache.ApiKey = newApiKey;

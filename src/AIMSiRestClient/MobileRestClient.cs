@@ -68,7 +68,7 @@ namespace ZendaDex.Core.AIMSiRestClient
             if (Core.IOC.Services.Status.HasOAuthToken)
                 restRequest.AddHeader("OAuthToken", Core.IOC.Services.Cache.OAuthToken);
 
-            restRequest.AddHeader("APIKey", Core.IOC.Services.Environment.Environment.ApiKey);
+            restRequest.AddHeader("APIKey", Core.IOC.Services.Cache.ApiKey);
             // The current UTC time is encrypted with an "E|" prefix, so the value changes with
             // every request.
             string EncryptedPost = Core.Classes.RijndaelManagedEncryption.Encrypt("E|" + DateTime.UtcNow.ToString(),

@@ -64,7 +64,7 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
     public class ScanItemWithDiscount : ScanItem
     {
         public string Description { get; set; }
-        public decimal? Discount { get; set; }
+        public float? Discount { get; set; }
         public decimal? PriceOverride { get; set; }
         public int? NicsCat { get; set; }
         public int? NicsSub { get; set; }
