@@ -36,14 +36,14 @@ namespace ZendaDex.Core.Classes
 		private static int? invoiceAcct = null;
 		private static DateTime? invoiceDate = null;
 		private static List<ScanItem> itemsList = new List<ScanItem>();
-		public async static void Print(string refNumber, ContentPage contentPage, bool popRoot = true, IBaseViewModel vm = null, int? acct = null, DateTime? invDate = null)
+		public async static void Print(string refNumber, ContentPage contentPage, bool popRoot = true, IBaseViewModel vm = null, int? billTo = null, DateTime? transDate = null)
         {
             refNum = refNumber;
             parent = contentPage;
             popToRoot = popRoot;
             viewModel = vm;
-            invoiceAcct = acct;
-            invoiceDate = invDate;
+            invoiceAcct = billTo;
+            invoiceDate = transDate;
 			// The print service keeps this flag as well, so code outside this class can see
 			// whether the sale ends by returning to the root page.
 			IOC.Services.Print.PopToRoot = popToRoot;
@@ -228,7 +228,7 @@ namespace ZendaDex.Core.Classes
                 Items = itemsList
             };
 
-            Task<BarcodeLabels> tskBarcodeLabels = IOC.Services.MobileRestClient.BarcodeLabels(
+            var tskBarcodeLabels = IOC.Services.MobileRestClient.BarcodeLabels(
                                                 printParams, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
@@ -289,7 +289,7 @@ namespace ZendaDex.Core.Classes
 
             // For any outputType other than "Print" or "Email", printParams is still null when it
             // gets here.
-            Task<PrintReceipt> tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
+            var tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
                                                 printParams, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
@@ -353,7 +353,7 @@ namespace ZendaDex.Core.Classes
                 Date = invoiceDate
             };
 
-            Task<PrintReceipt> tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
+            var tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
                                                 printParams, (queue, response) =>
             {
 

@@ -12,17 +12,22 @@ namespace ZendaDex.Core.Classes
 			return AddView(list, control);
 		}
 
-		public static IList<View> AddView(this IList<View> list, View control, bool hide = false)
+		public static IList<View> AddView(this IList<View> list, View control, bool hide = false, bool enableScrolling = true)
 		{
 			// hide lets callers chain conditional views without breaking the fluent call chain.
 			if (control != null && !hide)
 			{
+				// enableScrolling: false keeps a scroll view's content still.
+				if (!enableScrolling && control is ScrollView scrollView)
+				{
+					scrollView.Orientation = ScrollOrientation.Neither;
+				}
 				list.Add(control);
 			}
 			return list;
 		}
 
-		public static IList<View> AddSeperator(this IList<View> list, int height)
+		public static IList<View> AddSeperator(this IList<View> list, int height = 2)
 		{
 			// Zero or negative heights add nothing rather than an empty separator.
 			if (height > 0)

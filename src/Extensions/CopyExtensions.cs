@@ -14,6 +14,22 @@ namespace ZendaDex.Core.Extensions
         }
 
         /// <summary>
+        /// CopyFrom with the source's type named, as in Create().CopyFrom&lt;Target, Source&gt;(item).
+        /// </summary>
+        public static T CopyFrom<T, TSource>(this T target, TSource source)
+        {
+            return AutoMapper.CopyPropertyValues(source, target);
+        }
+
+        /// <summary>
+        /// A new T holding the same-named values of source: record.Create&lt;HistroyRecordModel&gt;().
+        /// </summary>
+        public static T Create<T>(this object source) where T : new()
+        {
+            return new T().CopyFrom(source);
+        }
+
+        /// <summary>
         /// As CopyFrom, but null source values leave the target's values as they are.
         /// </summary>
         public static T CopyFromNotNulls<T>(this T target, object source)

@@ -43,6 +43,14 @@ namespace ZendaDex.Core.Extensions
         }
 
         /// <summary>
+        /// Splits on a whole string, as "a-b".Split("-") does on newer frameworks.
+        /// </summary>
+        public static string[] Split(this string value, string separator)
+        {
+            return value.Split(new[] { separator }, StringSplitOptions.None);
+        }
+
+        /// <summary>
         /// The text before the first occurrence of marker, or the whole text when marker is not
         /// found. Example: "http://host/api/v1".Before("/api") gives "http://host".
         /// </summary>

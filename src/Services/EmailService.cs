@@ -12,12 +12,16 @@ namespace ZendaDex.Core.Services
     /// </summary>
     public class EmailService : BaseService, IEmailService
     {
-        public async void SendEmail(ContentPage page, MemoryStream pdfStream, string email, string emailSubject, string emailBody)
+        public async void SendEmail(ContentPage page, Stream pdfStream, string email, string emailSubject, string emailBody)
         {
             try
             {
                 var path = Path.Combine(Path.GetTempPath(), $"Document-{DateTime.Now:yyyyMMddHHmmss}.pdf");
-                File.WriteAllBytes(path, pdfStream.ToArray());
+                using (var file = File.Create(path))
+                {
+                    if (pdfStream.CanSeek) pdfStream.Position = 0;
+                    pdfStream.CopyTo(file);
+                }
 
                 var message = new EmailMessage
                 {

@@ -8,6 +8,6 @@ namespace ZendaDex.Core.Services
         /// <summary>
         /// Sends an e-mail with the PDF stream attached; the page is needed to show the mail UI.
         /// </summary>
-        void SendEmail(ContentPage page, MemoryStream pdfStream, string email, string emailSubject, string emailBody);
+        void SendEmail(ContentPage page, Stream pdfStream, string email, string emailSubject, string emailBody);
     }
 }
