@@ -36,14 +36,14 @@ namespace ZendaDex.Core.Classes
 		private static int? invoiceAcct = null;
 		private static DateTime? invoiceDate = null;
 		private static List<ScanItem> itemsList = new List<ScanItem>();
-		public async static void Print(string refNumber, ContentPage contentPage, bool popRoot = true, IBaseViewModel vm = null, int? billTo = null, DateTime? transDate = null)
+		public async static void Print(string refNumber, ContentPage contentPage, bool popRoot = true, IBaseViewModel vm = null, int? acct = null, DateTime? invDate = null)
         {
             refNum = refNumber;
             parent = contentPage;
             popToRoot = popRoot;
             viewModel = vm;
-            invoiceAcct = billTo;
-            invoiceDate = transDate;
+            invoiceAcct = acct;
+            invoiceDate = invDate;
 			// The print service keeps this flag as well, so code outside this class can see
 			// whether the sale ends by returning to the root page.
 			IOC.Services.Print.PopToRoot = popToRoot;
