@@ -59,6 +59,8 @@ namespace ZendaDex.Core.Models
         public string ReturnLoaner { get; set; }
         public string Reports { get; set; }
         public string ClockInOut { get; set; }
+        public string ScheduleReturns { get; set; }
+        public string PickOrders { get; set; }
 
         #endregion
 
@@ -117,6 +119,8 @@ namespace ZendaDex.Core.Models
             this.ReturnLoaner = "Return Loaner";
             this.Reports = "Reports";
             this.ClockInOut = "Clock In/Out";
+            this.ScheduleReturns = "Schedule Returns";
+            this.PickOrders = "Pick Orders";
         }
 
     }

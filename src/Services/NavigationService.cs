@@ -42,7 +42,9 @@ namespace ZendaDex.Core.Services
                             // Type.GetType with a bare type name only resolves types in the
                             // calling assembly or mscorlib, so views in other assemblies come back
                             // null and are skipped.
-                            var tpp = Type.GetType(tp);
+                            // A view model whose page is named XMainView (PointOfSaleViewModel ->
+                            // PointOfSaleMainView) maps to it when there is no XView.
+                            var tpp = Type.GetType(tp) ?? Type.GetType(tp.Substring(0, tp.Length - "View".Length) + "MainView");
                             if (tpp != null)
                             {
                                 // The first mapping found for a view model is kept; duplicates
