@@ -27,14 +27,17 @@ namespace ZendaDex.Core
         }
 
         /// <summary>
-        /// Opens the chosen entry's page, built with the app services.
+        /// Opens the chosen entry's page, built with the app services (and the entry's data, when it
+        /// has some).
         /// </summary>
         void OnMenuItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e.SelectedItem is SlideMenuItem item)
             {
                 menuPage.mMenuListView.SelectedItem = null;
-                ShowDetail((Page)Activator.CreateInstance(item.TargetType, IOC.Services));
+                ShowDetail((Page)(item.Data == null
+                    ? Activator.CreateInstance(item.TargetType, IOC.Services)
+                    : Activator.CreateInstance(item.TargetType, IOC.Services, item.Data)));
             }
         }
     }

@@ -90,7 +90,7 @@ namespace ZendaDex.Core.Menu
                 menuItem = new SlideMenuItem();
                 menuItem.MenuEnum = MenuEnums.SearchCustomer;
                 menuItem.Title = Captions.SearchCustomer;
-                menuItem.TargetType = typeof(GetCustomerHistoryView);
+                menuItem.TargetType = typeof(SearchCustomerView);
                 menuItem.MinimumApiVersion = "12.0.2.115";
                 menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Customer" };
                 Add(menuItem);
@@ -128,6 +128,270 @@ namespace ZendaDex.Core.Menu
                 // This category description carries a leading "> " unlike the other customer
                 // items; filters or groupings that match on the text will treat it as distinct.
                 menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "> Customer" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.CustomerHistory) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.GetCustomerHistory;
+                menuItem.Title = Captions.GetCustomerHistory;
+                menuItem.TargetType = typeof(GetCustomerHistoryView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Customer" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.AddCustomer) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.AddCustomer;
+                menuItem.Title = Captions.AddCustomer;
+                menuItem.TargetType = typeof(AddCustomerView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Customer" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ScanInventory) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ScanInventory;
+                menuItem.Title = Captions.ScanInventory;
+                menuItem.TargetType = typeof(ScanInventoryView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Inventory" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.SearchHistory) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.SearchHistoryInventory;
+                menuItem.Title = Captions.SearchHistoryInventory;
+                menuItem.TargetType = typeof(SearchHistoryInventoryView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Inventory" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.EditInventory) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.EditInventory;
+                menuItem.Title = Captions.EditInventory;
+                menuItem.TargetType = typeof(EditInventoryView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Inventory" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.PhysicalInventory) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.PhysicalInventory;
+                menuItem.Title = Captions.PhysicalInventory;
+                menuItem.TargetType = typeof(PhysicalInventoryView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 2, CategoryDesc = "Inventory" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.MobileContractFulfillment) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.C2BGetUnfinishedContracts;
+                menuItem.Title = Captions.C2BGetUnfinishedContracts;
+                menuItem.TargetType = typeof(GetUnfinishedContractsFilterView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 4, CategoryDesc = "Contract" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ScheduleReturns) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ScheduleReturns;
+                menuItem.Title = Captions.ScheduleReturns;
+                menuItem.TargetType = typeof(ContractReturnsFilterView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 4, CategoryDesc = "Contract" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ReturnLoaner) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ReturnLoaner;
+                menuItem.Title = Captions.ReturnLoaner;
+                menuItem.TargetType = typeof(ReturnLoanerView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 4, CategoryDesc = "Contract" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.DeliveryTickets) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.DeliveryTickets;
+                menuItem.Title = Captions.DeliveryTickets;
+                menuItem.TargetType = typeof(DeliveryTicketsFilterView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 4, CategoryDesc = "Contract" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ViewInstructorSchedule) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ViewSchedule;
+                menuItem.Title = Captions.ViewSchedule;
+                menuItem.TargetType = typeof(TeacherSchedulingView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 4, CategoryDesc = "Contract" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.PointOfSale) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.PointOfSale;
+                menuItem.Title = Captions.PointOfSale;
+                menuItem.TargetType = typeof(PointOfSaleMainView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 5, CategoryDesc = "Sales" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.CustomerPointOfSale) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.CustomerPointOfSale;
+                menuItem.Title = Captions.CustomerPointOfSale;
+                menuItem.TargetType = typeof(PointOfSaleMainView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 5, CategoryDesc = "Sales" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.PickOrders) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.PickOrders;
+                menuItem.Title = Captions.PickOrders;
+                menuItem.TargetType = typeof(PickOrdersView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 5, CategoryDesc = "Sales" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ServiceCheckIn) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ServiceCheckIn;
+                menuItem.Title = Captions.ServiceCheckIn;
+                menuItem.TargetType = typeof(ServiceCheckInView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 5, CategoryDesc = "Service" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.TransferStoreToStore) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.TransferStoreToStore;
+                menuItem.Title = Captions.TransferStoreToStore;
+                menuItem.TargetType = typeof(TransferStoreToStoreView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ReceiveStoreTransfers) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ReceiveStoreTransfers;
+                menuItem.Title = Captions.ReceiveStoreTransfers;
+                menuItem.TargetType = typeof(ReceiveStoreTransfersView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.TransferRequest) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.TransferRequest;
+                menuItem.Title = Captions.TransferRequest;
+                menuItem.TargetType = typeof(TransferRequestView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ViewTransferRequest) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ViewTransferRequest;
+                menuItem.Title = Captions.ViewTransferRequest;
+                menuItem.TargetType = typeof(ViewTransferRequestView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ScanForImport) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ScanForImport;
+                menuItem.Title = Captions.ScanForImport;
+                menuItem.TargetType = typeof(ScanForImportView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.TransferInventoryOut) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.TransferInventoryOut;
+                menuItem.Title = Captions.TransferInventoryOut;
+                menuItem.TargetType = typeof(TransferInventoryOutView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 6, CategoryDesc = "Transfers" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.Dashboard) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.Dashboard;
+                menuItem.Title = Captions.Dashboard;
+                menuItem.TargetType = typeof(Dashboard);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Reports" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ReportPrinting) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ReportPrinting;
+                menuItem.Title = Captions.Reports;
+                menuItem.TargetType = typeof(ReportsView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Reports" };
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ClockInOut) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ClockInOut;
+                menuItem.Title = Captions.ClockInOut;
+                menuItem.TargetType = typeof(TimeClockView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Employee" };
                 Add(menuItem);
             }
 
@@ -175,6 +439,78 @@ namespace ZendaDex.Core.Menu
                 menuItem.MenuEnum = MenuEnums.Feedback;
                 menuItem.Title = Captions.Feedback;
                 menuItem.TargetType = typeof(FeedbackView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                Add(menuItem);
+            }
+
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.TrainingVideos) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.TrainingVideos;
+                menuItem.Title = Captions.TrainingVideos;
+                menuItem.TargetType = typeof(TrainingVideosView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Help" };
+                Add(menuItem);
+            }
+
+            if (Services.Environment.Environment.InfoMenu && (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.Info) || ShowAllMenu))
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.Info;
+                menuItem.Title = Captions.Info;
+                menuItem.TargetType = typeof(InfoView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Settings" };
+                Add(menuItem);
+            }
+
+            if (Services.Environment.Environment.DebugConsoleMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.DebugConsole;
+                menuItem.Title = Captions.Debug;
+                menuItem.TargetType = typeof(DebugView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Settings" };
+                Add(menuItem);
+            }
+
+            if (Services.Environment.Environment.CrashReportingConsoleMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.CrashReportingConsole;
+                menuItem.Title = Captions.Crash;
+                menuItem.TargetType = typeof(CrashView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Settings" };
+                Add(menuItem);
+            }
+
+            if (Services.Environment.Environment.JsonTestFormMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.JsonTestForm;
+                menuItem.Title = Captions.JsonTestForm;
+                menuItem.TargetType = typeof(JsonTestFormView);
+                menuItem.MinimumApiVersion = "12.0.2.117";
+                menuItem.Category = new Category() { CategoryId = 7, CategoryDesc = "Settings" };
+                Add(menuItem);
+            }
+
+            // The store's own web pages from the branding; each opens in a ClientWebView with its
+            // MenuModel as the page's data.
+            foreach (var menu in Services.Branding.CustomMenus ?? new List<Models.MenuModel>())
+            {
+                if (!menu.Enabled)
+                {
+                    continue;
+                }
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.CustomMenu;
+                menuItem.Title = menu.Title;
+                menuItem.TargetType = typeof(ClientWebView);
+                menuItem.Data = menu;
                 menuItem.MinimumApiVersion = "12.0.2.117";
                 Add(menuItem);
             }
