@@ -228,7 +228,7 @@ namespace ZendaDex.Core.Classes
                 Items = itemsList
             };
 
-            Task<BarcodeLabels> tskBarcodeLabels = IOC.Services.MobileRestClient.BarcodeLabels(
+            var tskBarcodeLabels = IOC.Services.MobileRestClient.BarcodeLabels(
                                                 printParams, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
@@ -289,7 +289,7 @@ namespace ZendaDex.Core.Classes
 
             // For any outputType other than "Print" or "Email", printParams is still null when it
             // gets here.
-            Task<PrintReceipt> tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
+            var tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
                                                 printParams, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
@@ -353,7 +353,7 @@ namespace ZendaDex.Core.Classes
                 Date = invoiceDate
             };
 
-            Task<PrintReceipt> tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
+            var tskPrintReceipt = IOC.Services.MobileRestClient.PrintReceipt(
                                                 printParams, (queue, response) =>
             {
 
