@@ -108,7 +108,7 @@ namespace ZendaDex.Core.ViewModels
         /// Called either with the value just set (the caller's name is the property) or with a
         /// property's name: a string that names a property of this model is raised as well.
         /// </summary>
-        protected void OnPropertyChanged(object value, [CallerMemberName] string propertyName = null)
+        protected virtual void OnPropertyChanged<T>(T value, [CallerMemberName] string propertyName = null)
         {
             RaisePropertyChanged(propertyName);
             if (value is string name && name != propertyName && GetType().GetRuntimeProperty(name) != null)
