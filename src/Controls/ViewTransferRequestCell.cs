@@ -59,9 +59,9 @@ namespace ZendaDex.Core.Controls
 
         public ViewTransferRequestCell()
         {
-            // The heading sits in the 70-wide first column with no column span, so a long DescSku
-            // wraps or is cut there.
-            var descLabel = CreateLabel("DescSku", "{0}", true);
+            // The heading sits in the 70-wide first column with no column span, so a long
+            // SkuDescription wraps or is cut there.
+            var descLabel = CreateLabel("SkuDescription", "{0}", true);
 
             var QtyInLabel = CreateLabel("QtyIn", "{0}");
 

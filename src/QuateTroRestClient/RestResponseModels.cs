@@ -1789,6 +1789,11 @@ namespace ZendaDex.Core.AIMSiRestClient
             {
                 ErrorMessage = null;
             }
+            /// <summary>
+            /// The refused item, by SKU or by serial.
+            /// </summary>
+            public string Sku { get; set; }
+            public string Serial { get; set; }
         }
 
         public class SubmitPOSTransaction : StandardResponse

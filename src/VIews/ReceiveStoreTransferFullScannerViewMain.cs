@@ -13,10 +13,10 @@ namespace ZendaDex.Core.Views
     public class ReceiveStoreTransferFullScannerViewMain : BaseContentPage<ReceiveStoreTransferFullScannerViewModel>
     {
         /// <summary>
-        /// The parameterless constructor passes only null to the base, so it skips the IAppServices
-        /// overload; XAML compilation is skipped for this page.
+        /// The parameterless constructor passes a null data object, so the base page takes the
+        /// shared services; XAML compilation is skipped for this page.
         /// </summary>
-        public ReceiveStoreTransferFullScannerViewMain() : base(null) { }
+        public ReceiveStoreTransferFullScannerViewMain() : base((object) null) { }
         public ReceiveStoreTransferFullScannerViewMain(IAppServices service) : base(service, null)
         {
            

@@ -7,9 +7,9 @@ namespace ZendaDex.Core.Views
     public class ReceiveStoreTransferListViewMain : BaseContentPage<ReceiveStoreTransferListViewModel>
     {
         /// <summary>
-        /// Uses the base constructor that takes only a service, passing null for it.
+        /// Passes a null data object, so the base page takes the shared services.
         /// </summary>
-        public ReceiveStoreTransferListViewMain() : base(null)
+        public ReceiveStoreTransferListViewMain() : base((object) null)
         {
         }
         /// <summary>

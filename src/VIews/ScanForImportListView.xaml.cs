@@ -159,11 +159,11 @@ namespace ZendaDex.Core.Views
             }
             else
             {
-                // Receive Inventory Mode refuses any record with a SasPk; other modes refuse type
+                // Receive Inventory Mode refuses any record with a serial; other modes refuse type
                 // "S" records lacking one.
                 if (ViewModel.ReceiveInventoryMode == true)
                 {
-                    if(ViewModel.InventoryRecords.Where(o => o.SasPk != null).ToList().Any())
+                    if(ViewModel.InventoryRecords.Where(o => !string.IsNullOrEmpty(o.Serial)).ToList().Any())
                     {
                         // Each early return must clear IsLoading itself, since the reset at the
                         // end is skipped.
@@ -174,7 +174,7 @@ namespace ZendaDex.Core.Views
                 }
                 else
                 {
-                    if (ViewModel.InventoryRecords.Where(o => o.InventoryType == "S" && o.SasPk == null).ToList().Any())
+                    if (ViewModel.InventoryRecords.Where(o => o.InventoryType == "S" && string.IsNullOrEmpty(o.Serial)).ToList().Any())
                     {
                         IsLoading = false;
                         await DisplayAlert("Alert!", "Serial skus detected with no serial numbers. Please remove these items to continue.", "Ok");

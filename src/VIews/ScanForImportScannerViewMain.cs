@@ -13,10 +13,10 @@ namespace ZendaDex.Core.Views
     public class ScanForImportScannerViewMain : BaseContentPage<ScanForImportScannerViewModel>
     {
         /// <summary>
-        /// As with the other scanner page, this constructor passes only null and skips the service
-        /// overload; XAML compilation is skipped.
+        /// As with the other scanner page, this constructor passes a null data object, so the base
+        /// page takes the shared services; XAML compilation is skipped.
         /// </summary>
-        public ScanForImportScannerViewMain() : base(null) { }
+        public ScanForImportScannerViewMain() : base((object) null) { }
         public ScanForImportScannerViewMain(IAppServices service) : base(service, null)
         {
            

@@ -229,8 +229,8 @@ namespace ZendaDex.Core.Views
         }
 
         /// <summary>
-        /// Validation order matters: in receive mode any record with a SasPk blocks the import,
-        /// otherwise only "S" type records without a SasPk block it. Each early return clears
+        /// Validation order matters: in receive mode any record with a serial blocks the import,
+        /// otherwise only "S" type records without a serial block it. Each early return clears
         /// IsLoading first, because the final reset at the end is skipped.
         /// </summary>
         private async void ImportScan_Clicked(object sender, EventArgs e)
@@ -247,7 +247,7 @@ namespace ZendaDex.Core.Views
                 if (ViewModel.ReceiveInventoryMode)
                 {
                     // items with serials are not allowed in receive inventory mode
-                    var invExist = ViewModel.InventoryRecords.Where(o => o.SasPk != null).ToList();
+                    var invExist = ViewModel.InventoryRecords.Where(o => !string.IsNullOrEmpty(o.Serial)).ToList();
                     if (invExist.Any())
                     {
                         IsLoading = false;
@@ -256,9 +256,9 @@ namespace ZendaDex.Core.Views
                     }
                 } else
                 {
-                    // Type "S" records need a SasPk before import outside receive mode; only these
+                    // Type "S" records need a serial before import outside receive mode; only these
                     // rows are flagged, and other types pass with or without one.
-                    var invExist = ViewModel.InventoryRecords.Where(o => o.InventoryType == "S" && o.SasPk == null).ToList();
+                    var invExist = ViewModel.InventoryRecords.Where(o => o.InventoryType == "S" && string.IsNullOrEmpty(o.Serial)).ToList();
                     if (invExist.Any())
                     {
                         IsLoading = false;

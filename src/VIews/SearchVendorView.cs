@@ -85,6 +85,9 @@ namespace ZendaDex.Core.Views {
 
                 if (index >= 0 && Navigation.NavigationStack[index].Title.Equals("Transfer Inventory Out")) {
                     Services.TransferInventoryOut.Vendor = e.SelectedItem as VendorInfo;
+                    // The stock goes to the vendor, by its account number, not to a customer.
+                    Services.TransferInventoryOut.VendorNumber = int.TryParse(selectedItem.Acct, out var vendorNumber) ? vendorNumber : (int?)null;
+                    Services.TransferInventoryOut.CustomerAcct = null;
 
                     Services.Navigation.Pop();
                 }

@@ -270,9 +270,9 @@ namespace ZendaDex.Core.Views
 
             var inventory = (InventoryLookupModel)e.SelectedItem;
             // The detail page is built with no arguments, so the chosen item is passed through the
-            // shared ScanForImport service and must be set before the push.
-            Services.ScanForImport.SelectedItem = inventory;
-            Navigation.PushAsync(new ScanForImportItemView());
+            // shared TransferInventoryOut service and must be set before the push.
+            Services.TransferInventoryOut.SelectedItem = inventory;
+            Navigation.PushAsync(new TransferInventoryOutItemView());
             ((ListView)sender).SelectedItem = null;
         }
         private void HandleBarcodeScanned(string value)

@@ -280,7 +280,9 @@ namespace ZendaDex.Core.Views
             }
 
             // Only SelectedValue is checked, so reason and location are assumed set by the
-            // handlers; a value chosen without the handler running leaves them null here.
+            // handlers; a location the picker resolved from its text without the handler running
+            // is taken from the picker.
+            location = location ?? (LocationInfo)locationPicker.SelectedValue;
             Services.TransferInventoryOut.ReasonCategory = reason.Category;
             Services.TransferInventoryOut.LocationPk = location.Id;
             // RMA is optional; an empty box is stored as entered.

@@ -7,9 +7,9 @@ namespace ZendaDex.Core.Views
     public class TransferRequestFullScannerViewMain : BaseContentPage<TransferRequestFullScannerViewModel>
     {
         /// <summary>
-        /// Uses the base constructor that takes only a service, passing null for it.
+        /// Passes a null data object, so the base page takes the shared services.
         /// </summary>
-        public TransferRequestFullScannerViewMain() : base(null)
+        public TransferRequestFullScannerViewMain() : base((object) null)
         {
         }
 

@@ -146,15 +146,22 @@ namespace ZendaDex.Core.Views
                     }
                 }
             }
-            
+            IsLoading = false;
         }
 
         private void scannedItems_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            // Clearing the selection below, or deleting the selected row, raises this again with
+            // null, which is ignored.
+            if (e.SelectedItem == null)
+            {
+                return;
+            }
             // The details page reads the chosen item from the shared state, so it must be set
             // before the push.
             Services.TransferRequest.SelectedItem = (InventoryLookupModel)e.SelectedItem;
             Navigation.PushAsync(new TransferRequestItemDetailsView());
+            ((ListView)sender).SelectedItem = null;
         }
 
         private void scannedItemTxt_Unfocused(object sender, FocusEventArgs e)

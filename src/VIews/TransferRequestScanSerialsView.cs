@@ -230,7 +230,7 @@ namespace ZendaDex.Core.Views
                     Sku = ViewModel.SkuRec?.Sku,
                     SkuPk = ViewModel.SkuRec.SkuPk
                 };
-                Services.TransferStoreToStore.InventoryRecords.Add(record);
+                Services.TransferRequest.InventoryRecords.Add(record);
 
                 // Each new record is moved to index 0, so after the loop the last serial scanned
                 // is first in the list.
@@ -244,8 +244,8 @@ namespace ZendaDex.Core.Views
         /// </summary>
         public void MoveItemOnTop(InventoryLookupModel item)
         {
-            var index = Services.TransferStoreToStore.InventoryRecords.IndexOf(item);
-            Services.TransferStoreToStore.InventoryRecords.Move(index, 0);
+            var index = Services.TransferRequest.InventoryRecords.IndexOf(item);
+            Services.TransferRequest.InventoryRecords.Move(index, 0);
             IsVisible = false;
         }
         /// <summary>

@@ -93,7 +93,8 @@ namespace ZendaDex.Core.Views
 
             this.locationFromPicker.Text = this.selectedLocationFrom.Desc;
 
-            // Every change of source location reloads the request list.
+            // Every change of source location reloads the request list, for that location.
+            this.ViewModel.SelectedLocationFrom = this.selectedLocationFrom;
             this.ViewModel.GetTransferRequests();
         }
         async void TransferRequest_Clicked(System.Object sender, System.EventArgs e)

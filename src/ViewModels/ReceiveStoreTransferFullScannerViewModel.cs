@@ -16,10 +16,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static ZendaDex.Core.Services.DependencyService;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
-using Constants = ZendaDex.Core.Utilities.Constants;
 using ZendaDex.Core.Interfaces;
 using Xamarin.Forms.Xaml;
 using ZXing;
@@ -322,6 +320,8 @@ namespace ZendaDex.Core.ViewModels
                                 }
 
                             }
+                            else if (await ContentPage.DisplayAlert("Alert", "Item not on this store to store transfer. Do you wish to add it?", "Yes", "No"))
+                                AddOvershipmentItem(scannedItem);
                             
                         }
                         else if (inventoryLookupModel.InventoryType == "S") // If Serial
@@ -352,9 +352,8 @@ namespace ZendaDex.Core.ViewModels
                             }
                             else
                             {
-                                // An "A" item with no matching Sku falls through without any
-                                // change, while an unmatched serial is looked up remotely as an
-                                // over-shipment.
+                                // An unmatched serial is looked up remotely as an
+                                // over-shipment, as an unmatched Sku is once confirmed.
                                 AddOvershipmentItem(scannedItem);
                             }
                         }

@@ -271,6 +271,8 @@ namespace ZendaDex.Core.ViewModels
                                         AddOvershipmentItem(scannedItem);
                                 }
                             }
+                            else if (await ContentPage.DisplayAlert("Alert", "Item not on this store to store transfer. Do you wish to add it?", "Yes", "No"))
+                                AddOvershipmentItem(scannedItem);
                         }
                         else if (inventoryLookupModel.InventoryType == "S")
                         {

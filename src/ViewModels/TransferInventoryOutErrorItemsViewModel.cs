@@ -20,7 +20,7 @@ namespace ZendaDex.Core.ViewModels
             }
             set
             {
-                OnPropertyChanged<ObservableCollection<ScanErrorItem>>(this.errorItems = value, "ErrorItems");
+                OnPropertyChanged(this.errorItems = value, "ErrorItems");
             }
         }
         public TransferInventoryOutErrorItemsViewModel(IAppServices services) :

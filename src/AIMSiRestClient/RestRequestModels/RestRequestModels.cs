@@ -700,10 +700,19 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class ScanForImport : StandardRequest
     {
+        /// <summary>
+        /// Names the batch; Receive Inventory Mode adds quantities only.
+        /// </summary>
+        public string Description { get; set; }
+        public bool ReceiveInventoryMode { get; set; }
+        public List<ScanItem> Items { get; set; }
     }
 
     public class SearchVendors : StandardRequest
     {
+        public string SearchStr { get; set; }
+        public int StartOffset { get; set; }
+        public int RecordCount { get; set; }
     }
 
     public class TransferReasons : StandardRequest
@@ -712,14 +721,39 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class TransferInventoryOut : StandardRequest
     {
+        /// <summary>
+        /// Stock leaves LocationId for the reason's category, to the vendor or customer named.
+        /// </summary>
+        public long? LocationId { get; set; }
+        public int ReasonCategory { get; set; }
+        public int? VendorNumber { get; set; }
+        public int? CustomerAcct { get; set; }
+        public string RMA { get; set; }
+        public List<ScanTransferOutItem> Items { get; set; }
     }
 
     public class StoreToStoreTransfer : StandardRequest
     {
+        /// <summary>
+        /// Moves the items from one store to another. IsRequest asks for them instead (a transfer
+        /// request); RequestRefNumber names the request a transfer fulfils.
+        /// </summary>
+        public long FromLocationId { get; set; }
+        public long ToLocationId { get; set; }
+        public bool IsRequest { get; set; }
+        public string RequestRefNumber { get; set; }
+        public List<StoreToStoreTransferItem> Items { get; set; }
     }
 
     public class OpenStoreToStoreTransfers : StandardRequest
     {
+        /// <summary>
+        /// Open transfers (or, with IsRequest, open requests) from and to the stores given; a
+        /// store left null is not filtered on.
+        /// </summary>
+        public long? FromLocationId { get; set; }
+        public long? ToLocationId { get; set; }
+        public bool IsRequest { get; set; }
     }
 
     public class TransferDetails : StandardRequest
