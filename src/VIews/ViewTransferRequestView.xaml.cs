@@ -102,7 +102,7 @@ namespace ZendaDex.Core.Views
             // Nothing is opened unless a transfer is selected.
             if (ViewModel.SelectedTransfer == null)
             {
-                await DisplayAlert("Alert!", "No response from server", "OK");
+                await DisplayAlert("Alert!", "Please select a transfer request.", "OK");
                 return;
             }
             else

@@ -163,6 +163,8 @@ namespace ZendaDex.Core.ViewModels
                 return;
             }
 
+            // Lines of an earlier choice are not handed on while this one's are loading.
+            Services.ViewTransferRequest.SelectedTransferLineItems = null;
             IsLoading = true;
             var request = new AIMSiRestClient.RestRequestModels.TransferDetails { RefNumber = transfer.RefNumber };
             Services.MobileRestClient.TransferDetails(request, (queue, response) =>
