@@ -93,7 +93,8 @@ namespace ZendaDex.Core.Views
 
             this.locationFromPicker.Text = this.selectedLocationFrom.Desc;
 
-            // Every change of source location reloads the request list.
+            // Every change of source location reloads the request list, for that location.
+            this.ViewModel.SelectedLocationFrom = this.selectedLocationFrom;
             this.ViewModel.GetTransferRequests();
         }
         async void TransferRequest_Clicked(System.Object sender, System.EventArgs e)
@@ -101,7 +102,7 @@ namespace ZendaDex.Core.Views
             // Nothing is opened unless a transfer is selected.
             if (ViewModel.SelectedTransfer == null)
             {
-                await DisplayAlert("Alert!", "No response from server", "OK");
+                await DisplayAlert("Alert!", "Please select a transfer request.", "OK");
                 return;
             }
             else
