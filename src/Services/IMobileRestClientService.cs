@@ -650,5 +650,10 @@ namespace ZendaDex.Core.Services
         (
             RequestModels.UpdateCustomer request = null,
             Action<RestQueueRequest, ResponseModels.UpdateCustomer> callBack = null);
+
+        Task<ResponseModels.SubmitErrorLog> SubmitErrorLog
+        (
+            RequestModels.SubmitErrorLog request = null,
+            Action<RestQueueRequest, ResponseModels.SubmitErrorLog> callBack = null);
     }
 }

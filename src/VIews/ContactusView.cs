@@ -39,7 +39,7 @@ namespace ZendaDex.Core.Views
         public override void LoadContent()
         {
             base.LoadContent();
-            Title = Services.Branding.MenuCaptions.Feedback;
+            Title = Services.Branding.MenuCaptions.Contactus;
         }
         #endregion
         #region Controls

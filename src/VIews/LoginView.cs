@@ -109,7 +109,7 @@ namespace ZendaDex.Core.Views {
                 IOC.Services.Cache.DefaultScannerMode = false;
                 IOC.Services.Cache.EnableBiometrics = false;
                 IOC.Services.Cache.ScannerPosition = "Bottom Right";
-                IOC.Services.Cache.ApiKey = "YOUR_DEMO_API_KEY";
+                IOC.Services.Environment.Environment.ApiKey = IOC.Services.Cache.ApiKey = "YOUR_DEMO_API_KEY";
                 // The argument passed here is read by GetCorrectLogin, which picks which login
                 // page is shown after the reset.
                 App.GetCorrectLogin(true);

@@ -62,6 +62,12 @@ namespace ZendaDex.Core.Views
 
         public void planCodeSwitch_Toggled(object sender, ToggledEventArgs e)
         {
+            IOC.Services.Cache.PlanCodeRestrict = planCodeSwitch.IsToggled;
+        }
+
+        public void scannerModeSwitch_Toggled(object sender, ToggledEventArgs e)
+        {
+            IOC.Services.Cache.DefaultScannerMode = scannerModeSwitch.IsToggled;
         }
 
         public async void enableBiometricsSwitch_Toggled(object sender, ToggledEventArgs e)

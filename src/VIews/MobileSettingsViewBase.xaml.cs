@@ -24,6 +24,7 @@ namespace ZendaDex.Core.Views
             // cached elsewhere show up on return.
             ViewModel.DefaultScannerMode = IOC.Services.Cache.DefaultScannerMode;
             ViewModel.PromptForQty = IOC.Services.Cache.PhysicalPromptForQty;
+            ViewModel.PlanCodeRestrict = IOC.Services.Cache.PlanCodeRestrict;
             ViewModel.EnableBiometrics = IOC.Services.Cache.EnableBiometrics;
         }
     }

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Classes;
+using ZendaDex.Core.Controls;
 
 namespace ZendaDex.Core.Views
 {

@@ -140,11 +140,10 @@ namespace ZendaDex.Core.Views
                 Padding = new Thickness(0, 5, 0, 15)
             };
 
-            // The nesting order sets the vertical order of the form: username, login, forgot
-            // password, register, then the error label last. Note that the password entry is never
-            // added here.
+            // The nesting order sets the vertical order of the form: username, password, login,
+            // forgot password, register, then the error label last.
             var absLayout = ViewList.AddView(ViewList.AddView(ViewList.AddView(ViewList.AddView(ViewList.AddView(ViewList.Create(),
-                userNameEntry), loginButton), forgotPasswordButton), registerUserButton), lblError).Layout(
+                userNameEntry).AddView(passwordEntry), loginButton), forgotPasswordButton), registerUserButton), lblError).Layout(
                 LayoutOptions.CenterAndExpand, 10, 10);
 
             mGrid = new Grid()

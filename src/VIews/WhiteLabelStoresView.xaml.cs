@@ -26,6 +26,7 @@ namespace ZendaDex.Core.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            ViewModel.LookupResponses = Services.Cache.WhiteLabelProfiles;
             // With no saved profiles the user is sent to registration instead of the picker.
             if (!ViewModel.LookupResponses.Any())
             {

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
+using MobileRegistration = ZendaDex.Core.AIMSiRestClient.RestRequestModels.MobileRegistration;
 
 namespace ZendaDex.Core.ViewModels
 {
@@ -107,6 +108,21 @@ namespace ZendaDex.Core.ViewModels
 			if (ErrorVisable) { return; }
 
 			IsLoading = true;
+			var request = new MobileRegistration { Name = Name, Email = Email, Password = Password, PasswordToken = PasswordToken.Trim() };
+			Services.MobileRestClient.MobileRegistration(request, (queue, response) =>
+			{
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					IsLoading = false;
+					if (response?.Status == null || !response.Status.ErrorMessage.IsEmpty())
+					{
+						Error = response?.Status?.ErrorMessage ?? "The registration could not be confirmed.";
+						return;
+					}
+					await ContentPage.DisplayAlert("Alert!", "Your account has been created. Please log in.", "Ok");
+					App.GotoLoginPage();
+				});
+			});
 		}
         #endregion
     }

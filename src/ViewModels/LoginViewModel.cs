@@ -172,6 +172,15 @@ namespace ZendaDex.Core.ViewModels
                 // thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    // The server's own error message is shown as it stands.
+                    if (response != null && !response.Status.ErrorMessage.IsEmpty())
+                    {
+                        IsLoading = false;
+                        IsVisible = false;
+                        Error = response.Status.ErrorMessage;
+                        return;
+                    }
+
                     // A missing token counts as failure even when no status error is given. The
                     // serialized response in errMSG is not shown to the user.
                     if (response == null || response.Token.IsEmpty())
@@ -183,20 +192,13 @@ namespace ZendaDex.Core.ViewModels
                         return;
                     }
 
-                    // The server's own error message is shown as it stands.
-                    if (!response.Status.ErrorMessage.IsEmpty())
-                    {
-                        IsLoading = false;
-                        IsVisible = false;
-                        Error = response.Status.ErrorMessage;
-                        return;
-                    }
-
                     // The session is cached before the access check. If access is later denied,
                     // the block below clears these same fields, except TaxAuthorityName.
                     Services.Cache.IsAdmin = response.IsAdmin;
                     Services.Cache.IsSuperAdmin = response.IsSuperAdmin;
                     Services.Cache.Username = Username;
+                    SecureStorage.SetAsync("username", Username);
+                    SecureStorage.SetAsync("password", Password);
                     Services.Cache.AuthToken = response.Token;
                     Services.Cache.UserDetails = response.UserDetails;
                     Services.Cache.ClientLocation = response.UserDetails.LocationName;
@@ -205,6 +207,7 @@ namespace ZendaDex.Core.ViewModels
                     IOC.Services.PushNotifications.Register(this);
 
                     Services.Resource.LoadResource();
+                    Services.Resource.GetTrainingVideos();
 
                     var apiRequest = new GetApiVersion();
                     // The API version lookup runs in parallel with the location and access

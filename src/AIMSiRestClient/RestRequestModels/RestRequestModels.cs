@@ -67,6 +67,7 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class Branding : StandardRequest
     {
+        public string ApiKey { get; set; }
     }
 
     public class DeviceNotification : StandardRequest
@@ -80,6 +81,17 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class MobileRegistration : StandardRequest
     {
+        public string Name { get; set; }
+        public string Email { get; set; }
+        public string Password { get; set; }
+        public string Phone { get; set; }
+        public string Company { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public string PasswordToken { get; set; }
     }
 
     /// <summary>
@@ -95,10 +107,12 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class LookupMobileEmail : StandardRequest
     {
+        public string Email { get; set; }
     }
 
     public class SubmitErrorLog : StandardRequest
     {
+        public string ErrorLog { get; set; }
     }
 
     public class DatabaseInfo : StandardRequest
