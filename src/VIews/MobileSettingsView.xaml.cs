@@ -9,7 +9,6 @@ using Xamarin.Essentials;
 
 namespace ZendaDex.Core.Views
 {
-    [XamlFilePath("/Users/builder/Projects/AIM_Mobile/AIM_Mobile/ZendaDex.Core/Views/MobileSettingsView.xaml")]
     public partial class MobileSettingsView : MobileSettingsViewBase
     {
         public MobileSettingsViewModel SettingsVM;

@@ -4,8 +4,8 @@ using ZendaDex.Core.Services;
 namespace ZendaDex.Core.ViewModels
 {
     /// <summary>
-    /// Picks the point-of-sale mode; the names are the ones the sale submits under, and an Invoice
-    /// is what any other mode sends.
+    /// Picks the point-of-sale mode by the names the sale is submitted under; a sale in no other
+    /// mode goes as an invoice.
     /// </summary>
     public class ChangeModeViewModel : BaseViewModel, IBaseViewModel
     {
