@@ -9,7 +9,6 @@ using Xamarin.Essentials;
 
 namespace ZendaDex.Core.Views
 {
-    [XamlFilePath("/Users/builder/Projects/AIM_Mobile/AIM_Mobile/ZendaDex.Core/Views/MobileSettingsView.xaml")]
     public partial class MobileSettingsView : MobileSettingsViewBase
     {
         public MobileSettingsViewModel SettingsVM;
@@ -62,6 +61,12 @@ namespace ZendaDex.Core.Views
 
         public void planCodeSwitch_Toggled(object sender, ToggledEventArgs e)
         {
+            IOC.Services.Cache.PlanCodeRestrict = planCodeSwitch.IsToggled;
+        }
+
+        public void scannerModeSwitch_Toggled(object sender, ToggledEventArgs e)
+        {
+            IOC.Services.Cache.DefaultScannerMode = scannerModeSwitch.IsToggled;
         }
 
         public async void enableBiometricsSwitch_Toggled(object sender, ToggledEventArgs e)
