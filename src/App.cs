@@ -83,12 +83,30 @@ namespace ZendaDex.Core
         }
 
         /// <summary>
-        /// The sign-in page that fits this app; when setMainPage is true it is also shown, with a
+        /// The key of the demo system that a disconnected app falls back to.
+        /// </summary>
+        const string DemoApiKey = "YOUR_DEMO_API_KEY";
+
+        /// <summary>
+        /// The sign-in page that fits this app: the white-label store finder, the first-run page
+        /// while the app holds the demo key, or the store's sign-in; when setMainPage is true it is also shown, with a
         /// new side menu.
         /// </summary>
         public static Page GetCorrectLogin(bool setMainPage)
         {
-            Page login = QuickViews.LoginView();
+            Page login;
+            if (Xamarin.Essentials.AppInfo.Name == "White Label")
+            {
+                login = QuickViews.WhiteLabelLoginView();
+            }
+            else if (IOC.Services.Cache.ApiKey == DemoApiKey)
+            {
+                login = QuickViews.MaidenLoginView();
+            }
+            else
+            {
+                login = QuickViews.LoginView();
+            }
             if (setMainPage)
             {
                 SetMainPage(() => login);

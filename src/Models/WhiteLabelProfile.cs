@@ -29,6 +29,7 @@ namespace ZendaDex.Core.Models
         /// unknown or the fields are empty, it returns the previously cached image, which may be
         /// null.
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public ImageSource StoreImage
         {
             get
