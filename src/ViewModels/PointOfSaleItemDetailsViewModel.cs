@@ -385,7 +385,7 @@ namespace ZendaDex.Core.ViewModels
                 }
                 else
                 {
-                    scanitemWithDiscount.Discount = (decimal?)item.Discount;
+                    scanitemWithDiscount.Discount = item.Discount;
                 }
 
 
@@ -588,7 +588,7 @@ namespace ZendaDex.Core.ViewModels
                 scanitemWithDiscount.SasPk = item.SasPk;
                 // The request uses the line's stored Discount, not NewDiscount, so Save must copy
                 // the edited discount into Discount before calling this method.
-                scanitemWithDiscount.Discount = (decimal?)item.Discount;
+                scanitemWithDiscount.Discount = item.Discount;
                 // A quantity is sent only when a pending NewQty exists. Otherwise the line keeps
                 // its scanned quantity.
                 if (item.NewQty != null)

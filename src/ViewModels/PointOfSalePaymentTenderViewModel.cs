@@ -163,7 +163,7 @@ namespace ZendaDex.Core.ViewModels
                     SkuPk = item.SkuPk,
                     Serial = item.Serial,
                     SasPk = item.SasPk,
-                    Discount = (decimal?)(item.NewDiscount.HasValue ? item.NewDiscount : item.Discount),
+                    Discount = item.NewDiscount.HasValue ? item.NewDiscount : item.Discount,
                     Quantity = item.NewQty.HasValue ? item.NewQty.Value : item.ScanQuantity,
                     NicsCat = item.NicsCat,
                     NicsSub = item.NicsSub,

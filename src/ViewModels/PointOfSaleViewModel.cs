@@ -862,7 +862,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = (decimal?)item.Discount;
+                scanItem.Discount = item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
@@ -1039,7 +1039,7 @@ namespace ZendaDex.Core.ViewModels
                                 POSItems[i].Price = response.Items[i].Price;
                                 POSItems[i].PriceEach = response.Items[i].PriceEach;
                                 POSItems[i].Discount = response.Items[i].Discount;
-                                ItemsWithDiscount[i].Discount = (decimal?)response.Items[i].Discount;
+                                ItemsWithDiscount[i].Discount = response.Items[i].Discount;
                             }
                             ObservableCollection<POSItem> refreshed = new ObservableCollection<POSItem>();
                             foreach (var item in POSItems)
@@ -1227,7 +1227,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = (decimal?)item.Discount;
+                scanItem.Discount = item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
@@ -1394,7 +1394,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
-                scanItem.Discount = (decimal?)item.Discount;
+                scanItem.Discount = item.Discount;
                 scanItem.Quantity = item.ScanQuantity;
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
