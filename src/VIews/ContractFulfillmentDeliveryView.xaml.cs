@@ -16,7 +16,6 @@ using System.ComponentModel;
 
 namespace ZendaDex.Core.Views
 {
-    [XamlFilePath("/Users/builder/Projects/AIM_Mobile/AIM_Mobile/ZendaDex.Core/Views/ContractFulfillmentDeliveryView.xaml")]
     public partial class ContractFulfillmentDeliveryView : ContractFulfillmentDeliveryViewBase
     {
         public PricesObj selectedItem;
@@ -342,6 +341,7 @@ namespace ZendaDex.Core.Views
         {
             // If enable delivery date check box is checked then clear the date picker format and set the delivery date 
             // from the date picker. Otherwise reset the date picker format.
+            ViewModel.DelivDateEnabled = enableDelivChk.IsChecked;
             if (enableDelivChk.IsChecked)
             {
                 deliveryDate.Format = "";

@@ -80,6 +80,7 @@ namespace ZendaDex.Core.Views
 
         public void enableBgnDate_CheckedChanged(object sender, CheckedChangedEventArgs e)
 		{
+			ViewModel.FromDateEnabled = enableBgnDate.IsChecked;
 			if (enableBgnDate.IsChecked)
 			{
 				bgnDate.Format = "";
@@ -96,6 +97,7 @@ namespace ZendaDex.Core.Views
 
 		public void enableEndDate_CheckedChanged(object sender, CheckedChangedEventArgs e)
 		{
+			ViewModel.ToDateEnabled = enableEndDate.IsChecked;
 			if (enableEndDate.IsChecked)
 			{
 				endDate.Format = "";

@@ -83,7 +83,7 @@ namespace ZendaDex.Core.Views
             var rowInfo = ((TicketInfo)e.SelectedItem);
             // The ticket is wrapped in the generic an type before being passed to the detail view
             // model.
-            this.Services.Navigation.Push<CustomerServiceTicketDetailsViewModel>(new an<TicketInfo>(rowInfo));
+            this.Services.Navigation.Push<CustomerServiceTicketDetailsViewModel>(new { SelectedTicket = rowInfo });
         }
         /// <summary>
         /// Opens a base64 PDF string passed as the sender; null sender or failed decode does

@@ -91,6 +91,7 @@ namespace ZendaDex.Core.Views
 
         private void enableBgnDate_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            ViewModel.FromDateEnabled = enableBgnDate.IsChecked;
             if (enableBgnDate.IsChecked == true)
             {
                 bgnDate.Format = "";
@@ -106,6 +107,7 @@ namespace ZendaDex.Core.Views
 
         private void enableEndDate_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            ViewModel.ToDateEnabled = enableEndDate.IsChecked;
             if (enableEndDate.IsChecked == true)
             {
                 endDate.Format = "";

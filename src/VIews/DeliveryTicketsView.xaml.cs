@@ -37,6 +37,14 @@ namespace ZendaDex.Core.Views
                 }
             }
             
+            // The scanner's keyboard button asks for typing instead: the flag is taken and the box
+            // emptied for the next number.
+            if (Services.DeliveryTicket.KeyboardClicked)
+            {
+                Services.DeliveryTicket.KeyboardClicked = false;
+                refTxt.Text = "";
+            }
+
             // Focus goes back to the reference box so the next number can be typed or scanned
             // straight away.
             refTxt.Focus();

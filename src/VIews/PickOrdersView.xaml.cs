@@ -94,8 +94,8 @@ namespace ZendaDex.Core.Views
         {
             ViewModel.SelectedOrder = (CustomerWebOrder)e.SelectedItem;
             // Passes the selected order as an anonymous object; the item view model reads it by
-            // the property name Order.
-            this.Services.Navigation.Push<PickOrderItemsViewModel>(new { Order = (CustomerWebOrder)e.SelectedItem });
+            // the property name SelectedWebOrder.
+            this.Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedWebOrder = (CustomerWebOrder)e.SelectedItem });
         }
 
         private void dataGrid_SelectionChanged(Object sender, Syncfusion.SfDataGrid.XForms.GridSelectionChangedEventArgs e)
@@ -105,7 +105,7 @@ namespace ZendaDex.Core.Views
             if ((CustomerWebOrder)dataGrid.CurrentItem != null)
             {
                 ViewModel.SelectedOrder = (CustomerWebOrder)dataGrid.CurrentItem;
-                this.Services.Navigation.Push<PickOrderItemsViewModel>(new { Order = (CustomerWebOrder)dataGrid.CurrentItem });
+                this.Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedWebOrder = (CustomerWebOrder)dataGrid.CurrentItem });
             }
         }
 

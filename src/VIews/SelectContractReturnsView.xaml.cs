@@ -46,7 +46,7 @@ namespace ZendaDex.Core.Views
             {
                 return;
             }
-            Services.Navigation.Push<NewContractReturnViewModel>(new { selectedItem });
+            Services.Navigation.Push<NewContractReturnViewModel>(new { Contract = selectedItem });
         }
 
         public void submitBtn_Clicked(object sender, EventArgs e)

@@ -347,7 +347,7 @@ namespace ZendaDex.Core.ViewModels
                         IsLoading = false;
                         // Several serial matches are handed to a picker screen. Nothing here sets
                         // SerialItem or CurrentSerial on that path.
-                        Services.Navigation.Push<SelectSerialSkuViewModel>(Searchresults);
+                        Services.Navigation.Push<SelectSerialSkuViewModel>(new { DuplicateSerials = Searchresults });
                     }
                     else
                     {

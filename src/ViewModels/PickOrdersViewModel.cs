@@ -221,9 +221,9 @@ namespace ZendaDex.Core.ViewModels
             }
             else
             {
-                // The order is passed as an anonymous object with a SelectedOrder member, which
+                // The order is passed as an anonymous object with a SelectedWebOrder member, which
                 // the next view model reads.
-                Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedOrder });
+                Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedWebOrder = SelectedOrder });
             }
 
         }

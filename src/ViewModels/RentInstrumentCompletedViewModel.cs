@@ -18,12 +18,12 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// Reads Html and WebRef from the dynamic data. The rental form passes Topic, WebRef and
-        /// BaseUrl, with no Html member.
+        /// Reads Topic (the contract's HTML) and WebRef from the dynamic data, as the rental form
+        /// and the card page pass them.
         /// </summary>
         public RentInstrumentCompletedViewModel(IAppServices services, dynamic data) : base(services)
         {
-            Content = data.Html;
+            Content = data.Topic;
             WebRef = data.WebRef;
         }
 

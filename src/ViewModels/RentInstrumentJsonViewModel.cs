@@ -262,8 +262,8 @@ namespace ZendaDex.Core.ViewModels
             if (PaymentType == "ACH")
             {
                 this.Services.Navigation.Push<ACHPaymentViewModel>(new {
-                    formInputs = FormInputs,
-                    c2bGetInstrumentDetail = this.C2BGetInstrumentDetail
+                    Inputs = FormInputs,
+                    Detail = this.C2BGetInstrumentDetail
                 });
             }
             else

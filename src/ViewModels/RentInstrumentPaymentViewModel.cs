@@ -24,12 +24,12 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// The data object must expose Html, WebRef and BaseUrl; each is cast to string when the
-        /// view model is built.
+        /// The data object must expose Topic (the card page's HTML), WebRef and BaseUrl; each is
+        /// cast to string when the view model is built.
         /// </summary>
         public RentInstrumentPaymentViewModel(IAppServices services, dynamic data) : base(services)
         {
-            Content = (string)data.Html;
+            Content = (string)data.Topic;
             WebRef = (string)data.WebRef;
             BaseUrl = (string)data.BaseUrl;
         }

@@ -120,7 +120,7 @@ namespace ZendaDex.Core.ViewModels
 
         public void GetTimeClock()
         {
-            Services.MobileRestClient.TimeClockGet(new TimeClockGet(), (queue, response) =>
+            Services.MobileRestClient.TimeClockGet(new AIMSiRestClient.RestRequestModels.TimeClockGet(), (queue, response) =>
             {
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                 {

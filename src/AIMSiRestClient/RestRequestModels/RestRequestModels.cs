@@ -389,6 +389,7 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
     {
         public long? SchoolId { get; set; }
         public long? TeacherId { get; set; }
+        public string PlanCode { get; set; }
     }
 
     public class C2BGetPlanInfo : StandardRequest
@@ -838,6 +839,7 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
     public class ServiceTicketFullDetails : StandardRequest
     {
         public string RefNumber { get; set; }
+        public int? Acct { get; set; }
     }
 
     public class ServiceTimer : StandardRequest
@@ -870,6 +872,8 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class GetInstructorSchedule : StandardRequest
     {
+        public DateTime? StartDate { get; set; }
+        public DateTime? EndDate { get; set; }
     }
 
     public class GetSchedulingCalender : StandardRequest
