@@ -93,14 +93,14 @@ namespace ZendaDex.Core.Controls
                     // Expects the address text as at least two lines, with the second holding at
                     // least three comma-separated parts. Fewer lines or commas throw here, before
                     // the try, so the catch below does not see them.
-                    string[] lines = lbl.Text.Split(Environment.NewLine);
+                    string[] lines = lbl.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
                     var toast = lines[0];
                     var fullAddress = lines[1];
                     // The parts are not trimmed. For example, "Depot 4\nMain St, Springfield,
                     // 62701" gives "Main St", " Springfield" and " 62701", and the leading spaces
                     // go into the placemark.
-                    string[] parts = fullAddress.Split(",");
+                    string[] parts = fullAddress.Split(',');
                     var location = parts[0];
                     var city = parts[1];
                     var zipCode = parts[2];

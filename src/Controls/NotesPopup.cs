@@ -24,7 +24,7 @@ namespace ZendaDex.Core.Controls
 
             customControlLayout = CustomControlLayout.CreatePopup()
                 .AddEditorBorderRow("Notes:", "Notes", 0, 100)
-                .AddButtonRow("Submit", "OnSubmitCommand", "SubmitEnabled",  height:90); // Note: 90 Height for small width tablet  
+                .AddButtonRow("Submit", "OnSubmitCommand", "SubmitEnabled",  width:90); // Note: 90 Height for small width tablet  
 
             EnableSubmit(true);
 
@@ -70,7 +70,7 @@ namespace ZendaDex.Core.Controls
         public static CustomPopupLayout ShowPopup()
         {
             customPopupLayout = CustomPopupLayout.Create("Notes", Create(), false)
-                .FullScreen(full: false, left: 30)
+                .FullScreen(fullScreen: false, padding: 30)
                 .ShowOnBackground();
 
 

@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Image = Xamarin.Forms.Image;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Extensions;

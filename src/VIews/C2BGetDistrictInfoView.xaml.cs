@@ -1,4 +1,5 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
+using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using Newtonsoft.Json;
 using Xamarin.Forms;

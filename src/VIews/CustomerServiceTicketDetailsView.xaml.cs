@@ -25,7 +25,7 @@ namespace ZendaDex.Core.Views
         private void receiptButton_Clicked(object sender, EventArgs e)
         {
             // Prints the receipt for this ticket's reference number, billed account and timestamp.
-            PrintUtils.Print(ViewModel.TicketInfo.RefNumber, this, false, billTo: ViewModel.TicketInfo.BillToCustomerAcct, transDate: ViewModel.TicketInfo.Timestamp);
+            PrintUtils.Print(ViewModel.TicketInfo.RefNumber, this, false, acct: ViewModel.TicketInfo.BillToCustomerAcct, invDate: ViewModel.TicketInfo.Timestamp);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.ViewModels;

@@ -1,12 +1,14 @@
 using System.Windows.Input;
 using Xamarin.Forms;
+using ZendaDex.Core.Enums;
 using ZendaDex.Core.Services;
 
 namespace ZendaDex.Core.ViewModels
 {
     /// <summary>
     /// The fleet-management home tiles: orders, vehicle inventory and a vehicle's transaction log
-    /// by its registration or licence plate. A tile shows when the user's access list names it.
+    /// by its registration or licence plate. A tile shows when the user has the right of the
+    /// screen it opens.
     /// </summary>
     public class FleetManagementHomeWFContentsViewModel : BaseViewModel, IBaseViewModel
     {
@@ -46,17 +48,17 @@ namespace ZendaDex.Core.ViewModels
         #region [ Rights ]
         public bool IsManageOrdersBoolVisible()
         {
-            return Services.AccessList.HasAccess("ManageOrders");
+            return Services.AccessList.HasAccess(AccessControlListEnums.PickOrders);
         }
 
         public bool IsManageVehicleInventoryBoolBoolVisible()
         {
-            return Services.AccessList.HasAccess("ManageVehicleInventory");
+            return Services.AccessList.HasAccess(AccessControlListEnums.SearchInventory);
         }
 
         public bool IsScanVROrLPNBoolVisible()
         {
-            return Services.AccessList.HasAccess("ScanVROrLPN");
+            return Services.AccessList.HasAccess(AccessControlListEnums.ScanInventory);
         }
         #endregion
 
