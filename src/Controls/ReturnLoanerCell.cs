@@ -119,9 +119,8 @@ namespace ZendaDex.Core.Controls
         }
 
         /// <summary>
-        /// This overload binds to different property names, Returned and Date, than the
-        /// parameterless one does. The BindingContext must expose those names or the switch and
-        /// date stay at their defaults.
+        /// Binds the same LoanerItem properties as the parameterless one, IsReturned and
+        /// DateOnly.
         /// </summary>
         public ReturnLoanerCell(LoanerItem _LoanerItem = null, int index = 0)
         {
@@ -158,11 +157,11 @@ namespace ZendaDex.Core.Controls
 
             //create bindings
             refNumberLabel.SetBinding(Label.TextProperty, "RefNumber");
-            // This binding is also two-way by default, so toggling updates Returned on the bound
+            // This binding is also two-way by default, so toggling updates IsReturned on the bound
             // object.
-            returnSwitch.SetBinding(Switch.IsToggledProperty, "Returned");
+            returnSwitch.SetBinding(Switch.IsToggledProperty, "IsReturned");
             descLabel.SetBinding(Label.TextProperty, "ItemDescription");
-            dateLabel.SetBinding(Label.TextProperty, "Date");
+            dateLabel.SetBinding(Label.TextProperty, "DateOnly");
 
             //setup display grid 
             var grid = new Grid()
