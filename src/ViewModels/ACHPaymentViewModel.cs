@@ -139,7 +139,7 @@ namespace ZendaDex.Core.ViewModels
 
                     // PushToRoot replaces the stack, so Back cannot return to the completed bank
                     // form.
-                    Services.Navigation.PushToRoot<RentInstrumentCompletedViewModel>(new { Topic = response.Topic, Url = response.WebRef, BaseUrl = response.BaseUrl });
+                    Services.Navigation.PushToRoot<RentInstrumentCompletedViewModel>(new { Topic = response.Topic, WebRef = response.WebRef, BaseUrl = response.BaseUrl });
                 });
             });
 
