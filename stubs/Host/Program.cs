@@ -10,13 +10,7 @@ namespace ZendaDex.Host
     {
         public static int Main(string[] args)
         {
-            var appType = Type.GetType("ZendaDex.Core.App, ZendaDex.Core");
-            if (appType == null)
-            {
-                Console.Error.WriteLine("ZendaDex.Core.App not found");
-                return 1;
-            }
-            return Run(() => (Application)Activator.CreateInstance(appType));
+            return Run(() => new ZendaDex.Core.App());
         }
 
         /// <summary>The command loop: prints what starting the app and each command printed; echoes commands read from a file or pipe.</summary>
