@@ -1,8 +1,8 @@
 using System;
+using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
-using FA = ZendaDex.Core.FA;
 using Xamarin.Forms;
 
 
@@ -12,7 +12,7 @@ namespace ZendaDex.Core.CustomTabItem
     /// Tab that lists an item's barcodes and lets staff type, scan, add and delete them; all list
     /// changes go through the view model.
     /// </summary>
-    public class EditInventoryBarcodesTabView<VM> : BaseTabItem<VM>
+    public class EditInventoryBarcodesTabView<VM> : BaseTabItem<VM> where VM : EditInventoryItemViewModel
     {
         /// <summary>
         /// Static, so every instance shares the last page passed to Create; creating a second tab
@@ -38,6 +38,15 @@ namespace ZendaDex.Core.CustomTabItem
             curPage = parent;
             return new EditInventoryBarcodesTabView<VM>(viewModel);
         }
+
+        public EditInventoryBarcodesTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
         
         public override void CreateControls()
         {

@@ -1,8 +1,8 @@
 using System;
+using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
-using FA = ZendaDex.Core.FA;
 using Xamarin.Forms;
 using Syncfusion.SfCarousel.XForms;
 using Syncfusion.SfDataGrid.XForms;
@@ -12,7 +12,7 @@ namespace ZendaDex.Core.CustomTabItem
     /// <summary>
     /// Tab that lets staff photograph the product, browse the photos in a carousel and delete them.
     /// </summary>
-    public class EditInventoryImageTabView<VM> : BaseTabItem<VM>
+    public class EditInventoryImageTabView<VM> : BaseTabItem<VM> where VM : InventoryImagesViewModel
     {
 
         Grid imagesGrid;
@@ -28,6 +28,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new EditInventoryImageTabView<VM>(viewModel);
         }
+
+        public EditInventoryImageTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
         
         public override void CreateControls()
         {

@@ -13,7 +13,7 @@ using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomTabItem
 {
-    public partial class EditInventoryMainTabView<VM> : BaseTabItem<VM>
+    public partial class EditInventoryMainTabView<VM> : BaseTabItem<VM> where VM : EditInventoryItemViewModel
     {
         /// <summary>
         /// Order of insertion is the on-screen order, top to bottom: each label precedes its field,
@@ -56,6 +56,15 @@ namespace ZendaDex.Core.CustomTabItem
             // matches no locator still reaches EditLocator.
             locatorPicker.SetBinding(SfComboBox.TextProperty, new Binding("EditLocator"));
         }
+
+        public EditInventoryMainTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         public override void CreateControls()
         {

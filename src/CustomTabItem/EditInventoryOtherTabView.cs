@@ -11,7 +11,7 @@ using Plugin.Media.Abstractions;
 
 namespace ZendaDex.Core.CustomTabItem
 {
-    public partial class EditInventoryOtherTabView<VM> : BaseTabItem<VM>
+    public partial class EditInventoryOtherTabView<VM> : BaseTabItem<VM> where VM : EditInventoryItemViewModel
     {
         #region Declarations
         IList<View> controls;
@@ -29,6 +29,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new EditInventoryOtherTabView<VM>(viewModel);
         }
+
+        public EditInventoryOtherTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
         #endregion
         /// <summary>
         /// Binding paths are plain strings resolved against the binding context, so renaming a view

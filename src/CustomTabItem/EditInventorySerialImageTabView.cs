@@ -27,6 +27,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new EditInventorySerialImageTabView<VM>(viewModel);
         }
 
+        public EditInventorySerialImageTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

@@ -24,6 +24,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new EditInventorySkuImageTabView<VM>(viewModel);
         }
 
+        public EditInventorySkuImageTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

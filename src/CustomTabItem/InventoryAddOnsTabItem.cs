@@ -10,6 +10,10 @@ namespace ZendaDex.Core.CustomTabItem
 
         public static InventoryAddOnsTabItem<VM> Create(VM viewModel) => new InventoryAddOnsTabItem<VM>(viewModel);
 
+        public InventoryAddOnsTabItem(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

@@ -13,10 +13,10 @@ using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomTabItem
 {
-    public partial class InventoryDetailTabItem<VM> : BaseTabItem<VM>
+    public partial class InventoryDetailTabItem<VM> : BaseTabItem<VM> where VM : InventoryDetailTabViewModel
     {
-        IList<View> controlsFields;
-        IList<View> controls;
+        IList<View> controlsFields = ViewList.Create();
+        IList<View> controls = ViewList.Create();
 
         Image imagePhoto;
         CustomSfDataGridTabView gridData;
@@ -25,6 +25,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new InventoryDetailTabItem<VM>(viewModel);
         }
+
+        public InventoryDetailTabItem(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         /// <summary>
         /// Rows appear in the order they are added. Our Price and Notes are shown only to admins.

@@ -4,9 +4,13 @@ namespace ZendaDex.Core.CustomTabItem
 {
     public partial class InventoryEditTabItem<VM> : BaseTabItem<VM>
     {
-        private System.Collections.Generic.IList<View> controls;
+        private System.Collections.Generic.IList<View> controls = Classes.ViewList.Create();
 
         public static InventoryEditTabItem<VM> Create(VM viewModel) => new InventoryEditTabItem<VM>(viewModel);
+
+        public InventoryEditTabItem(VM viewModel) : base(viewModel)
+        {
+        }
 
         public override void CreateControls()
         {

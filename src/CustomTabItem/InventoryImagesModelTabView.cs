@@ -26,6 +26,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new InventoryImagesModelTabView<VM>(viewModel);
         }
 
+        public InventoryImagesModelTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

@@ -1,6 +1,7 @@
 namespace ZendaDex.Core.CustomTabItem
 {
     using System;
+    using ZendaDex.Core.ViewModels;
     using ZendaDex.Core.Classes;
     using ZendaDex.Core.Controls;
     using ZendaDex.Core.Extensions;
@@ -14,7 +15,7 @@ namespace ZendaDex.Core.CustomTabItem
     /// </summary>
     /// <typeparam name="VM">The 1st type parameter.</typeparam>
     public partial class InventoryImagesSerialTabView<VM>
-        : BaseTabItem<VM>
+        : BaseTabItem<VM> where VM : InventoryImagesViewModel
     {
         /// <summary>
         /// The images grid.
@@ -49,6 +50,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new InventoryImagesSerialTabView<VM>(viewModel);
         }
+
+        public InventoryImagesSerialTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         /// <inheritdoc />
         public override void CreateControls()

@@ -26,6 +26,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new InventoryImagesSkuTabView<VM>(viewModel);
         }
 
+        public InventoryImagesSkuTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

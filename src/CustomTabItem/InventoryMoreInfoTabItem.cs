@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
@@ -7,12 +8,21 @@ using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomTabItem
 {
-    public partial class InventoryMoreInfoTabItem<VM> : BaseTabItem<VM>
+    public partial class InventoryMoreInfoTabItem<VM> : BaseTabItem<VM> where VM : InventoryDetailTabViewModel
     {
         public static InventoryMoreInfoTabItem<VM> Create(VM viewModel) => new InventoryMoreInfoTabItem<VM>(viewModel);
 
-        IList<View> controlsFields;
-        IList<View> controls;
+        public InventoryMoreInfoTabItem(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
+
+        IList<View> controlsFields = ViewList.Create();
+        IList<View> controls = ViewList.Create();
         CustomSfDataGridTabView gridData;
 
         public override void CreateControls()
@@ -84,9 +94,18 @@ namespace ZendaDex.Core.CustomTabItem
         }
     }
 
-    public partial class InventoryAttributesTabItem<VM> : BaseTabItem<VM>
+    public partial class InventoryAttributesTabItem<VM> : BaseTabItem<VM> where VM : InventoryDetailTabViewModel
     {
         public static InventoryAttributesTabItem<VM> Create(VM viewModel) => new InventoryAttributesTabItem<VM>(viewModel);
+
+        public InventoryAttributesTabItem(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         CustomSfDataGridTabView gridData;
 

@@ -1,4 +1,5 @@
 using ZendaDex.Core;
+using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
@@ -9,9 +10,9 @@ using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomTabItem
 {
-    public partial class InventorySerialsTabView<VM> : BaseTabItem<VM>
+    public partial class InventorySerialsTabView<VM> : BaseTabItem<VM> where VM : InventoryDetailTabViewModel
     {
-        IList<View> controls;
+        IList<View> controls = ViewList.Create();
 
         CustomSfDataGridTabView gridData;
         CustomSfDataGridTabView gridChild;
@@ -20,6 +21,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new InventorySerialsTabView<VM>(viewModel);
         }
+
+        public InventorySerialsTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         public override void CreateControls()
         {

@@ -10,6 +10,10 @@ namespace ZendaDex.Core.CustomTabItem
 
         public static InventorySubstitutesTabView<VM> Create(VM viewModel) => new InventorySubstitutesTabView<VM>(viewModel);
 
+        public InventorySubstitutesTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();

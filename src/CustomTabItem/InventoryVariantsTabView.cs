@@ -1,6 +1,7 @@
 namespace ZendaDex.Core.CustomTabItem
 {
     using System;
+    using ZendaDex.Core.ViewModels;
     using System.Collections.Generic;
     using ZendaDex.Core.Classes;
     using ZendaDex.Core.Controls;
@@ -13,12 +14,12 @@ namespace ZendaDex.Core.CustomTabItem
     /// </summary>
     /// <typeparam name="VM">The 1st type parameter.</typeparam>
     public partial class InventoryVariantsTabView<VM>
-        : BaseTabItem<VM>
+        : BaseTabItem<VM> where VM : InventoryDetailTabViewModel
     {
         /// <summary>
         /// The controls.
         /// </summary>
-        private IList<View> controls;
+        private IList<View> controls = ViewList.Create();
 
         /// <summary>
         /// The grid data.
@@ -39,6 +40,15 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new InventoryVariantsTabView<VM>(viewModel);
         }
+
+        public InventoryVariantsTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The view model, typed.
+        /// </summary>
+        new VM ViewModel => (VM)base.ViewModel;
 
         /// <inheritdoc />
         public override void CreateControls()

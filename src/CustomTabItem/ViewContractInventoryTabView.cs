@@ -23,6 +23,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new ViewContractInventoryTabView<VM>(viewModel);
         }
 
+        public ViewContractInventoryTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         /// <summary>
         /// Builds a fixed column header in row 0 and the scrolling item list in row 1 of viewPage.
         /// </summary>

@@ -38,6 +38,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new ViewContractMainTabView<VM>(viewModel);
         }
 
+        public ViewContractMainTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         /// <summary>
         /// Builds every label and lays them into mainDetails, which is placed in row 1 of viewPage.
         /// Must run before SetupBindings and InitlizeView, which use warrantyLbl and viewPage.

@@ -16,6 +16,10 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new ViewContractNotesTabView<VM>(viewModel);
         }
+
+        public ViewContractNotesTabView(VM viewModel) : base(viewModel)
+        {
+        }
         public override void CreateControls()
         {
             base.CreateControls();

@@ -17,6 +17,10 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new ViewContractPaymentTabView<VM>(viewModel);
         }
+
+        public ViewContractPaymentTabView(VM viewModel) : base(viewModel)
+        {
+        }
         public override void CreateControls()
         {
             base.CreateControls();

@@ -16,6 +16,10 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new ViewContractPayoffTabView<VM>(viewModel);
         }
+
+        public ViewContractPayoffTabView(VM viewModel) : base(viewModel)
+        {
+        }
         public override void CreateControls()
         {
             base.CreateControls();

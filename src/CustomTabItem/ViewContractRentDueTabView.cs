@@ -17,6 +17,10 @@ namespace ZendaDex.Core.CustomTabItem
         {
             return new ViewContractRentDueTabView<VM>(viewModel);
         }
+
+        public ViewContractRentDueTabView(VM viewModel) : base(viewModel)
+        {
+        }
         public override void CreateControls()
         {
             base.CreateControls();

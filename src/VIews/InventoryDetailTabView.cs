@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZendaDex.Core.Classes;
+using ZendaDex.Core.CustomControls;
 using ZendaDex.Core.CustomTabItem;
 using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.TabView;
@@ -97,7 +98,7 @@ namespace ZendaDex.Core.Views
 
             // The serials tab comes after the detail tab and any more-info tab, so it lands at
             // index 1, 2 or 3. For example: variants, detail, more info, serials puts it at 3.
-            if (ViewModel.InventoryDetail?.InvType == "Serialized")
+            if (ViewModel.InventoryDetail?.InvType == "Serialized" || ViewModel.InventoryDetail?.InvType == "S")
             {
                 tabItems.Add(InventorySerialsTabView<InventoryDetailTabViewModel>.Create(ViewModel));
             }

@@ -77,8 +77,8 @@ namespace ZendaDex.Core.Views
             }
             Services.Navigation.Push<Core.ViewModels.SearchInventoryViewModel>(new
             {
-                FromSearchInventory = false,
-                GotoSearchView = ViewModel.TakeToStr
+                FromSearchInventory = ViewModel.FromSearchInventory,
+                TakeToStr = ViewModel.TakeToStr
             });
         }
 
@@ -132,6 +132,7 @@ namespace ZendaDex.Core.Views
 
         private void availQtySwitch_Toggled(object sender, ToggledEventArgs e)
         {
+            ViewModel.InStockOnly = e.Value;
 
         }
 	}

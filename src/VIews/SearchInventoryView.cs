@@ -68,6 +68,7 @@ namespace ZendaDex.Core.Views
             {
                 SearchControl = CustomSearchControl.CreateSearch(this, "Any", HandleSearchAction, null, null);
             }
+            SearchControl.SetText(Services.SearchInventory.SkuKeyword);
 
             // With on-demand paging the pager raises OnDemandLoading for each page of 10 rows, and
             // the view model loads only that page into Inventory.
@@ -131,6 +132,7 @@ namespace ZendaDex.Core.Views
             // A new text search drops any selected category and subcategory filter.
             Services.SearchInventory.SelectedCat = null;
             Services.SearchInventory.SelectedSub = null;
+            Services.SearchInventory.SkuKeyword = value ?? "";
 
             // A new search always starts from offset 0.
             ViewModel.LoadSearchInventory(value, 0, ViewModel.SearchDataPager.PageSize);

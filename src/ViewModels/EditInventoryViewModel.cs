@@ -53,6 +53,7 @@ namespace ZendaDex.Core.ViewModels
         {
             IsLoading = true;
             SearchString = searchString;
+            Services.EditInventory.SearchInventoryItem = searchString;
             SearchedItems.Clear();
 
             //Search the inventory items

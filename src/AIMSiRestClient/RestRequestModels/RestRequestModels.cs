@@ -662,10 +662,36 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class InventoryImage : StandardRequest
     {
+        /// <summary>
+        /// The key of the model (PkType MODEL), SKU (SKU) or serial (SERIAL) whose images these are.
+        /// </summary>
+        public long Pk { get; set; }
+        public string PkType { get; set; }
+        /// <summary>
+        /// On POST, the new images (ImageStream set, no UriPk) and the keys of the images to delete.
+        /// </summary>
+        public List<RestResponseModels.ImageInfo> Images { get; set; }
+        public List<long> DeleteUriPks { get; set; }
     }
 
     public class EditInventory : StandardRequest
     {
+        /// <summary>
+        /// The item changed (PkType SAD, SKU or SAS); only the values sent (not null) change.
+        /// </summary>
+        public long Pk { get; set; }
+        public string PkType { get; set; }
+        public string Description { get; set; }
+        public double? Quantity { get; set; }
+        public string Locator { get; set; }
+        public List<string> Barcodes { get; set; }
+        public double? Retail { get; set; }
+        public double? OurPrice { get; set; }
+        public double? MinPrice { get; set; }
+        public double? PriceA { get; set; }
+        public double? PriceB { get; set; }
+        public double? PriceC { get; set; }
+        public bool UpdateAllLocations { get; set; }
     }
 
     public class UpdatePrice : StandardRequest
@@ -674,6 +700,12 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class InventoryAutoPrice : StandardRequest
     {
+        public long Pk { get; set; }
+        public string PkType { get; set; }
+        /// <summary>
+        /// The rule whose prices are asked for; without it the rules that apply are listed.
+        /// </summary>
+        public long? AutoPriceId { get; set; }
     }
 
     public class CategoryListing : StandardRequest
@@ -692,6 +724,10 @@ namespace ZendaDex.Core.AIMSiRestClient.RestRequestModels
 
     public class LocatorListing : StandardRequest
     {
+        /// <summary>
+        /// The location's short code; all locators when empty.
+        /// </summary>
+        public string StLoc { get; set; }
     }
 
     public class PhysicalSpotCheck : StandardRequest
