@@ -32,13 +32,5 @@ namespace ZendaDex.Core.Classes
 			return list;
 		}
 
-		/// <summary>
-		/// A thin separator of height 1.
-		/// </summary>
-		public static IList<View> AddSeperator(this IList<View> list)
-		{
-			return AddSeperator(list, 1);
-		}
-
 	}
 }
