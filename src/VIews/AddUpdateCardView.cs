@@ -6,6 +6,7 @@ using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetPayPage = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetPayPage;
 using UpdateCC = ZendaDex.Core.AIMSiRestClient.RestRequestModels.UpdateCC;
+using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
 using ZendaDex.Core.Services;
 using ZendaDex.Core.ViewModels;

@@ -186,7 +186,7 @@ namespace ZendaDex.Core.Views
                     // is pushed.
                     if (response == null || string.IsNullOrEmpty(response.PageHtml)) return;
 
-                    Services.Navigation.Push<AddUpdateCardPaymentViewModel>((response.PageHtml, response.BaseUrl, tokenPk?.ToString()));
+                    Services.Navigation.Push<AddUpdateCardPaymentViewModel>(new { Html = response.PageHtml, response.BaseUrl, TokenPk = tokenPk?.ToString() });
                 });
             });
         }

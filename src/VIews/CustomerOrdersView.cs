@@ -82,7 +82,7 @@ namespace ZendaDex.Core.Views
         {
             var customerHistory = ((ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory.Record)e.SelectedItem);
 
-            PrintUtils.Print(customerHistory.Ref.ToString(), this, false, acct: ViewModel.Acct, date: customerHistory.Date);
+            PrintUtils.Print(customerHistory.Ref.ToString(), this, false, null, ViewModel.Acct, customerHistory.Date);
         }
         /// <summary>
         /// Opens a base64 PDF string passed as the sender; null sender or failed decode does

@@ -3,6 +3,7 @@ namespace ZendaDex.Core.Views
     using ZendaDex.Core.ViewModels;
     using ZendaDex.Core.Services;
     using Syncfusion.XForms.ComboBox;
+    using SelectionChangedEventArgs = Syncfusion.XForms.ComboBox.SelectionChangedEventArgs;
     using System.ComponentModel;
     using Xamarin.Forms;
     using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
@@ -166,21 +167,21 @@ namespace ZendaDex.Core.Views
         {
             this.Services.ContactManagement.NewContactMgmtEditor = this.Notes1;
             this.Services.ContactManagement.EditorFieldName = this.Notes1;
-            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { EditorText = this.Notes1.Text });
+            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = this.Notes1.Text });
         }
 
         private void notes2Btn_Clicked(object sender, System.EventArgs e)
         {
             this.Services.ContactManagement.NewContactMgmtEditor = this.Notes2;
             this.Services.ContactManagement.EditorFieldName = this.Notes2;
-            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { EditorText = this.Notes2.Text });
+            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = this.Notes2.Text });
         }
 
         private void notes3Btn_Clicked(object sender, System.EventArgs e)
         {
             this.Services.ContactManagement.NewContactMgmtEditor = this.Notes3;
             this.Services.ContactManagement.EditorFieldName = this.Notes3;
-            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { EditorText = this.Notes3.Text });
+            this.Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = this.Notes3.Text });
         }
 
         void OnDateSelected(object sender, DateChangedEventArgs e)

@@ -219,7 +219,7 @@ namespace ZendaDex.Core.Views
             // editor to update with the edited notes.
             Services.ContactManagement.NewContactMgmtEditor = notes1;
             Services.ContactManagement.EditorFieldName = notes1;
-            Services.Navigation.Push<ContactManagementNotesViewModel>(new { notes1.Text });
+            Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = notes1.Text });
         }
 
 
@@ -227,7 +227,7 @@ namespace ZendaDex.Core.Views
         {
             Services.ContactManagement.NewContactMgmtEditor = notes2;
             Services.ContactManagement.EditorFieldName = notes2;
-            Services.Navigation.Push<ContactManagementNotesViewModel>(new { notes2.Text });
+            Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = notes2.Text });
         }
 
 
@@ -235,7 +235,7 @@ namespace ZendaDex.Core.Views
         {
             Services.ContactManagement.NewContactMgmtEditor = notes3;
             Services.ContactManagement.EditorFieldName = notes3;
-            Services.Navigation.Push<ContactManagementNotesViewModel>(new { notes3.Text });
+            Services.Navigation.Push<ContactManagementNotesViewModel>(new { Notes = notes3.Text });
         }
 
         private void timePicker_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

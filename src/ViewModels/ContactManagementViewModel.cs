@@ -141,7 +141,7 @@ namespace ZendaDex.Core.ViewModels
             Cases = new ObservableCollection<ContactManagementRecord>();
 
             Acct = data.Acct;
-            CustomerName = data.CustomerName;
+            CustomerName = data.Name;
             // Shown as name followed by account in brackets, e.g. account 1234 gives "<name>
             // (1234)".
             CustomerDetails = CustomerName + " (" + Acct.ToString() + ")";

@@ -1,6 +1,7 @@
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
 using GetCustomerTokens = ZendaDex.Core.AIMSiRestClient.RestRequestModels.GetCustomerTokens;
+using CcInfo = ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerTokens.CcInfo;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Extensions;
@@ -21,7 +22,7 @@ namespace ZendaDex.Core.ViewModels
         {
         }
 
-        public System.Collections.ObjectModel.ObservableCollection<GetCustomerTokens.CcInfo> Info;
+        public System.Collections.ObjectModel.ObservableCollection<CcInfo> Info;
         public Func<TokenCell> ItemFunc;
 
         private int mRecordIndex = -1;
@@ -29,7 +30,7 @@ namespace ZendaDex.Core.ViewModels
         public override void InitlizeModel()
         {
             base.InitlizeModel();
-            Info = new System.Collections.ObjectModel.ObservableCollection<GetCustomerTokens.CcInfo>();
+            Info = new System.Collections.ObjectModel.ObservableCollection<CcInfo>();
             // Cell cursor that wraps to 0 past the end. Unlike the search screen, it is never
             // reset when the list reloads, so cells after a reload can start mid-list.
             ItemFunc = () =>
@@ -53,9 +54,8 @@ namespace ZendaDex.Core.ViewModels
                 GetExpiredCards = false
             };
 
-            // This callback touches Info without marshalling to the main thread; only the alert is
-            // dispatched there.
-            Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) =>
+            // The callback runs on the main thread, where Info is bound to the list.
+            Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) => Device.BeginInvokeOnMainThread(() =>
             {
 
                 IsLoading = false;
@@ -75,7 +75,7 @@ namespace ZendaDex.Core.ViewModels
                         await ContentPage.DisplayAlert("", "Please login as a customer.", "OK");
                     });
                 }
-            });
+            }));
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace ZendaDex.Core.ViewModels
                     GetExpiredCards = true
                 };
 
-                Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) =>
+                Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) => Device.BeginInvokeOnMainThread(() =>
                 {
 
                     IsLoading = false;
@@ -114,7 +114,7 @@ namespace ZendaDex.Core.ViewModels
                             await ContentPage.DisplayAlert("", "Please login as a customer.", "OK");
                         });
                     }
-                });
+                }));
             }
             else
             {
@@ -125,7 +125,7 @@ namespace ZendaDex.Core.ViewModels
                     GetExpiredCards = false
                 };
 
-                Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) =>
+                Services.MobileRestClient.GetCustomerTokens(_request, (queue, response) => Device.BeginInvokeOnMainThread(() =>
                 {
 
                     IsLoading = false;
@@ -145,7 +145,7 @@ namespace ZendaDex.Core.ViewModels
                             await ContentPage.DisplayAlert("", "Please login as a customer.", "OK");
                         });
                     }
-                });
+                }));
             }
         }
 

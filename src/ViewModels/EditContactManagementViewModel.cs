@@ -230,6 +230,7 @@ namespace ZendaDex.Core.ViewModels
                     // Time elapsed since midnight, i.e. the current time of day as a TimeSpan.
                     ClosedTime = DateTime.Now - DateTime.Today;
                 }
+                GetGroupActionTopic();
             }
 
             // IsVisible is a plain field, so this change raises no property notification.

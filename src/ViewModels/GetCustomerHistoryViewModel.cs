@@ -23,7 +23,7 @@ namespace ZendaDex.Core.ViewModels
         public ToolbarItem toolSettings;
         public System.Collections.ObjectModel.ObservableCollection<GetCustomerHistory.Record> History;
         public System.Collections.ObjectModel.ObservableCollection<GetCustomerHistory.Record> UnsortedHistory;
-        private GetCustomerHistory _GetCustomerHistory;
+        private AIMSiRestClient.RestRequestModels.GetCustomerHistory _GetCustomerHistory;
         public Func<HistoryCell> ItemFunc;
         public int? Acct;
         public string Name = string.Empty;
@@ -45,7 +45,7 @@ namespace ZendaDex.Core.ViewModels
         public GetCustomerHistoryViewModel(IAppServices services, dynamic data) : base(services)
         {
             Acct = (int)data.Acct;
-            Name = data.CustomerName;
+            Name = data.Name;
             Email = data.Email;
             LoadGetCustomerHistory();
         }
@@ -65,7 +65,7 @@ namespace ZendaDex.Core.ViewModels
             };
        
 
-            _GetCustomerHistory = new GetCustomerHistory();
+            _GetCustomerHistory = new AIMSiRestClient.RestRequestModels.GetCustomerHistory();
             // In the "White Label" app the signed-in user's own account is used, and its history
             // loads right away.
             if (Xamarin.Essentials.AppInfo.Name == "White Label")
@@ -81,7 +81,7 @@ namespace ZendaDex.Core.ViewModels
             IsLoading = true;
             _GetCustomerHistory.Acct = Acct;
 
-            Services.MobileRestClient.GetCustomerHistory(_GetCustomerHistory, (queue, response) =>
+            Services.MobileRestClient.GetCustomerHistory(_GetCustomerHistory, (queue, response) => Device.BeginInvokeOnMainThread(() =>
             {
 
                 IsLoading = false;
@@ -100,7 +100,7 @@ namespace ZendaDex.Core.ViewModels
                         Console.WriteLine(item.ToJson());
                     }
                 }
-            });
+            }));
         }
 
         public void GetDetails(string refNumber, System.EventHandler OnFinish, bool showReceipt = true)

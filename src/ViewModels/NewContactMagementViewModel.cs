@@ -252,7 +252,7 @@ namespace ZendaDex.Core.ViewModels
         {
 
             CustomerDetails = data.CustomerDetails;
-            Acct = data.CustAcct;
+            Acct = data.Acct;
             ActionDate = DateTime.Now;
             DateToday = DateTime.Now.ToShortDateString();
             // Time of day now, e.g. 14:30:05 gives a TimeSpan of 14h30m05s.

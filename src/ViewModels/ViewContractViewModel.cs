@@ -202,7 +202,7 @@ namespace ZendaDex.Core.ViewModels
             // Sub comes from Ref parsed as an int; int.Parse throws on null, empty or non-numeric
             // text.
             Sub = int.Parse(data.Ref);
-            Name = data.CustomerName;
+            Name = data.Name;
             // The request starts from the constructor, so it relies on _GetContractFullDetails and
             // the collections already existing when the base constructor returns.
             GetUserContract();
