@@ -193,7 +193,7 @@ namespace ZendaDex.Core.CustomTabItem
         {
             base.InitlizeView();
 
-            ViewList viewList = ViewList.Create();
+            var viewList = ViewList.Create();
 
             viewList.AddView(imagesGrid);
 

@@ -196,7 +196,7 @@ namespace ZendaDex.Core.CustomTabItem
         {
             base.InitlizeView();
 
-            ViewList viewList = ViewList.Create();
+            var viewList = ViewList.Create();
             viewList.AddView(imagesGrid);
             Content = Layout(viewList, 0, 0);
         }

@@ -480,7 +480,7 @@ namespace ZendaDex.Core.Views
 
         public void AfterFinish(object sender, EventArgs e)
         {
-            if (sender is ZendaDex.Core.QuateTroRestClient.RestResponseModels.CustomerSearchRecord customers)
+            if (sender is ZendaDex.Core.AIMSiRestClient.RestResponseModels.CustomerSearchRecord customers)
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -118,7 +118,7 @@ namespace ZendaDex.Core.Views
             AddTextRow(controlsFields, "Contact:", "ContactEmail", titleSize);
             // The edit button goes first so it sits above the field stack.
             controls.Add(editButton);
-            controls.Add(CustomStackLayout.Create(controlsFields));
+            controls.Add(CustomStackLayout.Create(controlsFields, LayoutOptions.StartAndExpand));
         }
 
         private void EditButton_Clicked(object sender, EventArgs e)

@@ -248,7 +248,7 @@ namespace ZendaDex.Core.ViewModels
         /// Lookup lists come from the shared ContactManagement service, so this page sees the same
         /// collection instances as other pages.
         /// </summary>
-        public NewContactMagementViewModel(IAppServices service, dynamic data) : base(service, data)
+        public NewContactMagementViewModel(IAppServices service, dynamic data) : base(service, (object)data)
         {
 
             CustomerDetails = data.CustomerDetails;

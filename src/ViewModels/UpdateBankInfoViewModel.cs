@@ -28,7 +28,7 @@ namespace ZendaDex.Core.ViewModels
             {
                 // The backing field is assigned first, and its new value is passed to the change
                 // notification.
-                OnPropertyChanged<bool>(this._IsSuccess = value, "IsSuccess");
+                OnPropertyChanged(this._IsSuccess = value, "IsSuccess");
             }
         }
 
