@@ -26,6 +26,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new InventoryImagesModelTabView<VM>(viewModel);
         }
 
+        public InventoryImagesModelTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();
@@ -189,7 +193,7 @@ namespace ZendaDex.Core.CustomTabItem
         {
             base.InitlizeView();
 
-            ViewList viewList = ViewList.Create();
+            var viewList = ViewList.Create();
 
             viewList.AddView(imagesGrid);
 

@@ -26,6 +26,10 @@ namespace ZendaDex.Core.CustomTabItem
             return new InventoryImagesSkuTabView<VM>(viewModel);
         }
 
+        public InventoryImagesSkuTabView(VM viewModel) : base(viewModel)
+        {
+        }
+
         public override void CreateControls()
         {
             base.CreateControls();
@@ -192,7 +196,7 @@ namespace ZendaDex.Core.CustomTabItem
         {
             base.InitlizeView();
 
-            ViewList viewList = ViewList.Create();
+            var viewList = ViewList.Create();
             viewList.AddView(imagesGrid);
             Content = Layout(viewList, 0, 0);
         }

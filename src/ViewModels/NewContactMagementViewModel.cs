@@ -248,11 +248,11 @@ namespace ZendaDex.Core.ViewModels
         /// Lookup lists come from the shared ContactManagement service, so this page sees the same
         /// collection instances as other pages.
         /// </summary>
-        public NewContactMagementViewModel(IAppServices service, dynamic data) : base(service, data)
+        public NewContactMagementViewModel(IAppServices service, dynamic data) : base(service, (object)data)
         {
 
             CustomerDetails = data.CustomerDetails;
-            Acct = data.CustAcct;
+            Acct = data.Acct;
             ActionDate = DateTime.Now;
             DateToday = DateTime.Now.ToShortDateString();
             // Time of day now, e.g. 14:30:05 gives a TimeSpan of 14h30m05s.
