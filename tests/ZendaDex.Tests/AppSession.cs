@@ -38,6 +38,9 @@ namespace ZendaDex.Tests
     /// </summary>
     public sealed class AppSession : IDisposable
     {
+        /// <summary>The store's API key in the store server's data.</summary>
+        public const string StoreKey = "ZDX-STORE-4F7A-91C2";
+
         public Phone Phone { get; } = new Phone();
 
         public AppSession(StoreServerFixture store)
@@ -45,6 +48,7 @@ namespace ZendaDex.Tests
             var data = Path.Combine(Path.GetTempPath(), "zendadex-test-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("ZENDADEX_DATA", data);
             CrossSettings.Current.AddOrUpdateValue("ApiEndpoint_Key", store.ApiEndpoint);
+            CrossSettings.Current.AddOrUpdateValue("ApiKey_Key", StoreKey);
             Phone.Start(() => new App());
             Phone.Execute("wait");
         }
