@@ -31,7 +31,7 @@ namespace ZendaDex.Core.Views
             base.SetupBindings();
             // Rows come from the view model's Transfers collection; the list is rebuilt each time
             // the page appears.
-            this.transfers.SetBinding(ItemsView.ItemsSourceProperty, new Binding(nameof(ViewModel.Transfers)));
+            this.transfers.SetBinding(ListView.ItemsSourceProperty, new Binding(nameof(ViewModel.Transfers)));
         }
         public override void StyleView()
         {

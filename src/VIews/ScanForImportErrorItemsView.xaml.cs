@@ -28,7 +28,7 @@ namespace ZendaDex.Core.Views
         {
             base.SetupBindings();
             // Rows come from the view model's ErrorItems collection.
-            this.errorItems.SetBinding(ItemsView.ItemsSourceProperty, new Binding(nameof(ViewModel.ErrorItems)));
+            this.errorItems.SetBinding(ListView.ItemsSourceProperty, new Binding(nameof(ViewModel.ErrorItems)));
         }
         public override void StyleView()
         {

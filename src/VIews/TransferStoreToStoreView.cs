@@ -141,7 +141,7 @@ namespace ZendaDex.Core.Views
             if (transferToPicker.SelectedIndex < 0)
             {
                 transferToPicker.SelectedIndex = 0;
-                locationTo = Services.TransferStoreToStore.GetSelectedLocation(transferToPicker.ItemsSource[0].ToString());
+                locationTo = Services.TransferStoreToStore.GetSelectedLocation(((LocationInfo)transferToPicker.ItemsSource[0]).Desc);
             }
             else
             {
@@ -158,7 +158,7 @@ namespace ZendaDex.Core.Views
             if (transferFromPicker.SelectedIndex < 0)
             {
                 transferFromPicker.SelectedIndex = 0;
-                locationFrom = Services.TransferStoreToStore.GetSelectedLocation(transferFromPicker.ItemsSource[0].ToString());
+                locationFrom = Services.TransferStoreToStore.GetSelectedLocation(((LocationInfo)transferFromPicker.ItemsSource[0]).Desc);
             }
             else
             {

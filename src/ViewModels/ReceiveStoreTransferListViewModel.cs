@@ -386,6 +386,7 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void FetchInventoryRecordAsync()
         {
+            StoreToStoreTransferItems.Clear();
             foreach (TransferLineItem item in LineItems)
             {
                 StoreToStoreTransferItem storeToStoreTransferItem = new StoreToStoreTransferItem();
@@ -429,6 +430,7 @@ namespace ZendaDex.Core.ViewModels
                             // the service.
                             if (response.ErrorItems.Count > 0)
                             {
+                                ErrorItems.Clear();
                                 foreach (StoreToStoreTransferErrorItem storeToStoreTransferErrorItem in response.ErrorItems)
                                     ErrorItems.Add(storeToStoreTransferErrorItem);
                                 Services.ReceiveStoreTransfer.ErrorItems = ErrorItems;
