@@ -73,6 +73,12 @@ namespace ZendaDex.Host
             if (s.Page == null) return s;
             var r = new Reader(s.Items);
             foreach (var p in s.Chain) r.LearnNames(p);
+            // An open popup lies over the page, so its items come first.
+            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups)
+            {
+                r.Add("popup", popup, $"[Popup {popup.PopupView.HeaderTitle}]", 1);
+                r.Walk(popup.PopupView, 2);
+            }
             foreach (var p in s.Chain)
                 foreach (var t in p.ToolbarItems)
                     r.Add("toolbar", t, $"[Toolbar {t.Text}]{Disabled(t.IsEnabled)}", 1, t.Text);

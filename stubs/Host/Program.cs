@@ -10,7 +10,9 @@ namespace ZendaDex.Host
     {
         public static int Main(string[] args)
         {
-            return Run(() => new ZendaDex.Core.App());
+            // The app's worker threads (the REST engine) would keep the process alive after quit.
+            Environment.Exit(Run(() => new ZendaDex.Core.App()));
+            return 0;
         }
 
         /// <summary>The command loop: prints what starting the app and each command printed; echoes commands read from a file or pipe.</summary>
