@@ -41,6 +41,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventoryBarcodesTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Barcodes";
         }
 
         /// <summary>

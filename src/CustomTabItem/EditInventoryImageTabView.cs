@@ -31,6 +31,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventoryImageTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Images";
         }
 
         /// <summary>

@@ -59,6 +59,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventoryMainTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Main";
         }
 
         /// <summary>

@@ -32,6 +32,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventoryOtherTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Prices";
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventorySerialImageTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Serial Images";
         }
 
         public override void CreateControls()

@@ -26,6 +26,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public EditInventorySkuImageTabView(VM viewModel) : base(viewModel)
         {
+            Title = "SKU Images";
         }
 
         public override void CreateControls()

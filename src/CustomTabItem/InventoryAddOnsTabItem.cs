@@ -12,6 +12,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryAddOnsTabItem(VM viewModel) : base(viewModel)
         {
+            Title = "Add-Ons";
         }
 
         public override void CreateControls()

@@ -28,6 +28,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryDetailTabItem(VM viewModel) : base(viewModel)
         {
+            Title = "Detail";
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryEditTabItem(VM viewModel) : base(viewModel)
         {
+            Title = "Edit";
         }
 
         public override void CreateControls()

@@ -28,6 +28,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryImagesModelTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Model";
         }
 
         public override void CreateControls()

@@ -53,6 +53,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryImagesSerialTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Serial";
         }
 
         /// <summary>

@@ -28,6 +28,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryImagesSkuTabView(VM viewModel) : base(viewModel)
         {
+            Title = "SKU";
         }
 
         public override void CreateControls()

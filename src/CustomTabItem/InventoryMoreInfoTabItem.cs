@@ -14,6 +14,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryMoreInfoTabItem(VM viewModel) : base(viewModel)
         {
+            Title = "More Info";
         }
 
         /// <summary>
@@ -100,6 +101,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryAttributesTabItem(VM viewModel) : base(viewModel)
         {
+            Title = "Attributes";
         }
 
         /// <summary>

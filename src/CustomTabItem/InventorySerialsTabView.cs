@@ -24,6 +24,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventorySerialsTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Serials";
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventorySubstitutesTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Substitutes";
         }
 
         public override void CreateControls()

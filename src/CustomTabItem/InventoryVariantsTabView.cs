@@ -43,6 +43,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public InventoryVariantsTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Variants";
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractInventoryTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Inventory";
         }
 
         /// <summary>

@@ -40,6 +40,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractMainTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Main";
         }
 
         /// <summary>

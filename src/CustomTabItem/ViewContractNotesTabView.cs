@@ -19,6 +19,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractNotesTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Notes";
         }
         public override void CreateControls()
         {

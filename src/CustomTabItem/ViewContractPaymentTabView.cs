@@ -20,6 +20,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractPaymentTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Payments";
         }
         public override void CreateControls()
         {

@@ -19,6 +19,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractPayoffTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Payoff";
         }
         public override void CreateControls()
         {

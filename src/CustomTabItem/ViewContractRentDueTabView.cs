@@ -20,6 +20,7 @@ namespace ZendaDex.Core.CustomTabItem
 
         public ViewContractRentDueTabView(VM viewModel) : base(viewModel)
         {
+            Title = "Rent Due";
         }
         public override void CreateControls()
         {

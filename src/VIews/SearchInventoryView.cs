@@ -47,6 +47,11 @@ namespace ZendaDex.Core.Views
             {
                 ViewModel.SearchString = Services.SearchInventory.SkuKeyword;
             }
+            // The first page is asked for when the page shows with no rows yet.
+            if (ViewModel.Inventory.Count == 0)
+            {
+                ViewModel.GetLocations(ViewModel.SearchString, 0, ViewModel.SearchDataPager.PageSize);
+            }
         }
 
         public override void LoadContent()
