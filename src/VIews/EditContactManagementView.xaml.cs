@@ -186,27 +186,27 @@ namespace ZendaDex.Core.Views
 
         void OnDateSelected(object sender, DateChangedEventArgs e)
         {
-            this.ViewModel.ActionDate = this.startDatePicker.Date;
+            this.ViewModel.ActionDate = e.NewDate;
         }
 
         void timePicker_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var newTime = this.timePicker.Time;
+            var newTime = ((TimePicker)sender).Time;
         }
 
         private void popUpSwitch_Toggled(object sender, ToggledEventArgs e)
         {
-            this.ViewModel.PopUp = this.popUpSwitch.IsToggled;
+            this.ViewModel.PopUp = e.Value;
         }
 
         void closedDatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
-            this.ViewModel.ClosedDate = this.closedDatePicker.Date;
+            this.ViewModel.ClosedDate = e.NewDate;
         }
 
         void closedTimePicker_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var newTime = this.closedTimePicker.Time;
+            var newTime = ((TimePicker)sender).Time;
         }
 
         /// <summary>

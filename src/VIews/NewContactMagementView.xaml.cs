@@ -120,7 +120,7 @@ namespace ZendaDex.Core.Views
 
         void OnDateSelected(object sender, DateChangedEventArgs e)
         {
-            ViewModel.ActionDate = startDatePicker.Date;
+            ViewModel.ActionDate = e.NewDate;
         }
 
         void saveBtn_Clicked(System.Object sender, System.EventArgs e)
@@ -240,13 +240,13 @@ namespace ZendaDex.Core.Views
 
         private void timePicker_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            var time = timePicker.Time;
+            var time = ((TimePicker)sender).Time;
         }
 
 
         void popUpSwitch_Toggled(System.Object sender, Xamarin.Forms.ToggledEventArgs e)
         {
-            ViewModel.PopUp = popUpSwitch.IsToggled;
+            ViewModel.PopUp = e.Value;
         }
 
     }
