@@ -50,7 +50,7 @@ namespace ZendaDex.Core.ViewModels
             // data is dynamic, so a missing member or a value of another type fails only at run
             // time, when this constructor runs.
             FromSearchInventory = data.FromSearchInventory;
-            TakeToStr = data.PreviousPage;
+            TakeToStr = data.TakeToStr;
 
             Categories = new ObservableCollection<CategoryListingResponse.CategoryInfo>();
             SubCategories = new ObservableCollection<CategoryListingResponse.SubCategoryInfo>();

@@ -134,7 +134,7 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Categories of the asked kinds (Include* flags: inventory I, non-inventory N, return R,
-        /// payment P), active only unless IncludeInactive; CategoryNumber narrows to one.
+        /// payment P), active only unless IncludeInactive; CategoryNumber (0: all) narrows to one.
         /// </summary>
         private static JsonObject CategoryListing(Request r)
         {
@@ -144,6 +144,7 @@ namespace StoreServer.Handlers
                 ["R"] = r.Flag("IncludeReturn", true), ["P"] = r.Flag("IncludePayment", true)
             };
             var number = r.Arg("CategoryNumber");
+            number = number == "0" ? null : number;
             var inactive = r.Flag("IncludeInactive", false);
             var list = r.Store.List("Categories")
                 .Where(c => kinds.GetValueOrDefault(c.Str("Type")) && (number == null || c.Str("Number") == number) && (inactive || c.Flag("Active", true)))

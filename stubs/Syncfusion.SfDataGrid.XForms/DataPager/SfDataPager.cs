@@ -1,12 +1,25 @@
 // Stand-in for Syncfusion's SfDataPager (Syncfusion.SfDataGrid.XForms package): splits rows into
-// pages and, with on-demand paging, asks its owner to load each page it moves to.
+// pages and, with on-demand paging, asks its owner to load each page it moves to. It shows the
+// page number between a previous and a next button.
 using System;
 using Xamarin.Forms;
 
 namespace Syncfusion.SfDataGrid.XForms.DataPager
 {
-    public class SfDataPager : View
+    public class SfDataPager : ContentView
     {
+        readonly Label pageLabel = new Label();
+
+        public SfDataPager()
+        {
+            var previous = new Button { Text = "Previous Page" };
+            var next = new Button { Text = "Next Page" };
+            previous.Clicked += (s, e) => MoveToPage(PageIndex - 1);
+            next.Clicked += (s, e) => MoveToPage(PageIndex + 1);
+            Content = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { previous, pageLabel, next } };
+            ShowPage();
+        }
+
         #region [ Properties ]
 
         public int PageSize { get; set; } = 10;
@@ -14,7 +27,12 @@ namespace Syncfusion.SfDataGrid.XForms.DataPager
         /// <summary>
         /// Number of pages; the owner sets it once it knows the total row count.
         /// </summary>
-        public int PageCount { get; set; }
+        public int PageCount
+        {
+            get => pageCount;
+            set { pageCount = value; ShowPage(); }
+        }
+        int pageCount;
 
         /// <summary>
         /// The page shown now, from 0.
@@ -44,10 +62,16 @@ namespace Syncfusion.SfDataGrid.XForms.DataPager
                 return;
             }
             PageIndex = pageIndex;
+            ShowPage();
             if (UseOnDemandPaging)
             {
                 OnDemandLoading?.Invoke(this, new OnDemandLoadingEventArgs(pageIndex * PageSize, PageSize));
             }
+        }
+
+        void ShowPage()
+        {
+            pageLabel.Text = $"Page {PageIndex + 1} of {Math.Max(PageCount, 1)}";
         }
     }
 

@@ -1,0 +1,67 @@
+using Xunit;
+
+namespace ZendaDex.Tests
+{
+    /// <summary>
+    /// Stock search, item detail and images, item history, edit item and the remote scanner,
+    /// through the real App on the phone stand-in.
+    /// </summary>
+    [Collection("App")]
+    public class InventoryTests
+    {
+        readonly StoreServerFixture store;
+
+        public InventoryTests(StoreServerFixture store) => this.store = store;
+
+        AppSession Admin(params string[] commands)
+        {
+            var app = new AppSession(store);
+            app.SignIn("admin", "Admin#2024");
+            app.Run(commands);
+            return app;
+        }
+
+        #region [ Search inventory ]
+
+        [Fact]
+        public void SearchWithFiltersOpensTheSingleHit()
+        {
+            using var app = Admin("tap Search Inventory", "wait", "pick catPicker Band Instruments", "wait",
+                "pick subPicker Brass", "pick mfgPicker Bach", "tap Search", "wait");
+            var page = app.Show();
+            Assert.Contains("InventoryDetailTabView", page);
+            Assert.Contains("Bach TR300H2 Student Trumpet", page);
+        }
+
+        [Fact]
+        public void SearchPagesByTenAndANewKeywordSearchesAgain()
+        {
+            using var app = Admin("tap Search Inventory", "wait", "tap Search", "wait");
+            var first = app.Show();
+            Assert.Contains("Page 1 of 2", first);
+            Assert.Contains("9: 1006 | CR1025", first);
+
+            app.Run("tap Next Page", "wait");
+            var second = app.Show();
+            Assert.Contains("4: 1010 | PB307", second);
+            Assert.DoesNotContain("YCL255", second);
+
+            app.Run("type Any Clarinet", "tap Search", "wait");
+            var clarinets = app.Show();
+            Assert.Contains("0: 1001 | YCL255", clarinets);
+            Assert.DoesNotContain("Stratocaster", clarinets);
+        }
+
+        [Theory]
+        [InlineData("catPicker", "Drums", "Invalid Category Selected")]
+        [InlineData("mfgPicker", "Gibson", "Invalid Manufacturer Selected")]
+        [InlineData("refTxt", "zzz", "Item Not Found.")]
+        public void SearchErrorsShow(string field, string text, string message)
+        {
+            using var app = Admin("tap Search Inventory", "wait", $"type {field} {text}", "tap Search", "wait");
+            Assert.Contains(message, app.Show());
+        }
+
+        #endregion
+    }
+}
