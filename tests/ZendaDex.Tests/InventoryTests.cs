@@ -63,5 +63,35 @@ namespace ZendaDex.Tests
         }
 
         #endregion
+
+        #region [ Item detail ]
+
+        [Fact]
+        public void DetailTabsShowTheItemAndASerialSearchOpensItsSerial()
+        {
+            using var app = Admin("tap Search Inventory", "wait", "type refTxt YC10452", "tap Search", "wait");
+            var serials = app.Show();
+            Assert.Contains("[Tab Serials] *", serials);
+            Assert.Contains("1: YC10452 | 795 | 549.99 | 0 | 390 | In Stock *", serials);
+            Assert.DoesNotContain("[Button Select]", serials);
+
+            app.Run("tap Detail");
+            var detail = app.Show();
+            Assert.Contains("0: North West | 795 | 599.99 | 3 | 2", detail);
+            app.Run("tap More Info");
+            Assert.Contains("Yamaha Corp. of America", app.Show());
+        }
+
+        [Fact]
+        public void SelectReturnsTheItemToPointOfSale()
+        {
+            using var app = Admin("tap Point Of Sale", "wait", "tap ...", "wait", "answer Search Inventory", "wait",
+                "type refTxt EXL110", "tap Search", "wait", "tap Select", "wait");
+            var page = app.Show();
+            Assert.Contains("PointOfSaleMainView", page);
+            Assert.Contains("0: 1 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46", page);
+        }
+
+        #endregion
     }
 }
