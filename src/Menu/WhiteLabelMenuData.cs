@@ -296,6 +296,17 @@ namespace ZendaDex.Core.Menu
                 Add(menuItem);
             }
 
+            if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.ServiceTimer) || ShowAllMenu)
+            {
+                menuItem = new SlideMenuItem();
+                menuItem.MenuEnum = MenuEnums.ServiceTimer;
+                menuItem.Title = Captions.ServiceTimer;
+                menuItem.TargetType = typeof(ModifyServiceTimerView);
+                menuItem.MinimumApiVersion = "12.0.2.115";
+                menuItem.Category = new Category() { CategoryId = 5, CategoryDesc = "Service" };
+                Add(menuItem);
+            }
+
             if (AccessListExtensions.IsEnabled(ZendaDex.Core.Enums.AccessControlListEnums.TransferStoreToStore) || ShowAllMenu)
             {
                 menuItem = new SlideMenuItem();

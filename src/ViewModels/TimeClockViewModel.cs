@@ -110,12 +110,12 @@ namespace ZendaDex.Core.ViewModels
 
             var request = new GetLocations();
 
-            // This callback is not marshalled to the main thread, and a null response throws.
-            Services.MobileRestClient.GetLocations(request, (queueLocations, response) =>
+            // The answer is handed to the main thread, where the page binds it; a null response throws.
+            Services.MobileRestClient.GetLocations(request, (queueLocations, response) => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 IsLoading = false;
                 Locations = response.Locations;
-            });
+            }));
         }
 
         public void GetTimeClock()
@@ -162,7 +162,7 @@ namespace ZendaDex.Core.ViewModels
 
             IsLoading = true;
             var request = new GetLocations();
-            Services.MobileRestClient.GetLocations(request, (queueLocations, response) =>
+            Services.MobileRestClient.GetLocations(request, (queueLocations, response) => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 IsLoading = false;
                 foreach (var item in response.Locations)
@@ -176,7 +176,7 @@ namespace ZendaDex.Core.ViewModels
                     }
 
                 }
-            });
+            }));
             return SelectedLocation;
         }
 

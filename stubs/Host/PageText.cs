@@ -434,7 +434,8 @@ namespace ZendaDex.Host
                 var name = Name(e);
                 var source = t.GetProperty("ItemsSource") ?? t.GetProperty("DataSource");
                 var text = t.GetProperty("Text");
-                if (source != null && typeof(IEnumerable).IsAssignableFrom(source.PropertyType) && source.PropertyType != typeof(string))
+                // A data grid's ItemsSource is typed object; its rows are the enumerable it holds.
+                if (source != null && (typeof(IEnumerable).IsAssignableFrom(source.PropertyType) || source.PropertyType == typeof(object)) && source.PropertyType != typeof(string))
                 {
                     if (text?.PropertyType == typeof(string) && text.CanWrite)
                         AddInput(e, "Entry", text.GetValue(e) as string, Str(e, "Watermark") ?? Str(e, "Placeholder"), false, depth);
