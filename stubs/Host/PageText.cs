@@ -16,7 +16,7 @@ namespace ZendaDex.Host
     /// <summary>One thing on the screen that a command can read or act on.</summary>
     public sealed class Item
     {
-        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, image or scanner.</summary>
+        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, image, scanner or pad.</summary>
         public string Kind;
         /// <summary>The element, toolbar item, cell or page it is.</summary>
         public object Target;
@@ -241,17 +241,29 @@ namespace ZendaDex.Host
 
             static bool HasScan(object o) => o.GetType().GetMethod("Scan", new[] { typeof(string) }) != null;
 
+            /// <summary>A signature pad: a view drawn on through Draw(points).</summary>
+            internal static bool IsPad(object o) => o.GetType().GetMethod("Draw", new[] { typeof(Point[]) }) != null;
+
             public void Walk(Element e, int depth)
             {
                 if (e == null || e is VisualElement ve && !ve.IsVisible) return;
                 LearnNames(e);
                 if (e is View && HasScan(e)) { Add("scanner", e, $"[Scanner {Name(e) ?? e.GetType().Name}]", depth); return; }
+                if (e is View && IsPad(e))
+                {
+                    var blank = e.GetType().GetProperty("IsBlank")?.GetValue(e) as bool? != false;
+                    Add("pad", e, $"{Head("Signature", Name(e))}] {(blank ? "blank" : "signed")}{Disabled(((View)e).IsEnabled)}", depth, _lastLabel);
+                    return;
+                }
                 switch (e)
                 {
                     case Label l:
                         var text = LabelText(l);
                         if (string.IsNullOrEmpty(text) && !Tappable(l)) return;
                         Add("label", l, text + (Tappable(l) ? " (tap)" : ""), depth, text).Text = text;
+                        // A switch with its label beside it, after it, is also called by that label.
+                        if (_items.Count > 1 && _items[_items.Count - 2] is Item before && before.Kind == "switch" && (before.Target as Element)?.Parent == l.Parent)
+                            before.Keys.Add(text);
                         _lastLabel = text;
                         return;
                     case Entry en: AddInput(en, "Entry", en.Text, en.Placeholder, en.IsPassword, depth); return;

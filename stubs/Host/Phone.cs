@@ -393,7 +393,8 @@ namespace ZendaDex.Host
 
         /// <summary>
         /// tap target [index]: a button, toolbar item, tab, list row (by text, or list and index, or
-        /// "row index"), menu entry, or anything with a tap gesture (or inside something with one).
+        /// "row index"), menu entry, a signature pad (draws a stroke), or anything with a tap
+        /// gesture (or inside something with one).
         /// </summary>
         void Tap(List<string> words)
         {
@@ -428,6 +429,7 @@ namespace ZendaDex.Host
                 case "tab": SelectTab(item); break;
                 case "row": TapRow(item, screen); break;
                 case "switch": Flip(item.Target); break;
+                case "pad": Sign(item.Target); break;
                 case "entry":
                 case "picker":
                 case "date": SetFocus(item.Target as VisualElement, true); break;
@@ -444,6 +446,13 @@ namespace ZendaDex.Host
             var command = target.GetType().GetProperty("Command")?.GetValue(target) as System.Windows.Input.ICommand;
             var parameter = target.GetType().GetProperty("CommandParameter")?.GetValue(target);
             if (command?.CanExecute(parameter) == true) command.Execute(parameter);
+        }
+
+        /// <summary>A finger's stroke across a signature pad.</summary>
+        static void Sign(object pad)
+        {
+            var points = new[] { new Point(10, 30), new Point(40, 10), new Point(70, 40), new Point(100, 20) };
+            pad.GetType().GetMethod("Draw", new[] { typeof(Point[]) }).Invoke(pad, new object[] { points });
         }
 
         /// <summary>Sends a tap to the nearest element, from this one up, that has a tap gesture.</summary>

@@ -311,7 +311,7 @@ namespace StoreServer.Handlers
                 ["DeliveryDate"] = NextDeliveryDay().ToString("MM/dd/yyyy"), ["SalesPerson"] = employee,
                 ["District"] = Districts(r)["Districts"].AsArray().OfType<JsonObject>().First(d => d.Str("Id") == c.District.Str("Id")).DeepClone(),
                 ["Instrument"] = InstrumentInfo(r.Store, c.Instrument, c.Teacher, c.Rate), ["Grade"] = grade,
-                ["AccessoryList"] = Options(r.Store, "A", c.Instrument).Select(a => (JsonNode)Option(a, c.Rate)).ToJsonArray(),
+                ["AccessoryList"] = Options(r.Store, "A", c.Instrument).Select(a => { var o = Option(a, c.Rate); o["IsSelected"] = a.Flag("Default"); return (JsonNode)o; }).ToJsonArray(),
                 ["DeliveryList"] = (c.Delivery == null ? new JsonArray() : new JsonArray(Option(c.Delivery, c.Rate))),
                 ["MaintenanceList"] = Options(r.Store, "M", c.Instrument).Select(a => (JsonNode)Option(a, c.Rate, c.Grade)).ToJsonArray()
             };
@@ -351,7 +351,7 @@ namespace StoreServer.Handlers
             }
             foreach (var (id, label) in new[] { ("SUBTOTALDUE", "Subtotal"), ("TAXTOTALDUE", "Tax"), ("TOTALDUE", "Total due today") })
             {
-                rows.Add(new JsonObject { ["id"] = id, ["type"] = "rowdue", ["label"] = label });
+                rows.Add(new JsonObject { ["id"] = id, ["type"] = "rowdue", ["label"] = label, ["totalamount"] = true });
             }
             (layout["sections"] as JsonArray).Add(new JsonObject
             {
