@@ -124,9 +124,9 @@ namespace ZendaDex.Core.ViewModels
                 {
                     IsLoading = false;
 
-                    // An empty reply or one with no Topic only clears the spinner and shows
-                    // nothing, leaving the user on this page.
-                    if (response == null || string.IsNullOrEmpty(response.Topic))
+                    // An empty reply or one with no Topic only clears the spinner, leaving the
+                    // user on this page; the server's error is shown first.
+                    if (response == null)
                     {
                         return;
                     }
@@ -134,6 +134,11 @@ namespace ZendaDex.Core.ViewModels
                     if (!Utils.IsEmpty(response.Status.ErrorMessage))
                     {
                         await ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "OK");
+                        return;
+                    }
+
+                    if (string.IsNullOrEmpty(response.Topic))
+                    {
                         return;
                     }
 

@@ -289,7 +289,7 @@ namespace ZendaDex.Host
                     case Slider sl: Add("entry", sl, $"{Head("Slider", Name(sl))}] = {Format(sl.Value)}", depth, _lastLabel); return;
                     case ListView lv: AddListView(lv, depth); return;
                     case ItemsView iv: AddItemsView(iv, depth); return;
-                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); return;
+                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); AddWebForm(w, depth + 1); return;
                     case Image img: Add("image", img, $"[Image {SourceText(img.Source)}]{(Tappable(img) ? " (tap)" : "")}", depth, Name(img)); return;
                     case ActivityIndicator ai: if (ai.IsRunning) Add("label", ai, "[Busy]", depth); return;
                 }
@@ -308,6 +308,17 @@ namespace ZendaDex.Host
                         .Where(p => typeof(View).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly != s_forms)
                         .Select(p => p.GetValue(e) as Element).Where(c => c != null).Distinct().ToList();
                 return children;
+            }
+
+            /// <summary>The fields, check boxes and submit buttons of the form a web view shows.</summary>
+            void AddWebForm(WebView w, int depth)
+            {
+                var form = WebForm.Read(w);
+                if (form == null) return;
+                foreach (var f in form.Fields.Where(f => f.Type != "hidden"))
+                    if (f.Type == "checkbox") Add("switch", f, $"{Head("Switch", f.Name)} {OnOff(f.IsChecked)}]", depth, f.Name, f.Label);
+                    else Add("entry", f, $"{Head("Entry", Join(f.Name, f.Placeholder))}] = {f.Text}", depth, f.Name, f.Label, f.Placeholder).Text = f.Text;
+                foreach (var b in form.Buttons) Add("button", b, $"{Head("Button", b.Text)}]", depth, b.Text);
             }
 
             void AddInput(Element e, string what, string text, string placeholder, bool password, int depth)

@@ -170,6 +170,15 @@ namespace StoreServer
                 code = 500;
             }
 
+            if (http.Request.HasFormContentType && code == 200)
+            {
+                // A web page's form (the card page) is answered as a browser expects: it goes on to
+                // {Name}Done with the answer's plain fields in the query.
+                var query = result.Where(f => f.Value is JsonValue).Select(f => $"{Uri.EscapeDataString(f.Key)}={Uri.EscapeDataString(f.Value.ToString())}");
+                http.Response.StatusCode = 303;
+                http.Response.Headers.Location = $"/api/{name}Done?{string.Join("&", query)}";
+                return;
+            }
             result["Status"] = status;
             http.Response.StatusCode = code;
             http.Response.ContentType = "application/json; charset=utf-8";

@@ -1,5 +1,6 @@
 // Stands in for the store REST server's card and bank calls: GetCustomerTokens, GetPayPage (the
-// card processor's hosted page, whose form posts to PayPageToken for a one-time card token),
+// card processor's hosted page, whose form posts to PayPageToken for a one-time card token and
+// goes on to PayPageTokenDone with it in the query),
 // UpdateCC and UpdateAch, as src/ViewModels/CreditCardsViewModel.cs,
 // AddUpdateCardPaymentViewModel.cs, UpdateBankInfoViewModel.cs, RentInstrumentPaymentViewModel.cs
 // and the point-of-sale tenders use them.
@@ -14,6 +15,7 @@ namespace StoreServer.Handlers
             calls.Add("GET GetCustomerTokens", GetCustomerTokens)
                  .Add("GET GetPayPage", GetPayPage)
                  .Add("POST PayPageToken", PayPageToken, open: true)
+                 .Add("GET PayPageTokenDone", r => r.Args, open: true)
                  .Add("POST UpdateCC", UpdateCC)
                  .Add("POST UpdateAch", UpdateAch);
         }
