@@ -469,14 +469,15 @@ namespace ZendaDex.Core.ViewModels
                         await Application.Current.MainPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");
                         return;
                     }
+                    // The service's contract keeps who holds the lock, as the page reads it on
+                    // appearing again.
+                    Services.ContractFulfillment.CurrentContract.LockedBy = lockStatus == "UNLOCK" ? null : Services.Cache.Username;
                     if (lockStatus == "UNLOCK")
                     {
                         LockStr = $"LOCK";
                     }
                     else
                     {
-                        // The lock label reads LockedBy from the service's contract, which this
-                        // method does not refresh, so the name can be stale or empty.
                         LockStr = $"UNLOCK (Locked by {Services.ContractFulfillment.CurrentContract.LockedBy})";
                     }
                 });
