@@ -1,3 +1,6 @@
+using System.Linq;
+using Microsoft.Extensions.DependencyInjection;
+using StoreServer;
 using Xunit;
 
 namespace ZendaDex.Tests
@@ -12,6 +15,10 @@ namespace ZendaDex.Tests
         readonly StoreServerFixture store;
 
         public InventoryTests(StoreServerFixture store) => this.store = store;
+
+        Store Data => store.Server.Services.GetRequiredService<Store>();
+
+        int ImagesOf(string of, long pk) => Data.List("Images").Count(i => i.Str("Of") == of && i.Str("Pk") == pk.ToString());
 
         AppSession Admin(params string[] commands)
         {
@@ -90,6 +97,36 @@ namespace ZendaDex.Tests
             var page = app.Show();
             Assert.Contains("PointOfSaleMainView", page);
             Assert.Contains("0: 1 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46", page);
+        }
+
+        #endregion
+
+        #region [ Item images ]
+
+        [Fact]
+        public void DetailImagesShowModelSkuAndSerialReadOnly()
+        {
+            using var app = Admin("tap Search Inventory", "wait", "type refTxt YC10452", "tap Search", "wait",
+                "tap Detail", "tap Images", "wait");
+            var model = app.Show();
+            Assert.Contains("page InventoryImagesView \"YCL255 (YC10452)\"", model);
+            Assert.Contains("[Tab Serial]", model);
+            Assert.Contains("[Image (stream)]", model);
+            Assert.DoesNotContain("Take a Product Image", model);
+            Assert.DoesNotContain("Save Images", model);
+        }
+
+        [Fact]
+        public void EditItemImagesTakeAPhotoAndSaveIt()
+        {
+            var before = ImagesOf("SAD", 1005);
+            using var app = Admin("tap Edit Inventory", "wait", "scan PSTRAT-3TS", "wait", "tap Images", "wait",
+                "tap Take a Product Image", "wait", "tap Save Images", "wait");
+            Assert.Contains("Images saved.", app.Show());
+            Assert.Equal(before + 1, ImagesOf("SAD", 1005));
+
+            app.Run("answer", "tap FAButton 0", "wait", "tap Save Images", "wait");
+            Assert.Equal(before, ImagesOf("SAD", 1005));
         }
 
         #endregion
