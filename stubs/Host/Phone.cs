@@ -96,12 +96,13 @@ namespace ZendaDex.Host
                 {
                     case "type": TypeInto(rest); break;
                     case "tap": Tap(rest); break;
+                    case "hold": Hold(rest); break;
                     case "pick": Pick(rest); break;
                     case "toggle": Toggle(text); break;
                     case "scan": Scan(text); break;
                     case "answer": Answer(text); break;
                     case "back": Back(); break;
-                    case "help": Print("commands: show | type <field> <text> | tap <target> [index] | pick <picker> <item> | toggle <switch> | scan <code> | answer [text] | back | wait [seconds] | quit"); break;
+                    case "help": Print("commands: show | type <field> <text> | tap <target> [index] | hold <row> [index] | pick <picker> <item> | toggle <switch> | scan <code> | answer [text] | back | wait [seconds] | quit"); break;
                     default: Print("unknown command: " + command); break;
                 }
             }, TimeSpan.FromSeconds(3));
@@ -437,6 +438,19 @@ namespace ZendaDex.Host
                     if (!TapGesture(item.Target as Element)) Print("(nothing happens)");
                     break;
             }
+        }
+
+        /// <summary>hold row [index]: a long press on a row (by text, or list and index) of a list with LongPress(index).</summary>
+        void Hold(List<string> words)
+        {
+            var screen = Screen;
+            var row = int.TryParse(words.LastOrDefault(), out var index)
+                ? screen.Items.Where(i => i.Kind == "row" && i.Index == index).FirstOrDefault(r => words.Count == 1 || Norm(string.Join(" ", words.Take(words.Count - 1))) == "row" || r.Owner == Find(screen, string.Join(" ", words.Take(words.Count - 1)), i => i.Kind == "list")?.Target)
+                : Find(screen, string.Join(" ", words), i => i.Kind == "row");
+            var press = row?.Owner.GetType().GetMethod("LongPress", new[] { typeof(int) });
+            if (press == null) { Print("nothing to hold: " + string.Join(" ", words)); return; }
+            Print("holding " + Strip(row.Line));
+            press.Invoke(row.Owner, new object[] { row.Index });
         }
 
         static void Click(object target)

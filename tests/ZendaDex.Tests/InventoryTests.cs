@@ -130,5 +130,32 @@ namespace ZendaDex.Tests
         }
 
         #endregion
+
+        #region [ Item history ]
+
+        [Fact]
+        public void HistoryListsTheItemsTransactionsAndATappedRowShowsItsDetail()
+        {
+            using var app = Admin("tap Search History", "wait", "type Any YCL255", "tap Search", "wait");
+            var page = app.Show();
+            Assert.Contains("1: 2026-09-02 | 1001 | Rental | 599.99", page);
+
+            app.Run("tap gridHistory 1", "wait");
+            var popup = app.Show();
+            Assert.Contains("Emma Carter", popup);
+            Assert.Contains("RC10011", popup);
+        }
+
+        [Fact]
+        public void HistoryLongPressShowsTheReceiptPdf()
+        {
+            using var app = Admin("tap Search History", "wait", "type Any YC10388", "tap Search", "wait", "hold gridHistory 0", "wait");
+            var pdf = Assert.IsType<ZendaDex.Core.Views.PdfView>(app.Phone.CurrentPage);
+            var viewer = Assert.IsType<Syncfusion.SfPdfViewer.XForms.SfPdfViewer>(pdf.Content);
+            var text = new System.IO.StreamReader(viewer.SaveDocument()).ReadToEnd();
+            Assert.Contains("RC10011", text);
+        }
+
+        #endregion
     }
 }
