@@ -18,6 +18,11 @@ namespace ZendaDex.Tests
 
         Store Data => store.Server.Services.GetRequiredService<Store>();
 
+        System.Text.Json.Nodes.JsonObject Sku(string sku) => Data.List("Inventory")
+            .SelectMany(i => i["Variants"].AsArray().OfType<System.Text.Json.Nodes.JsonObject>()).First(v => v.Str("Sku") == sku);
+
+        System.Text.Json.Nodes.JsonObject AtNorthWest(string sku) => Sku(sku)["Locs"].AsArray().OfType<System.Text.Json.Nodes.JsonObject>().First(l => l.Str("Loc") == "1");
+
         int ImagesOf(string of, long pk) => Data.List("Images").Count(i => i.Str("Of") == of && i.Str("Pk") == pk.ToString());
 
         AppSession Admin(params string[] commands)
@@ -154,6 +159,52 @@ namespace ZendaDex.Tests
             var viewer = Assert.IsType<Syncfusion.SfPdfViewer.XForms.SfPdfViewer>(pdf.Content);
             var text = new System.IO.StreamReader(viewer.SaveDocument()).ReadToEnd();
             Assert.Contains("RC10011", text);
+        }
+
+        #endregion
+
+        #region [ Edit item ]
+
+        [Fact]
+        public void EditItemSavesDescriptionQuantityAndLocator()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan EE1CL", "wait",
+                "type Description: Essential Elements 1 Clarinet", "type Quantity: 15", "pick Locator: BACK", "tap Update", "wait");
+            Assert.Contains("Inventory Item Updated.", app.Show());
+            Assert.Equal("Essential Elements 1 Clarinet", Data.List("Inventory").First(i => i.Str("SadPk") == "1009").Str("Description"));
+            Assert.Equal(15m, AtNorthWest("EE1CL").Num("Qty"));
+            Assert.Equal("BACK", AtNorthWest("EE1CL").Str("Locator"));
+        }
+
+        [Fact]
+        public void EditItemNotFoundShows()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan NOPE99", "wait");
+            Assert.Contains("Inventory Item Not Found.", app.Show());
+        }
+
+        [Fact]
+        public void AutoPricePickFillsThePricesThatUpdateSaves()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan CR103", "wait", "tap Prices", "tap Auto Price", "wait");
+            Assert.Contains("0: Accessories double cost", app.Show());
+            app.Run("tap row 0", "wait");
+            var prices = app.Show();
+            Assert.Contains("EditInventoryItemView", prices);
+            var our = System.Text.RegularExpressions.Regex.Match(prices, @"Our Price:\n\s*\[Entry\] = ([\d.]+)").Groups[1].Value;
+            app.Run("tap Update", "wait");
+            Assert.Equal(decimal.Parse(our), decimal.Parse(AtNorthWest("CR103").Str("OurPrice") ?? Sku("CR103").Str("OurPrice")));
+        }
+
+        [Fact]
+        public void BarcodeAddedIsSavedAndLabelsPrint()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan PB307", "wait", "tap Barcodes",
+                "type Barcode 777000222", "tap Add", "wait", "tap Update", "wait");
+            Assert.Contains("777000222", Sku("PB307")["Barcodes"].ToJsonString());
+
+            app.Run("answer", "tap Main", "tap Print Barcode", "wait", "answer NW Front Counter", "wait");
+            Assert.Contains("Barcodes sent.", app.Show());
         }
 
         #endregion
