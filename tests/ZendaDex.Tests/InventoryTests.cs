@@ -208,5 +208,42 @@ namespace ZendaDex.Tests
         }
 
         #endregion
+
+        #region [ Remote scanner ]
+
+        [Fact]
+        public void ScannedAndTypedCodesGoToTheWorkstationAndTheLastTenShow()
+        {
+            var before = Data.List("Scans").Count();
+            using var app = Admin("tap Barcode Scanner", "wait", "tap Keyboard", "wait", "type Barcode 019954121112", "tap Ok", "wait");
+            for (int i = 1; i <= 10; i++)
+            {
+                app.Run($"scan CODE{i:00}", "wait");
+            }
+            var page = app.Show();
+            Assert.Contains("0: CODE10", page);
+            Assert.Contains("9: CODE01", page);
+            Assert.DoesNotContain("019954121112", page);
+            Assert.Equal(before + 11, Data.List("Scans").Count());
+            Assert.Equal("019954121112", Data.List("Scans").ElementAt(before).Str("Value"));
+        }
+
+        [Fact]
+        public void ScannerShowsTheServersError()
+        {
+            var stations = Data.List("Workstations").Where(w => w.Flag("IsListening")).ToList();
+            stations.ForEach(w => w["IsListening"] = false);
+            try
+            {
+                using var app = Admin("tap Barcode Scanner", "wait", "scan 12345", "wait");
+                Assert.Contains("No workstation at North West is listening for scans.", app.Show());
+            }
+            finally
+            {
+                stations.ForEach(w => w["IsListening"] = true);
+            }
+        }
+
+        #endregion
     }
 }
