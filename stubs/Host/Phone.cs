@@ -61,6 +61,8 @@ namespace ZendaDex.Host
         {
             PhonePlatform.Install();
             PhonePlatform.Instance.Reset();
+            // A new app starts with no popup of an earlier one open.
+            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups.ToList()) popup.IsOpen = false;
             PhonePlatform.Instance.Output = Print;
             Unsubscribe();
             MessagingCenter.Subscribe<Page, AlertArguments>(this, AlertSignal, (p, a) => Arrived(a));
