@@ -110,10 +110,11 @@ namespace ZendaDex.Host
             }, TimeSpan.FromSeconds(3));
         }
 
-        /// <summary>Stops the app's timers and stops taking its alerts.</summary>
+        /// <summary>Stops the app's timers, closes its popups and stops taking its alerts.</summary>
         public void Dispose()
         {
             Unsubscribe();
+            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups.ToList()) popup.Dismiss();
             PhonePlatform.Instance.StopTimers();
             PhonePlatform.Instance.Output = Console.WriteLine;
         }
@@ -589,6 +590,13 @@ namespace ZendaDex.Host
         void Back()
         {
             Print("back");
+            var popups = Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups;
+            if (popups.Count > 0)
+            {
+                // The back key closes an open popup first.
+                popups[popups.Count - 1].Dismiss();
+                return;
+            }
             var modals = App.MainPage?.Navigation.ModalStack;
             if (modals != null && modals.Count > 0)
             {

@@ -149,6 +149,8 @@ namespace ZendaDex.Tests
             var popup = app.Show();
             Assert.Contains("Emma Carter", popup);
             Assert.Contains("RC10011", popup);
+            app.Run("back");
+            Assert.DoesNotContain("Emma Carter", app.Show());
         }
 
         [Fact]
