@@ -110,11 +110,10 @@ namespace ZendaDex.Host
             }, TimeSpan.FromSeconds(3));
         }
 
-        /// <summary>Stops the app's timers, closes its popups and stops taking its alerts.</summary>
+        /// <summary>Stops the app's timers and stops taking its alerts.</summary>
         public void Dispose()
         {
             Unsubscribe();
-            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups.ToList()) popup.Dismiss();
             PhonePlatform.Instance.StopTimers();
             PhonePlatform.Instance.Output = Console.WriteLine;
         }
