@@ -243,10 +243,10 @@ namespace ZendaDex.Tests
         public void ReturnALoanerAndPrintTheReceipt()
         {
             using var app = Admin("tap Return Loaner", "wait", "tap Select Customer", "wait", "type SearchBox Wei", "tap Search", "wait", "tap gridCustomers 0", "wait");
-            Assert.Contains("0: YC10475 (Yamaha YCL-255 Student Clarinet) | Ref: 500501", app.Show());
-            Assert.Matches(@"\[action sheet\] Receipt \(#\d+\)", app.Run("tap CheckBox 0", "tap Submit Return", "wait"));
+            Assert.Contains("2: CR1025 (Vandoren Clarinet Reeds (box of 10)) | Ref: 500501", app.Show());
+            Assert.Matches(@"\[action sheet\] Receipt \(#\d+\)", app.Run("tap CheckBox 2", "tap Submit Return", "wait"));
             var loan = Data.Find("Transactions", "Ref", "500501");
-            Assert.Equal(1, loan["Lines"][0].Num("Returned"));
+            Assert.Equal(2, loan["Lines"][2].Num("Returned"));
         }
 
         [Fact]
@@ -267,12 +267,12 @@ namespace ZendaDex.Tests
         public void ConfirmASignedTicket()
         {
             using var app = Admin(OpenTickets);
-            app.Run("type refTxt 500401", "wait");
-            Assert.Contains("0: 500401 (Service Ticket) | 1001 Emma Carter", app.Show());
+            app.Run("type refTxt 500301", "wait");
+            Assert.Contains("0: 500301 (Short Term Rental) | 1003 Li Wei", app.Show());
             app.Run("tap Signature 0", "wait", "tap signature", "tap Save", "wait");
             Assert.Contains("[alert] Success!: Delivery Tickets Submitted", app.Run("tap Submit", "wait"));
 
-            var ticket = Data.Find("DeliveryTickets", "Ref", "500401");
+            var ticket = Data.Find("DeliveryTickets", "Ref", "500301");
             Assert.True(ticket.Flag("Delivered"));
             Assert.False(string.IsNullOrEmpty(ticket.Str("Signature")));
         }
@@ -281,7 +281,7 @@ namespace ZendaDex.Tests
         public void ScanningConfirmsTicketsOneAfterAnother()
         {
             using var app = Admin(OpenTickets);
-            app.Run("tap Scan", "wait", "scan 500301", "wait", "scan RC10051", "wait");
+            app.Run("tap Scan", "wait", "scan 500401", "wait", "scan RC10051", "wait");
             Assert.Contains("Scanned: 2", app.Show());
             app.Run("back", "wait");
             var list = app.Show();
