@@ -589,6 +589,13 @@ namespace ZendaDex.Host
         void Back()
         {
             Print("back");
+            var popups = Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups;
+            if (popups.Count > 0)
+            {
+                // The back key closes an open popup first.
+                popups[popups.Count - 1].Dismiss();
+                return;
+            }
             var modals = App.MainPage?.Navigation.ModalStack;
             if (modals != null && modals.Count > 0)
             {

@@ -18,6 +18,11 @@ namespace ZendaDex.Tests
 
         Store Data => store.Server.Services.GetRequiredService<Store>();
 
+        System.Text.Json.Nodes.JsonObject Sku(string sku) => Data.List("Inventory")
+            .SelectMany(i => i["Variants"].AsArray().OfType<System.Text.Json.Nodes.JsonObject>()).First(v => v.Str("Sku") == sku);
+
+        System.Text.Json.Nodes.JsonObject AtNorthWest(string sku) => Sku(sku)["Locs"].AsArray().OfType<System.Text.Json.Nodes.JsonObject>().First(l => l.Str("Loc") == "1");
+
         int ImagesOf(string of, long pk) => Data.List("Images").Count(i => i.Str("Of") == of && i.Str("Pk") == pk.ToString());
 
         AppSession Admin(params string[] commands)
@@ -144,6 +149,8 @@ namespace ZendaDex.Tests
             var popup = app.Show();
             Assert.Contains("Emma Carter", popup);
             Assert.Contains("RC10011", popup);
+            app.Run("back");
+            Assert.DoesNotContain("Emma Carter", app.Show());
         }
 
         [Fact]
@@ -154,6 +161,89 @@ namespace ZendaDex.Tests
             var viewer = Assert.IsType<Syncfusion.SfPdfViewer.XForms.SfPdfViewer>(pdf.Content);
             var text = new System.IO.StreamReader(viewer.SaveDocument()).ReadToEnd();
             Assert.Contains("RC10011", text);
+        }
+
+        #endregion
+
+        #region [ Edit item ]
+
+        [Fact]
+        public void EditItemSavesDescriptionQuantityAndLocator()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan EE1CL", "wait",
+                "type Description: Essential Elements 1 Clarinet", "type Quantity: 15", "pick Locator: BACK", "tap Update", "wait");
+            Assert.Contains("Inventory Item Updated.", app.Show());
+            Assert.Equal("Essential Elements 1 Clarinet", Data.List("Inventory").First(i => i.Str("SadPk") == "1009").Str("Description"));
+            Assert.Equal(15m, AtNorthWest("EE1CL").Num("Qty"));
+            Assert.Equal("BACK", AtNorthWest("EE1CL").Str("Locator"));
+        }
+
+        [Fact]
+        public void EditItemNotFoundShows()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan NOPE99", "wait");
+            Assert.Contains("Inventory Item Not Found.", app.Show());
+        }
+
+        [Fact]
+        public void AutoPricePickFillsThePricesThatUpdateSaves()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan CR103", "wait", "tap Prices", "tap Auto Price", "wait");
+            Assert.Contains("0: Accessories double cost", app.Show());
+            app.Run("tap row 0", "wait");
+            var prices = app.Show();
+            Assert.Contains("EditInventoryItemView", prices);
+            var our = System.Text.RegularExpressions.Regex.Match(prices, @"Our Price:\n\s*\[Entry\] = ([\d.]+)").Groups[1].Value;
+            app.Run("tap Update", "wait");
+            Assert.Equal(decimal.Parse(our), decimal.Parse(AtNorthWest("CR103").Str("OurPrice") ?? Sku("CR103").Str("OurPrice")));
+        }
+
+        [Fact]
+        public void BarcodeAddedIsSavedAndLabelsPrint()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan PB307", "wait", "tap Barcodes",
+                "type Barcode 777000222", "tap Add", "wait", "tap Update", "wait");
+            Assert.Contains("777000222", Sku("PB307")["Barcodes"].ToJsonString());
+
+            app.Run("answer", "tap Main", "tap Print Barcode", "wait", "answer NW Front Counter", "wait");
+            Assert.Contains("Barcodes sent.", app.Show());
+        }
+
+        #endregion
+
+        #region [ Remote scanner ]
+
+        [Fact]
+        public void ScannedAndTypedCodesGoToTheWorkstationAndTheLastTenShow()
+        {
+            var before = Data.List("Scans").Count();
+            using var app = Admin("tap Barcode Scanner", "wait", "tap Keyboard", "wait", "type Barcode 019954121112", "tap Ok", "wait");
+            for (int i = 1; i <= 10; i++)
+            {
+                app.Run($"scan CODE{i:00}", "wait");
+            }
+            var page = app.Show();
+            Assert.Contains("0: CODE10", page);
+            Assert.Contains("9: CODE01", page);
+            Assert.DoesNotContain("019954121112", page);
+            Assert.Equal(before + 11, Data.List("Scans").Count());
+            Assert.Equal("019954121112", Data.List("Scans").ElementAt(before).Str("Value"));
+        }
+
+        [Fact]
+        public void ScannerShowsTheServersError()
+        {
+            var stations = Data.List("Workstations").Where(w => w.Flag("IsListening")).ToList();
+            stations.ForEach(w => w["IsListening"] = false);
+            try
+            {
+                using var app = Admin("tap Barcode Scanner", "wait", "scan 12345", "wait");
+                Assert.Contains("No workstation at North West is listening for scans.", app.Show());
+            }
+            finally
+            {
+                stations.ForEach(w => w["IsListening"] = true);
+            }
         }
 
         #endregion
