@@ -16,7 +16,7 @@ namespace ZendaDex.Host
     /// <summary>One thing on the screen that a command can read or act on.</summary>
     public sealed class Item
     {
-        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, image or scanner.</summary>
+        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, image, scanner or pad.</summary>
         public string Kind;
         /// <summary>The element, toolbar item, cell or page it is.</summary>
         public object Target;
@@ -73,6 +73,12 @@ namespace ZendaDex.Host
             if (s.Page == null) return s;
             var r = new Reader(s.Items);
             foreach (var p in s.Chain) r.LearnNames(p);
+            // An open popup lies over the page, so its items come first.
+            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups)
+            {
+                r.Add("popup", popup, $"[Popup {popup.PopupView.HeaderTitle}]", 1);
+                r.Walk(popup.PopupView, 2);
+            }
             foreach (var p in s.Chain)
                 foreach (var t in p.ToolbarItems)
                     r.Add("toolbar", t, $"[Toolbar {t.Text}]{Disabled(t.IsEnabled)}", 1, t.Text);
@@ -241,17 +247,29 @@ namespace ZendaDex.Host
 
             static bool HasScan(object o) => o.GetType().GetMethod("Scan", new[] { typeof(string) }) != null;
 
+            /// <summary>A signature pad: a view drawn on through Draw(points).</summary>
+            internal static bool IsPad(object o) => o.GetType().GetMethod("Draw", new[] { typeof(Point[]) }) != null;
+
             public void Walk(Element e, int depth)
             {
                 if (e == null || e is VisualElement ve && !ve.IsVisible) return;
                 LearnNames(e);
                 if (e is View && HasScan(e)) { Add("scanner", e, $"[Scanner {Name(e) ?? e.GetType().Name}]", depth); return; }
+                if (e is View && IsPad(e))
+                {
+                    var blank = e.GetType().GetProperty("IsBlank")?.GetValue(e) as bool? != false;
+                    Add("pad", e, $"{Head("Signature", Name(e))}] {(blank ? "blank" : "signed")}{Disabled(((View)e).IsEnabled)}", depth, _lastLabel);
+                    return;
+                }
                 switch (e)
                 {
                     case Label l:
                         var text = LabelText(l);
                         if (string.IsNullOrEmpty(text) && !Tappable(l)) return;
                         Add("label", l, text + (Tappable(l) ? " (tap)" : ""), depth, text).Text = text;
+                        // A switch with its label beside it, after it, is also called by that label.
+                        if (_items.Count > 1 && _items[_items.Count - 2] is Item before && before.Kind == "switch" && (before.Target as Element)?.Parent == l.Parent)
+                            before.Keys.Add(text);
                         _lastLabel = text;
                         return;
                     case Entry en: AddInput(en, "Entry", en.Text, en.Placeholder, en.IsPassword, depth); return;
@@ -271,7 +289,7 @@ namespace ZendaDex.Host
                     case Slider sl: Add("entry", sl, $"{Head("Slider", Name(sl))}] = {Format(sl.Value)}", depth, _lastLabel); return;
                     case ListView lv: AddListView(lv, depth); return;
                     case ItemsView iv: AddItemsView(iv, depth); return;
-                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); return;
+                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); AddWebForm(w, depth + 1); return;
                     case Image img: Add("image", img, $"[Image {SourceText(img.Source)}]{(Tappable(img) ? " (tap)" : "")}", depth, Name(img)); return;
                     case ActivityIndicator ai: if (ai.IsRunning) Add("label", ai, "[Busy]", depth); return;
                 }
@@ -290,6 +308,17 @@ namespace ZendaDex.Host
                         .Where(p => typeof(View).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly != s_forms)
                         .Select(p => p.GetValue(e) as Element).Where(c => c != null).Distinct().ToList();
                 return children;
+            }
+
+            /// <summary>The fields, check boxes and submit buttons of the form a web view shows.</summary>
+            void AddWebForm(WebView w, int depth)
+            {
+                var form = WebForm.Read(w);
+                if (form == null) return;
+                foreach (var f in form.Fields.Where(f => f.Type != "hidden"))
+                    if (f.Type == "checkbox") Add("switch", f, $"{Head("Switch", f.Name)} {OnOff(f.IsChecked)}]", depth, f.Name, f.Label);
+                    else Add("entry", f, $"{Head("Entry", Join(f.Name, f.Placeholder))}] = {f.Text}", depth, f.Name, f.Label, f.Placeholder).Text = f.Text;
+                foreach (var b in form.Buttons) Add("button", b, $"{Head("Button", b.Text)}]", depth, b.Text);
             }
 
             void AddInput(Element e, string what, string text, string placeholder, bool password, int depth)
@@ -434,7 +463,8 @@ namespace ZendaDex.Host
                 var name = Name(e);
                 var source = t.GetProperty("ItemsSource") ?? t.GetProperty("DataSource");
                 var text = t.GetProperty("Text");
-                if (source != null && typeof(IEnumerable).IsAssignableFrom(source.PropertyType) && source.PropertyType != typeof(string))
+                // A data grid's ItemsSource is typed object; its rows are the enumerable it holds.
+                if (source != null && (typeof(IEnumerable).IsAssignableFrom(source.PropertyType) || source.PropertyType == typeof(object)) && source.PropertyType != typeof(string))
                 {
                     if (text?.PropertyType == typeof(string) && text.CanWrite)
                         AddInput(e, "Entry", text.GetValue(e) as string, Str(e, "Watermark") ?? Str(e, "Placeholder"), false, depth);

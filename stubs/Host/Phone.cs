@@ -61,6 +61,8 @@ namespace ZendaDex.Host
         {
             PhonePlatform.Install();
             PhonePlatform.Instance.Reset();
+            // A new app starts with no popup of an earlier one open.
+            foreach (var popup in Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups.ToList()) popup.IsOpen = false;
             PhonePlatform.Instance.Output = Print;
             Unsubscribe();
             MessagingCenter.Subscribe<Page, AlertArguments>(this, AlertSignal, (p, a) => Arrived(a));
@@ -96,12 +98,13 @@ namespace ZendaDex.Host
                 {
                     case "type": TypeInto(rest); break;
                     case "tap": Tap(rest); break;
+                    case "hold": Hold(rest); break;
                     case "pick": Pick(rest); break;
                     case "toggle": Toggle(text); break;
                     case "scan": Scan(text); break;
                     case "answer": Answer(text); break;
                     case "back": Back(); break;
-                    case "help": Print("commands: show | type <field> <text> | tap <target> [index] | pick <picker> <item> | toggle <switch> | scan <code> | answer [text] | back | wait [seconds] | quit"); break;
+                    case "help": Print("commands: show | type <field> <text> | tap <target> [index] | hold <row> [index] | pick <picker> <item> | toggle <switch> | scan <code> | answer [text] | back | wait [seconds] | quit"); break;
                     default: Print("unknown command: " + command); break;
                 }
             }, TimeSpan.FromSeconds(3));
@@ -393,7 +396,8 @@ namespace ZendaDex.Host
 
         /// <summary>
         /// tap target [index]: a button, toolbar item, tab, list row (by text, or list and index, or
-        /// "row index"), menu entry, or anything with a tap gesture (or inside something with one).
+        /// "row index"), menu entry, a signature pad (draws a stroke), or anything with a tap
+        /// gesture (or inside something with one).
         /// </summary>
         void Tap(List<string> words)
         {
@@ -428,6 +432,7 @@ namespace ZendaDex.Host
                 case "tab": SelectTab(item); break;
                 case "row": TapRow(item, screen); break;
                 case "switch": Flip(item.Target); break;
+                case "pad": Sign(item.Target); break;
                 case "entry":
                 case "picker":
                 case "date": SetFocus(item.Target as VisualElement, true); break;
@@ -437,6 +442,19 @@ namespace ZendaDex.Host
             }
         }
 
+        /// <summary>hold row [index]: a long press on a row (by text, or list and index) of a list with LongPress(index).</summary>
+        void Hold(List<string> words)
+        {
+            var screen = Screen;
+            var row = int.TryParse(words.LastOrDefault(), out var index)
+                ? screen.Items.Where(i => i.Kind == "row" && i.Index == index).FirstOrDefault(r => words.Count == 1 || Norm(string.Join(" ", words.Take(words.Count - 1))) == "row" || r.Owner == Find(screen, string.Join(" ", words.Take(words.Count - 1)), i => i.Kind == "list")?.Target)
+                : Find(screen, string.Join(" ", words), i => i.Kind == "row");
+            var press = row?.Owner.GetType().GetMethod("LongPress", new[] { typeof(int) });
+            if (press == null) { Print("nothing to hold: " + string.Join(" ", words)); return; }
+            Print("holding " + Strip(row.Line));
+            press.Invoke(row.Owner, new object[] { row.Index });
+        }
+
         static void Click(object target)
         {
             if (target.GetType().GetMethod("SendClicked", Type.EmptyTypes) is MethodInfo send) { send.Invoke(target, null); return; }
@@ -444,6 +462,13 @@ namespace ZendaDex.Host
             var command = target.GetType().GetProperty("Command")?.GetValue(target) as System.Windows.Input.ICommand;
             var parameter = target.GetType().GetProperty("CommandParameter")?.GetValue(target);
             if (command?.CanExecute(parameter) == true) command.Execute(parameter);
+        }
+
+        /// <summary>A finger's stroke across a signature pad.</summary>
+        static void Sign(object pad)
+        {
+            var points = new[] { new Point(10, 30), new Point(40, 10), new Point(70, 40), new Point(100, 20) };
+            pad.GetType().GetMethod("Draw", new[] { typeof(Point[]) }).Invoke(pad, new object[] { points });
         }
 
         /// <summary>Sends a tap to the nearest element, from this one up, that has a tap gesture.</summary>
@@ -564,6 +589,13 @@ namespace ZendaDex.Host
         void Back()
         {
             Print("back");
+            var popups = Syncfusion.XForms.PopupLayout.SfPopupLayout.OpenPopups;
+            if (popups.Count > 0)
+            {
+                // The back key closes an open popup first.
+                popups[popups.Count - 1].Dismiss();
+                return;
+            }
             var modals = App.MainPage?.Navigation.ModalStack;
             if (modals != null && modals.Count > 0)
             {
