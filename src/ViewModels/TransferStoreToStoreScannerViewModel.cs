@@ -82,8 +82,11 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public bool TransferScannedItems()
         {
-            var from = ResolveLocation(Services.TransferStoreToStore.LocationFrom);
-            var to = ResolveLocation(Services.TransferStoreToStore.LocationTo);
+            // A transfer that fills a request goes between the request's stores, whatever the
+            // pickers of the first page set since.
+            var filled = RequestRefNumber != null ? Services.TransferStoreToStore.SelectedTransfer : null;
+            var from = ResolveLocation(filled?.From ?? Services.TransferStoreToStore.LocationFrom);
+            var to = ResolveLocation(filled?.To ?? Services.TransferStoreToStore.LocationTo);
             var request = new AIMSiRestClient.RestRequestModels.StoreToStoreTransfer
             {
                 FromLocationId = from?.Id ?? 0,

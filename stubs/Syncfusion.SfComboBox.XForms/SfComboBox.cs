@@ -115,8 +115,9 @@ namespace Syncfusion.XForms.ComboBox
         public object SelectedValue => SelectedItem;
 
         /// <summary>
-        /// The items the drop-down lists now: those whose text contains Text (ignoring case), or
-        /// all items when Text is empty or is the selected item's text. Tap picks from this list.
+        /// The items the drop-down lists now: in editable mode those whose text contains Text
+        /// (ignoring case), else, or when Text is empty or is the selected item's text, all
+        /// items. Tap picks from this list.
         /// </summary>
         public IList<object> FilteredItems => filteredItems.AsReadOnly();
 
@@ -260,7 +261,7 @@ namespace Syncfusion.XForms.ComboBox
         {
             var items = Items();
             var typed = text ?? "";
-            if (typed.Length == 0 || (selectedItem != null && DisplayOf(selectedItem) == typed))
+            if (!IsEditableMode || typed.Length == 0 || (selectedItem != null && DisplayOf(selectedItem) == typed))
             {
                 filteredItems = items;
             }
