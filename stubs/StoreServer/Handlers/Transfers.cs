@@ -366,11 +366,12 @@ namespace StoreServer.Handlers
                 var sku = found == null && item.Str("Serial") != null && item.Str("Sku") != null ? InventoryCalls.Lookup(r.Store, item.Str("Sku")).FirstOrDefault(u => u.Serial == null) : null;
                 var unit = found ?? (sku != null && Stock.Serialized(sku) && !receive ? sku : null);
                 var qty = unit == sku && unit != null ? 1 : Stock.Quantity(item, unit);
+                var serial = unit == sku ? item.Str("Serial") : unit?.Serial?.Str("Serial");
                 var error = unit == null ? Unknown(item)
                     : qty <= 0 ? "The quantity must be greater than zero."
                     : receive && Stock.Serialized(unit) ? $"{unit.Sku.Str("Sku")} is serialized and cannot be received by quantity."
                     : Stock.Serialized(unit) && unit.Serial == null && unit != sku ? $"{unit.Sku.Str("Sku")} is serialized: please scan its serials."
-                    : kept.Any(k => unit.Serial != null && k.Str("SasPk") == unit.Serial.Str("SasPk")) ? $"Serial {unit.Serial.Str("Serial")} is on the list twice."
+                    : serial != null && kept.Any(k => k.Str("Serial").Same(serial)) ? $"Serial {serial} is on the list twice."
                     : null;
                 if (error != null)
                 {
