@@ -25,8 +25,8 @@ namespace ZendaDex.Core.Views
 
         /// <summary>
         /// Copies the view model's values into the controls once, after InitializeComponent has
-        /// created them; the topic and action text come from the service's current selections, so
-        /// those selections must be non-null here.
+        /// created them; the topic and action text come from the service's current selections (a
+        /// case without a topic has none).
         /// </summary>
         public EditContactManagementView(IAppServices service, object data) : base(service, data)
         {
@@ -37,7 +37,7 @@ namespace ZendaDex.Core.Views
             this.emailTxt.Text = this.ViewModel.Email;
             this.contactTxt.Text = this.ViewModel.Contact;
             this.closedSwitch.IsToggled = this.ViewModel.Closed;
-            this.topicPicker.Text = this.Services.ContactManagement.SelectedTopic.Description;
+            this.topicPicker.Text = this.Services.ContactManagement.SelectedTopic?.Description;
             this.actionPicker.Text = this.Services.ContactManagement.SelectedAction.Description;
             this.startDatePicker.Date = this.ViewModel.ActionDate;
             this.timePicker.Time = this.ViewModel.SelectedTime;

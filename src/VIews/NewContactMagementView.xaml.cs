@@ -44,12 +44,13 @@ namespace ZendaDex.Core.Views
             if (Services.ContactManagement.PrevPage != null && Services.ContactManagement.PrevPage.Equals("Contact Management Notes"))
             {
                 this.fieldName.Text = Services.ContactManagement.Notes;
+                // Done with that editor, so the notes brought back are not emptied below.
+                Services.ContactManagement.NewContactMgmtEditor = null;
+                Services.ContactManagement.PrevPage = "";
             }
         
-            // The editor reference is stored by the notes TextChanged handlers and the notes
-            // buttons before they navigate. If no comment was picked, that editor is emptied and
-            // focused. Note that this also clears any notes brought back from the notes page
-            // above.
+            // The editor reference is stored by the notes TextChanged handlers before they open
+            // the comment catalog. If no comment was picked, that editor is emptied and focused.
             if (Services.ContactManagement.NewContactMgmtEditor != null)
             {
                 if (Services.ContactManagement.SelectedComment != null)

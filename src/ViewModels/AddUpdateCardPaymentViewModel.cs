@@ -39,6 +39,8 @@ namespace ZendaDex.Core.ViewModels
                 var error = transaction.ErrorMessage as string;
                 if (error != null && !string.IsNullOrEmpty(error))
                 {
+                    // The page's post set the loading state and no page follows the answer.
+                    IsLoading = false;
                     Error = error;
                     return true;
                 }

@@ -203,8 +203,8 @@ namespace ZendaDex.Core.ViewModels
                 Contact = CurrentRecordData.Contact;
                 Closed = CurrentRecordData.Closed;
                 SelectedActionId = CurrentRecordData.ActionId;
-                // TopicId is nullable; Value throws when the record has no topic.
-                SelectedTopicId = CurrentRecordData.TopicId.Value;
+                // TopicId is nullable: a case opened without a topic has none.
+                SelectedTopicId = CurrentRecordData.TopicId ?? 0;
                 // The stored action date is split into a date part and a time-of-day part so date
                 // and time pickers can bind separately.
                 ActionDateTime = CurrentRecordData.ActionDate;

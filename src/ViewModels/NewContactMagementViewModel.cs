@@ -253,7 +253,8 @@ namespace ZendaDex.Core.ViewModels
 
             CustomerDetails = data.CustomerDetails;
             Acct = data.Acct;
-            ActionDate = DateTime.Now;
+            // The date alone: the save adds SelectedTime to it.
+            ActionDate = DateTime.Today;
             DateToday = DateTime.Now.ToShortDateString();
             // Time of day now, e.g. 14:30:05 gives a TimeSpan of 14h30m05s.
             SelectedTime = DateTime.Now - DateTime.Today;

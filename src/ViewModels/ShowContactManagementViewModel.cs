@@ -106,7 +106,7 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// Opens the case for editing, its topic and action chosen.
+        /// Opens the case for editing, its topic (if it has one) and action chosen.
         /// </summary>
         public void GoToEditContactMgmt()
         {
@@ -115,8 +115,8 @@ namespace ZendaDex.Core.ViewModels
                 return;
             }
             var contactManagement = Services.ContactManagement;
-            contactManagement.SelectedTopic = contactManagement.Topics?.FirstOrDefault(o => o.Id == Record.TopicId)
-                ?? new ContactTopic { Id = Record.TopicId ?? 0, Description = Record.Topic };
+            contactManagement.SelectedTopic = Record.TopicId == null ? null : contactManagement.Topics?.FirstOrDefault(o => o.Id == Record.TopicId)
+                ?? new ContactTopic { Id = Record.TopicId.Value, Description = Record.Topic };
             contactManagement.SelectedAction = contactManagement.Actions?.FirstOrDefault(o => o.Id == Record.ActionId)
                 ?? new ContactAction { Id = Record.ActionId, Description = Record.Status };
             contactManagement.PrevPage = "";

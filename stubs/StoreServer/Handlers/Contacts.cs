@@ -61,7 +61,8 @@ namespace StoreServer.Handlers
         #region [ Cases ]
 
         /// <summary>
-        /// A case as the app reads it; Status is Closed, Follow-up due (its action date passed) or Open.
+        /// A case as the app reads it; Status is the description of its last action, which the
+        /// case list and the case page show as its Action.
         /// </summary>
         private static JsonObject Record(Store store, JsonObject c)
         {
@@ -70,7 +71,7 @@ namespace StoreServer.Handlers
             {
                 ["Ref"] = c.Str("Ref"), ["DateTime"] = c.Date("Date").Iso(), ["Contact"] = c.Str("Contact"), ["CusAcct"] = (long)c.Num("Acct"), ["ActionId"] = (long)c.Num("ActionId"),
                 ["Action"] = store.Find("ContactActions", "Id", c.Str("ActionId")).Str("Description"),
-                ["Status"] = closed ? "Closed" : c.Date("ActionDate") < DateTime.Now ? "Follow-up due" : "Open", ["ActionDate"] = c.Date("ActionDate").Iso(),
+                ["Status"] = store.Find("ContactActions", "Id", c.Str("ActionId")).Str("Description"), ["ActionDate"] = c.Date("ActionDate").Iso(),
                 ["PopUp"] = c.Flag("PopUp"), ["TopicId"] = c["TopicId"]?.DeepClone(), ["Topic"] = store.Find("ContactTopics", "Id", c.Str("TopicId")).Str("Description"),
                 ["Closed"] = closed, ["ClosedDate"] = closed ? c.Date("ClosedDate").Iso() : null, ["ColorValue"] = (long)c.Num("Color"), ["Lanid"] = c.Str("LanId"),
                 ["FormattedNotes"] = false, ["Note1"] = c.Str("Note1") ?? "", ["Note2"] = c.Str("Note2") ?? "", ["Note3"] = c.Str("Note3") ?? "",
