@@ -43,7 +43,7 @@ namespace ZendaDex.Tests
         /// that the app loads once per process from its resources; a phone starts the next app in
         /// a new process, so they are loaded afresh afterwards.
         /// </summary>
-        static void AsWhiteLabel(Action run)
+        internal static void AsWhiteLabel(Action run)
         {
             AppInfo.Name = "White Label";
             try
