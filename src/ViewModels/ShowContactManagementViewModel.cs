@@ -106,7 +106,8 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// Opens the case for editing, its topic (if it has one) and action chosen.
+        /// Opens the case for editing, its topic (if it has one) and action chosen; the signed-in
+        /// employee is the one who edits it.
         /// </summary>
         public void GoToEditContactMgmt()
         {
@@ -120,7 +121,7 @@ namespace ZendaDex.Core.ViewModels
             contactManagement.SelectedAction = contactManagement.Actions?.FirstOrDefault(o => o.Id == Record.ActionId)
                 ?? new ContactAction { Id = Record.ActionId, Description = Record.Status };
             contactManagement.PrevPage = "";
-            Services.Navigation.Push<EditContactManagementViewModel>(new { EmployeeId = Record.Lanid, CurrentRecord = Record });
+            Services.Navigation.Push<EditContactManagementViewModel>(new { EmployeeId = Services.Cache.Username, CurrentRecord = Record });
         }
         #endregion
 

@@ -64,17 +64,17 @@ namespace ZendaDex.Tests
             app.Run($"type refEntry {reference}", "tap Search", "wait", "tap gridCasesList 0", "wait");
             Assert.Contains("Action:\n  Called customer\n  Topic:\n  Billing", app.Show());
 
-            app.Run("tap editButton", "wait", "pick topicPicker \"Lesson inquiry\"", "pick actionPicker \"Customer visit\"", "type Notes1 Statement handed over.", "toggle closedSwitch");
+            app.Run("tap editButton", "wait", "pick topicPicker \"Lesson inquiry\"", "pick actionPicker \"Customer visit\"", "type Notes1 Statement handed over F4$", "toggle closedSwitch");
             app.Run("tap Update", "wait", "wait");
             var page = app.Show();
             Assert.Contains("ShowContactManagementView", page);
             Assert.Contains("Action:\n  Customer visit\n  Topic:\n  Lesson inquiry", page);
-            Assert.Contains("Statement handed over.", page);
+            Assert.Matches(@"Notes 1:\n  Statement handed over \S+ \S+ admin\n", page);
 
             var saved = Case(reference);
             Assert.Equal(4, (int)saved.Num("TopicId"));
             Assert.True(saved.Flag("Closed"));
-            Assert.Equal("clerk", saved.Str("LanId"));
+            Assert.Equal("admin", saved.Str("LanId"));
         }
 
         [Fact]
