@@ -471,6 +471,17 @@ namespace ZendaDex.Host
                     AddGenericList(e, source.GetValue(e) as IEnumerable, depth);
                     return true;
                 }
+                // A chart: a row for each point of its series, the x value and the y value read by
+                // the series' binding paths (a pie's slices with their labels and values).
+                if (t.GetProperty("Series")?.GetValue(e) is IEnumerable series && !(series is string))
+                {
+                    Add("list", e, Head("Chart", name) + "]", depth, name);
+                    int index = 0;
+                    foreach (var s in series.Cast<object>())
+                        foreach (var point in (s.GetType().GetProperty("ItemsSource")?.GetValue(s) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
+                            AddRow(e, null, point, index++, -1, -1, depth + 1, false, Format(PathValue(point, Str(s, "XBindingPath"))) + " | " + Format(PathValue(point, Str(s, "YBindingPath"))));
+                    return true;
+                }
                 if (t.GetProperty("Items")?.GetValue(e) is IEnumerable tabs && !(tabs is string))
                 {
                     var list = tabs.Cast<object>().ToList();
