@@ -263,7 +263,7 @@ namespace ZendaDex.Host
         /// <summary>
         /// Answers the oldest alert: an alert by its accept or cancel text (nothing = cancel), an
         /// action sheet by a button's text or index (nothing = cancel), a prompt with the text typed
-        /// (nothing = cancel).
+        /// up to its length (nothing = cancel).
         /// </summary>
         void Answer(string text)
         {
@@ -288,7 +288,8 @@ namespace ZendaDex.Host
                     break;
                 case PromptArguments p:
                     _alerts.RemoveAt(0);
-                    p.SetResult(text == "" ? null : text);
+                    // The prompt's entry takes no more than its MaxLength characters (-1: any).
+                    p.SetResult(text == "" ? null : p.MaxLength >= 0 && text.Length > p.MaxLength ? text.Substring(0, p.MaxLength) : text);
                     break;
             }
             Print("answered " + AlertLine(alert));

@@ -80,6 +80,15 @@ namespace ZendaDex.Tests
             Assert.DoesNotContain("TR300H2", app.Show());
         }
 
+        [Fact]
+        public void WithPromptForQtyEachScanAsksHowManyUpToThreeDigits()
+        {
+            using var app = Count();
+            Assert.Contains("[prompt] Quantity: How many of EXL110?", app.Run("toggle promptForSwitch", "tap expandBtn", "wait", "scan EXL110", "wait"));
+            app.Run("answer 1234", "wait", "tap View Cart", "wait", "toggle promptForSwitch");
+            Assert.Contains("0: 123 | EXL110", app.Show());
+        }
+
         [Theory]
         [InlineData(new string[0], "tap Submit to AIM", "[alert] No Items: You have no scanned items to spot check.")]
         [InlineData(new[] { "EXL110" }, "tap Submit to AIM|answer Yes|wait|answer", "[List physicalInventoryItems]\n    0: 1 | EXL110")]
