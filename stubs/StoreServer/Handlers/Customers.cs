@@ -105,8 +105,8 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Customers whose account, names, address, phone (also by digits) or email contain
-        /// SearchString, the exact account first, then by short name; paged by StartOffset and
-        /// RecordCount.
+        /// SearchString, or whose card barcode (C and the account) it is, the exact account first,
+        /// then by short name; paged by StartOffset and RecordCount.
         /// </summary>
         private static JsonObject SearchCustomers(Request r)
         {
@@ -115,7 +115,8 @@ namespace StoreServer.Handlers
             var fields = new[] { "Acct", "Name", "Last", "Addr1", "Addr2", "City", "St", "Zip", "Phone", "Email" };
             var hits = r.Store.List("Customers")
                 .Select(c => (Customer: c, On: text.Length == 0 ? null : fields.FirstOrDefault(f => c.Str(f).Has(text))
-                    ?? (digits.Length >= 4 && Digits(c.Str("Phone")).Contains(digits) ? "Phone" : null)))
+                    ?? (digits.Length >= 4 && Digits(c.Str("Phone")).Contains(digits) ? "Phone" : null)
+                    ?? (("C" + c.Str("Acct")).Same(text) ? "Barcode" : null)))
                 .Where(h => text.Length == 0 || h.On != null)
                 .OrderBy(h => h.Customer.Str("Acct") == text ? 0 : 1).ThenBy(h => h.Customer.Str("Last")).ToList();
 
@@ -294,8 +295,8 @@ namespace StoreServer.Handlers
         }
 
         /// <summary>
-        /// The account's service tickets (Ref narrows to one) with their services (time, timers)
-        /// and deposits.
+        /// The account's service tickets (Ref narrows to one) with their services (time, timers,
+        /// parts used) and deposits.
         /// </summary>
         private static JsonObject ServiceTicketFullDetails(Request r)
         {
@@ -335,7 +336,11 @@ namespace StoreServer.Handlers
                             ["CompletedDate"] = l.Date("Completed").Iso(), ["DateCompleted"] = l.Str("Completed") == null ? "" : l.Date("Completed").ToString("MM/dd/yyyy"),
                             ["Technician"] = l.Str("Technician"), ["Notes"] = l.Str("Notes") ?? "", ["Category"] = 90, ["CategoryDescription"] = "Repair Labor",
                             ["Time"] = l.Num("Time"), ["TotalTime"] = l.Num("Time"), ["TimerActive"] = l.Str("TimerStart") != null,
-                            ["TimerStartTime"] = l.Str("TimerStart") == null ? null : l.Date("TimerStart").Iso()
+                            ["TimerStartTime"] = l.Str("TimerStart") == null ? null : l.Date("TimerStart").Iso(),
+                            ["Parts"] = Objects(l["Parts"]).Select(p => (JsonNode)new JsonObject
+                            {
+                                ["Sku"] = p.Str("Sku"), ["Description"] = p.Str("Desc"), ["Quantity"] = p.Num("Qty"), ["Price"] = p.Num("Price"), ["Total"] = p.Num("Qty") * p.Num("Price")
+                            }).ToJsonArray()
                         }).ToJsonArray()
                     };
                 }).ToJsonArray()
