@@ -120,10 +120,12 @@ namespace ZendaDex.Core.JsonForm
                             // AdditionalDetails and its sub-records are read without null checks,
                             // so a record lacking them throws when one of these drop-downs is
                             // present.
-                            drplist.SelectedItem = cusInfo.AdditionalDetails.CustomerDefault.FullDisplayStr;
                             // Keeps the customer's default outside the form as well, in the shared
-                            // add-customer service.
+                            // add-customer service, before the selection below raises
+                            // SelectionChanged, so the update-defaults switch stays disabled
+                            // until the user picks another default.
                             IOC.Services.AddCustomer.DefaultCusDefault= cusInfo.AdditionalDetails.CustomerDefault.FullDisplayStr;
+                            drplist.SelectedItem = cusInfo.AdditionalDetails.CustomerDefault.FullDisplayStr;
                             break;
                         case "AE_TAXSELECT":
                             drplist.SelectedItem = cusInfo.AdditionalDetails.TaxAuthority.FullDisplayStr;

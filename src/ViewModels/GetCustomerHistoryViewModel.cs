@@ -39,8 +39,8 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// The dynamic data must carry Acct, CustomerName and Email. The load starts here, before
-        /// InitlizeModel has created History and the request object.
+        /// The dynamic data must carry Acct, Name and Email. The load starts here, after the base
+        /// constructor's InitlizeModel has created History and the request object.
         /// </summary>
         public GetCustomerHistoryViewModel(IAppServices services, dynamic data) : base(services)
         {
