@@ -62,6 +62,16 @@ namespace ZendaDex.Tests
             Assert.Contains("GetCustomerHistoryView \"Customer History (Hannah Lindqvist)\"", app.Show());
         }
 
+        [Theory]
+        [InlineData("tap gridCustomers 0")]
+        [InlineData("hold gridCustomers 0;answer Select Customer")]
+        public void APickedCustomerGoesBackToTheScreenThatAsked(string pick)
+        {
+            using var app = Admin(new[] { "tap Point Of Sale", "wait", "tap Select Customer", "wait", "type SearchBox 1010", "tap Search", "wait" }
+                .Concat(pick.Split(';')).Append("wait").ToArray());
+            Assert.Contains("PointOfSaleMainView \"Point Of Sale\"\n  [Toolbar ...]\n  Customer Name: Oscar Mbeki", app.Show());
+        }
+
         [Fact]
         public void ThePagerLoadsTheNextTenCustomers()
         {
