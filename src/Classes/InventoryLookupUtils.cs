@@ -158,8 +158,9 @@ namespace ZendaDex.Core.Classes
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // The mode test runs after the null check. In "Order" mode a null response
-                    // goes on to the next line and reads response.Results. POSMode must not be
+                    // The mode test runs after the null check. In "Order" mode a response without
+                    // Results (the server's "not found") goes on to the not-found branch below, which
+                    // hands null back so the caller can offer to add a new item. POSMode must not be
                     // null here, because Equals is called on it.
                     if (response == null && !POSMode.Equals("Order"))
                     {
@@ -167,13 +168,13 @@ namespace ZendaDex.Core.Classes
                         return;
                     }
 
-                    if (response.Results == null && !POSMode.Equals("Order"))
+                    if (response?.Results == null && !POSMode.Equals("Order"))
                     {
                         await parent.DisplayAlert("Alert!", "No item found.", "OK");
                         return;
                     }
 
-                    if (response.Results.Count > 1)
+                    if (response?.Results?.Count > 1)
                     {
                         // With an inventory type the match is picked without a prompt. "SAS"
                         // matches on Serial with type "S"; any other value matches on Sku with
@@ -263,7 +264,7 @@ namespace ZendaDex.Core.Classes
                             }
                         }
                     }
-                    else if (response.Results.Count == 1)
+                    else if (response?.Results?.Count == 1)
                     {
                         foreach (var inventoryLookupObj in response.Results)
                         {

@@ -113,9 +113,9 @@ namespace ZendaDex.Core.Views
 	            ViewModel.CustomerName = "Cash Sale";
             }
 
-			// Assumes a location is always set in the shared state; a null SelectedLocation would
-			// throw here.
-			ViewModel.SelectedLocation = Services.PointOfSale.SelectedLocation.Desc;
+			// The location may still be loading (GetLocations sets it for a user who is not an
+			// admin), so a null SelectedLocation shows no location yet.
+			ViewModel.SelectedLocation = Services.PointOfSale.SelectedLocation?.Desc;
             // Tax is reconciled only when the tax authority differs from the one shown, so
             // returning with the same authority does not rework discounted items.
             if (Services.PointOfSale.SelectedTaxAuthority != null && Services.PointOfSale.SelectedTaxAuthority.Desc != ViewModel.SelectedTaxAuthority)
@@ -335,7 +335,9 @@ namespace ZendaDex.Core.Views
                 ViewModel.Total = 0;
                 ViewModel.Subtotal = 0;
                 ViewModel.Taxtotal = 0;
-                pointOfSaleItems.ItemsSource = Services.PointOfSale.POSItems;
+                // The shared list is pointed at the cleared one; setting the list's ItemsSource
+                // here would drop its binding, and later items would not show.
+                Services.PointOfSale.POSItems = ViewModel.POSItems;
             }
         }
         

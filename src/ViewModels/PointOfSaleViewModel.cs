@@ -284,6 +284,9 @@ namespace ZendaDex.Core.ViewModels
                     Services.Navigation.Push<ChangeModeViewModel>();
                     break;
                 case "Enter Invoice Notes":
+                    // The popup edits the notes kept on the contract-return service; it opens with
+                    // the sale's notes and hands them back to the sale when it closes.
+                    Services.ContractReturn.Notes = Services.PointOfSale.Notes;
                     Controls.NotesPopup.ShowPopup().ShowOnBackground().OnClose(OnClosePopup);
                     break;
                 case "Clear Transaction":
@@ -295,8 +298,7 @@ namespace ZendaDex.Core.ViewModels
         }
         private void OnClosePopup()
         {
-            // The result is discarded, so closing the popup changes no state.
-            Services.PointOfSale.Notes.IsEmpty();
+            Services.PointOfSale.Notes = Services.ContractReturn.Notes;
         }
 
         private async void ClearTrans()
@@ -481,6 +483,13 @@ namespace ZendaDex.Core.ViewModels
                         // When Desc has no match, ind is -1, so the index stays negative and this
                         // default is tried again on the next load.
                         Services.PointOfSale.SelectedLocationIndex = ind; //Just Set ClientLocation for a default
+                    }
+                    // A user whose sign-in loads no locations (not an admin) gets the sale's
+                    // location, the user's own, from this list.
+                    if (Services.PointOfSale.SelectedLocation == null)
+                    {
+                        Services.PointOfSale.SelectedLocation = Locations.FirstOrDefault(o => o.Desc == Services.Cache.ClientLocation);
+                        SelectedLocation = Services.PointOfSale.SelectedLocation?.Desc;
                     }
                 });
         }

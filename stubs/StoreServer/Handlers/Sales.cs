@@ -362,7 +362,8 @@ namespace StoreServer.Handlers
 
             if (errors.Count > 0)
             {
-                throw Request.Fail(errors[0].Str("ErrorMessage"), code, new JsonObject { ["ErrorItems"] = errors });
+                // An expired card on file is told by the status code 152 alone (no error items).
+                throw Request.Fail(errors[0].Str("ErrorMessage"), code, new JsonObject { ["ErrorItems"] = code == "152" ? new JsonArray() : errors });
             }
 
             var reference = r.Store.NextId("Transactions", "Ref", 500001).ToString();
