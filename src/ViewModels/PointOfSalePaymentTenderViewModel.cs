@@ -201,6 +201,8 @@ namespace ZendaDex.Core.ViewModels
             // carries a null Acct.
             if (Services.PointOfSale.Customer != null)
                 UserAcct = Services.PointOfSale.Customer.Acct;
+            // Every tender sends the sale's tax authority, the one shown on the sale.
+            TaxAuthorityId = Services.PointOfSale.SelectedTaxAuthority?.Id;
 
 
             CategoryListing request = new CategoryListing

@@ -143,11 +143,14 @@ namespace ZendaDex.Tests
             Assert.Contains("Tax: ¤3.69", page);
 
             app.Run(Option("Change Location/Tax Authority"));
-            app.Run("pick locationsPicker Tacoma", "pick taxAuthorityPicker Tax Exempt", "tap Done", "wait");
+            app.Run("pick locationsPicker Downtown", "pick taxAuthorityPicker Tax Exempt", "tap Done", "wait");
             page = app.Show();
-            Assert.Contains("Location: Tacoma", page);
+            Assert.Contains("Location: Downtown", page);
             Assert.Contains("Tax Authority: Tax Exempt", page);
             Assert.Contains("Tax: ¤0.00", page);
+
+            var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
+            Assert.Equal(("2", "3", 35.98m), (sale.Str("Loc"), sale.Str("TaxId"), sale.Num("Paid")));
         }
 
         [Fact]
@@ -168,8 +171,10 @@ namespace ZendaDex.Tests
             Assert.Contains("Point Of Sale (Order)", page);
             Assert.Contains("0: 1 | SALE-NEW-1 | Cleaning | ¤50.00", page);
 
-            var sale = Recorded(app.Run("tap Finalize", "wait"));
+            app.Run("tap Deposit", "answer 10", "wait");
+            var sale = Recorded(app.Run("tap Tender", "wait"));
             Assert.Equal(("ORD", "1006", "LMS-2627-014", "Deliver to the band room"), (sale.Str("Type"), sale.Str("Acct"), sale.Str("PONumber"), sale.Str("Notes")));
+            Assert.Equal(("DEPOSIT", 10m), (sale.Str("Tender"), sale.Num("Paid")));
             Assert.Equal(("SALE-NEW-1", "Cleaning", 50m), (Lines(sale)[0].Str("Barcode"), Lines(sale)[0].Str("Desc"), Lines(sale)[0].Num("Price")));
 
             app.Run("answer View Receipt", "wait");
@@ -185,6 +190,8 @@ namespace ZendaDex.Tests
         [InlineData(new[] { "tap ...", "answer Enter PO#" }, "Must have a customer selected")]
         [InlineData(new[] { "tap ...", "answer Change Mode", "wait", "pick modesPicker Order", "tap Done", "wait", "type scannedItemTxt EXL110", "wait", "tap Finalize" },
             "You're currently making an order for Cash Sale.")]
+        [InlineData(new[] { "type scannedItemTxt EXL110", "wait", "tap pointOfSaleItems 0", "wait", "tap Update Quantity", "answer 999", "wait", "tap Save", "wait", "answer", "wait",
+            "tap Tender", "wait", "tap Cash", "wait" }, "of EXL110 on hand at North West.")]
         public void SaleChecks(string[] commands, string alert)
         {
             using var app = Sale();
