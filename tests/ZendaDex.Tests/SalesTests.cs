@@ -186,6 +186,24 @@ namespace ZendaDex.Tests
         }
 
         [Theory]
+        [InlineData("Proposal", "PRP")]
+        [InlineData("Approval", "APR")]
+        [InlineData("Loaner", "LNR")]
+        public void FinalizeWithoutPayment(string mode, string type)
+        {
+            using var app = Sale();
+            app.Run(Customer("Carter"));
+            app.Run(Option("Change Mode"));
+            app.Run($"pick modesPicker {mode}", "tap Done", "wait");
+            Scan(app, "ACVO");
+            var sale = Recorded(app.Run("tap Finalize", "wait"));
+            Assert.Equal((type, "1001", 0m, "ACVO"), (sale.Str("Type"), sale.Str("Acct"), sale.Num("Paid"), Lines(sale)[0].Str("Sku")));
+            app.Run("answer Cancel Print", "wait");
+            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", app.Show());
+            Assert.Contains("Choose serial", Scan(app, "YCL255") + app.Run("wait"));
+        }
+
+        [Theory]
         [InlineData(new[] { "tap Tender" }, "You have no scanned items to tender.")]
         [InlineData(new[] { "tap ...", "answer Enter PO#" }, "Must have a customer selected")]
         [InlineData(new[] { "tap ...", "answer Change Mode", "wait", "pick modesPicker Order", "tap Done", "wait", "type scannedItemTxt EXL110", "wait", "tap Finalize" },
