@@ -219,6 +219,8 @@ namespace ZendaDex.Core.ViewModels
                                 Services.PointOfSale.SubTotal = 0;
                                 Services.PointOfSale.TaxTotal = 0;
                                 Services.PointOfSale.Customer = null;
+                                // The paid items leave the cart, so the new sale page starts empty.
+                                Services.PointOfSale.POSItems = null;
                                 Services.Navigation.NavigateTo<PointOfSaleViewModel>(null);
                             }
                             else if (response != null && response.ErrorItems.Count > 0)
@@ -341,6 +343,7 @@ namespace ZendaDex.Core.ViewModels
                                 // inventory records and resets the PO number to empty.
                                 Services.PointOfSale.InventoryRecords = null;
                                 Services.PointOfSale.PoNumber = "";
+                                Services.PointOfSale.POSItems = null;
                                 Services.Navigation.NavigateTo<PointOfSaleViewModel>(null);
                             }
                             else if (response != null && response.ErrorItems.Count > 0)
@@ -425,6 +428,7 @@ namespace ZendaDex.Core.ViewModels
                                 Services.PointOfSale.SubTotal = 0;
                                 Services.PointOfSale.TaxTotal = 0;
                                 Services.PointOfSale.Customer = null;
+                                Services.PointOfSale.POSItems = null;
                                 Services.Navigation.NavigateTo<PointOfSaleViewModel>(null);
                             }
                             else if (response != null && response.ErrorItems.Count > 0)

@@ -263,13 +263,19 @@ namespace ZendaDex.Tests
         {
             using var app = Sale();
             app.Run(Customer("Carter"));
-            Scan(app, "EE1CL");
+            Scan(app, "ACVO");
             app.Run("tap Tender", "wait", "tap Credit Card (On File)", "wait");
             Assert.Contains(shown, app.Run($"tap TokenList {card}", "wait"));
             if (card == 1)
             {
                 app.Run("answer", "wait");
                 Assert.Contains("PointOfSaleTenderView", app.Show());
+                var sale = Data.Find("Transactions", "Ref", Regex.Match(app.Run("tap Cash", "wait", "wait"), @"Reference Number: (\d+)").Groups[1].Value);
+                Assert.Equal(("Cash", "1001", "ACVO"), (sale.Str("Tender"), sale.Str("Acct"), Lines(sale)[0].Str("Sku")));
+                app.Run("answer", "wait");
+                var page = app.Show();
+                Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
+                Assert.DoesNotContain("| ACVO |", page);
             }
         }
 

@@ -227,7 +227,7 @@ namespace StoreServer.Handlers
         /// <summary>
         /// Records a sale as priced by GetPOSTotals (all lines or none): TransactionMode INVOICE
         /// (default), ORDER, PROPOSAL, APPROVAL or LOANER; TenderType CHARGE (a customer who can
-        /// charge), OTHER (payment category OtherTenderCategory), CARD (CardToken from the card
+        /// charge), OTHER (payment category OtherTenderCategory) or CASH, CARD (CardToken from the card
         /// page; SaveCard keeps it), ONFILE (the customer's card TokenPk; ErrorCode 152 when it
         /// has expired), SUSPEND (kept as a suspended sale), or none (not for an invoice). An
         /// order or approval with a Deposit is paid the deposit. Invoices, approvals and loaners
@@ -300,6 +300,10 @@ namespace StoreServer.Handlers
                         errors.Add(Error($"{customer.Str("Name")} cannot charge to the account{(customer.Flag("Hold") ? " (account on hold)" : "")}."));
                     }
                     amount = 0;
+                    break;
+                case "CASH":
+                    // The older tender page (PointOfSaleTenderViewModel) pays cash without a category.
+                    paidBy = "Cash";
                     break;
                 case "OTHER":
                     var category = r.Store.List("Categories").FirstOrDefault(c => c.Str("Type") == "P" && c.Flag("Mobile") && c.Str("Number") == r.Arg("OtherTenderCategory"));
