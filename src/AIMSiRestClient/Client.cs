@@ -47,7 +47,7 @@ namespace ZendaDex.Core.AIMSiRestClient
             mRestConfig = restConfig;
             mNetworkStatus = network;
 
-            mServerDomain = new Uri(mRestConfig.RestUrl).DnsSafeHost;
+            mServerDomain = new Uri(mRestConfig.RestUrl).GetLeftPart(UriPartial.Authority);
 
             // This local shadows the UserAgent property; the property is set inside
             // InitRestService. Each part is wrapped in braces and joined with '+'. For example,
