@@ -44,15 +44,16 @@ namespace ZendaDex.Core.Views
             {
                 locationPicker.SelectedIndex = 0;
 
-                this.selectedLocation = ViewModel.GetSelectedLocationDetails(locationPicker.Text);
+                ViewModel.GetSelectedLocationDetails(locationPicker.Text);
             }
             else
             {
-                this.selectedLocation = ViewModel.GetSelectedLocationDetails(locationPicker.Text);
+                ViewModel.GetSelectedLocationDetails(locationPicker.Text);
             }
 
-            // Rewrites the picker text with the description from the looked-up location, so the
-            // lookup must return non-null for any text the picker can hold.
+            // The lookup sets the view model's location when it answers; the page shows the picked
+            // one of the Locations it lists.
+            this.selectedLocation = (LocationInfo)locationPicker.SelectedItem;
             locationPicker.Text = this.selectedLocation.Desc;
         }
 

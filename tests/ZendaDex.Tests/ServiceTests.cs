@@ -86,6 +86,16 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void APunchAfterPickingAnotherLocationIsRecordedThere()
+        {
+            using var app = Open("clerk", "Clerk#2024", "Clock In/Out");
+            Assert.DoesNotContain("[error]", app.Run("pick locationPicker Tacoma", "wait"));
+
+            Assert.Contains("Clocked in successfully.", app.Run("tap Clock In", "wait", "answer Yes", "wait"));
+            Assert.Equal(3, Data.List("TimeClock").Last(p => p.Str("User") == "clerk").Num("Loc"));
+        }
+
+        [Fact]
         public void ASecondClockOutPostsOnlyWhenConfirmed()
         {
             using var app = Open("admin", "Admin#2024", "Clock In/Out");
