@@ -575,7 +575,7 @@ namespace ZendaDex.Host
             }
         }
 
-        /// <summary>scan code: hands a barcode to the scanner on screen (the page or a view with Scan(string)).</summary>
+        /// <summary>scan code: hands a barcode to the scanner on screen (the page or a view with Scan(string)); \n in the code is a line break.</summary>
         void Scan(string code)
         {
             var page = CurrentPage;
@@ -583,7 +583,7 @@ namespace ZendaDex.Host
                 : Screen.Items.FirstOrDefault(i => i.Kind == "scanner")?.Target;
             if (scanner == null) { Print("no scanner on screen"); return; }
             Print($"scanning {code}");
-            scanner.GetType().GetMethod("Scan", new[] { typeof(string) }).Invoke(scanner, new object[] { code });
+            scanner.GetType().GetMethod("Scan", new[] { typeof(string) }).Invoke(scanner, new object[] { code.Replace("\\n", "\n") });
         }
 
         /// <summary>back: the phone's back button; the top page may handle it, else its stack pops. On the root it does nothing.</summary>

@@ -219,6 +219,19 @@ namespace ZendaDex.Tests
             Assert.Contains($"0: {customer.Str("Acct")} | RUIZ TOMAS | Tomas Ruiz", page);
         }
 
+        /// <summary>A driver's licence barcode (AAMVA text) in the Host's scan notation: \n is a line break.</summary>
+        const string Licence = @"@\nANSI 636045090001DL00290098DLDAQWDLOKAFOM123B\nDCSOKAFOR\nDACMARTA\nDBB07151984\nDAG1420 NW 56TH ST\nDAISEATTLE\nDAJWA\nDAK981073420";
+
+        [Fact]
+        public void AScannedLicenceFillsTheNameAndAddressAndAnotherCodeIsRefused()
+        {
+            using var app = Admin(AddForm.Concat(new[] { "tap Button", "wait", "scan " + Licence, "wait" }).ToArray());
+            var page = Page(app);
+            Assert.Contains("[Entry First and last name] = MARTA OKAFOR", page);
+            Assert.Contains("[Entry Street address] = 1420 NW 56TH ST\n  City\n  [Entry] = SEATTLE\n  State\n  [Entry] = WA\n  Zip\n  [Entry] = 98107-3420", page);
+            Assert.Contains("[alert] Drivers License Error:", app.Run("tap Button", "wait", "scan 0123456789012", "wait"));
+        }
+
         [Theory]
         [InlineData("", "[alert] Required: Please enter the customer's name.")]
         [InlineData("type Name Ines Moreau", "[alert] Required: Please enter a phone number.")]
