@@ -7,7 +7,9 @@ namespace ZendaDex.Core.Views
     using Syncfusion.XForms.ComboBox;
     using System;
     using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
 
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactManagementNotesView : ContactManagementNotesViewBase
     {
         public Editor fieldName;

@@ -110,6 +110,17 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void TheNotesPageOpensWithTheCasesNoteAndItsSaveKeepsTheEdit()
+        {
+            using var app = Cases("Emma Carter");
+            app.Run("tap newButton", "wait", "pick actionPicker \"Sent email\"", "type notes1 Mailed the quote", "tap \"Notes 1\"", "wait");
+            Assert.Contains("[Editor notesZoom|Notes] = Mailed the quote", app.Show());
+
+            app.Run("type notesZoom Mailed the quote F4$", "tap Save", "wait");
+            Assert.Matches(@"^Mailed the quote \S+ \S+ admin - ", Case(Save(app)).Str("Note1"));
+        }
+
+        [Fact]
         public void ACaseNeedsAnActionAndOnEditingATopic()
         {
             using var app = Cases("Emma Carter");
