@@ -219,6 +219,11 @@ namespace ZendaDex.Tests
                 var user = Data.Find("Employees", "Email", email);
                 Assert.Equal("Dana", user.Str("FirstName"));
                 Assert.Equal("Dana#2024", user.Str("Password"));
+
+                var userName = email.Split('@')[0];
+                Assert.EndsWith($"sign in with the user name {userName}.", Data.List("Outbox").Last(m => m.Str("To").Same(email)).Str("Body"));
+                app.SignIn(userName, "Dana#2024");
+                Assert.Contains("HomeView", app.Show());
             }
             finally
             {

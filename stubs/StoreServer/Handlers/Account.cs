@@ -101,8 +101,9 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Without PasswordToken: checks the fields, keeps a pending registration and mails its
-        /// code. With PasswordToken: confirms the pending registration of Email and creates the
-        /// user (user name = email, role Demo, the first location), known to the caller's store.
+        /// code with the user name it gives the account (the email's part before the "@", numbered
+        /// when taken). With PasswordToken: confirms the pending registration of Email and creates
+        /// the user (role Demo, the first location), known to the caller's store.
         /// </summary>
         private static JsonObject MobileRegistration(Request r)
         {
@@ -120,7 +121,7 @@ namespace StoreServer.Handlers
                 r.Store.Array("Employees").Add(new JsonObject
                 {
                     ["Id"] = r.Store.NextId("Employees", "Id", 100),
-                    ["UserName"] = email,
+                    ["UserName"] = reg.Str("UserName"),
                     ["Password"] = r.Arg("Password") ?? reg.Str("Password"),
                     ["FirstName"] = parts.FirstOrDefault(),
                     ["LastName"] = parts.Skip(1).FirstOrDefault() ?? "",
@@ -157,13 +158,18 @@ namespace StoreServer.Handlers
                 pending.Remove(old);
             }
             var newCode = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
-            var registration = new JsonObject { ["Code"] = newCode, ["Requested"] = DateTime.Now.Iso() };
+            var userName = email.Split('@')[0];
+            for (var n = 2; FindUser(r.Store, userName) != null; n++)
+            {
+                userName = email.Split('@')[0] + n;
+            }
+            var registration = new JsonObject { ["Code"] = newCode, ["Requested"] = DateTime.Now.Iso(), ["UserName"] = userName };
             foreach (var f in new[] { "Name", "Email", "Password", "Phone", "Company", "Address1", "Address2", "City", "State", "Zip" })
             {
                 registration[f] = r.Arg(f);
             }
             pending.Add(registration);
-            r.Store.Mail(email, "Confirm your registration", $"Hello {r.Arg("Name")}, enter the code {newCode} in the app to finish your registration.");
+            r.Store.Mail(email, "Confirm your registration", $"Hello {r.Arg("Name")}, enter the code {newCode} in the app to finish your registration. Then sign in with the user name {userName}.");
             return null;
         }
 
