@@ -986,18 +986,28 @@ namespace ZendaDex.Core.ViewModels
 
         public void ApplyBlanketDiscount()
         {
+            // The request is built from the sale's lines as they stand: the item page's save and
+            // delete change POSItems, not the list kept from the last scan.
             List<ScanItemWithDiscount> scanItems = new List<ScanItemWithDiscount>();
-            foreach (var item in ItemsWithDiscount)
+            foreach (var item in POSItems)
             {
-                // This is not a copy, so setting Discount to null here also changes the shared
-                // ItemsWithDiscount entry.
-                ScanItemWithDiscount posItem = item;
-                if (item.Discount == 0)
+                ScanItemWithDiscount posItem = new ScanItemWithDiscount
                 {
-                    posItem.Discount = null;
-                }
+                    Sku = item.ExceptionInfo == null ? item.Sku : null,
+                    Description = item.ExceptionInfo == null ? item.Description : null,
+                    ExceptionInfo = item.ExceptionInfo,
+                    SkuPk = item.SkuPk,
+                    Serial = item.Serial,
+                    SasPk = item.SasPk,
+                    Discount = item.Discount == 0 ? null : item.Discount,
+                    Quantity = item.ScanQuantity,
+                    NicsCat = item.NicsCat,
+                    NicsSub = item.NicsSub,
+                    PriceOverride = item.PriceOverride
+                };
                 scanItems.Add(posItem);
             }
+            ItemsWithDiscount = scanItems;
 
             GetPOSTotals posTotals;
             if (Services.PointOfSale.Customer != null && Services.PointOfSale.SelectedLocation != null)
@@ -1040,9 +1050,8 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.Total = response.Total;
                             Services.PointOfSale.SubTotal = response.SubTotal;
                             Services.PointOfSale.TaxTotal = response.TaxTotal;
-                            // Items are matched by index, as in GetDiscountedItem.
-                            // ItemsWithDiscount must have as many entries as the response, so it
-                            // has to be rebuilt from POSItems before this is called.
+                            // Items are matched by index, as in GetDiscountedItem; ItemsWithDiscount
+                            // is the list just sent, built from POSItems.
                             for (int i = 0; i < response.Items.Count; i++)
                             {
                                 POSItems[i].Price = response.Items[i].Price;

@@ -153,6 +153,24 @@ namespace ZendaDex.Tests
             Assert.Equal(("2", "3", 35.98m), (sale.Str("Loc"), sale.Str("TaxId"), sale.Num("Paid")));
         }
 
+        [Theory]
+        [InlineData(2, new[] { "tap Update Quantity", "answer 2", "wait", "tap Save" }, "0: 2 | PB307 | Protec Clarinet PRO PAC Case | ¤179.98", "Subtotal: ¤220.46")]
+        [InlineData(1, new[] { "tap Delete", "answer Yes" }, "1: 1 | PB307 | Protec Clarinet PRO PAC Case | ¤89.99", "Subtotal: ¤118.78")]
+        public void BlanketDiscountAfterALineIsEditedOrDeleted(int row, string[] edit, string line, string subtotal)
+        {
+            using var app = Sale();
+            Scan(app, "PB307", "EE1CL", "CR103");
+            app.Run($"tap pointOfSaleItems {row}", "wait");
+            app.Run(edit);
+            app.Run("wait", "answer", "wait");
+            app.Run(Option("Discounts"));
+            Assert.DoesNotContain("[error]", app.Run("pick discModePicker Blanket Percent", "type Discount 10", "tap Done", "wait"));
+            var page = app.Show();
+            Assert.Contains(line, page);
+            Assert.Contains("| CR103 | Vandoren Clarinet Reeds (box of 10) | ¤28.79", page);
+            Assert.Contains(subtotal, page);
+        }
+
         [Fact]
         public void FinalizeAnOrderWithANewItemPoAndNotes()
         {
