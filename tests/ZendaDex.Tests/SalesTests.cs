@@ -127,6 +127,21 @@ namespace ZendaDex.Tests
             Assert.Contains(after, app.Show());
         }
 
+        [Theory]
+        [InlineData("PB307", "tap Update Discount", "answer 5", "PB307 cannot be discounted.", "0: 1 | PB307 | Protec Clarinet PRO PAC Case | ¤89.99")]
+        [InlineData("EE1CL", "tap Change Price", "answer 5", "The price of EE1CL cannot be below 10.00.", "0: 1 | EE1CL | Essential Elements Book 1 - Clarinet | ¤12.99")]
+        public void TheServerRefusesALine(string code, string tap, string answer, string refusal, string line)
+        {
+            using var app = Sale();
+            Scan(app, code);
+            app.Run("tap pointOfSaleItems 0", "wait", "toggle autoPriceSwitch", tap, answer, "wait");
+            var output = app.Run("tap Save", "wait");
+            Assert.Contains($"[alert] Alert!: {refusal}", output);
+            Assert.DoesNotContain("Item has been saved.", output);
+            app.Run("answer", "wait", "back", "wait");
+            Assert.Contains(line, app.Show());
+        }
+
         #endregion
 
         #region [ Sale options ]

@@ -188,7 +188,8 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Each line's price, discount and net price, and the SubTotal, TaxTotal and Total of the
-        /// lines that are not refused (see Price).
+        /// lines that are not refused (see Price). A refused line makes it an error answer (the
+        /// first refusal as its message) that still carries the totals and the lines.
         /// </summary>
         private static JsonObject GetPOSTotals(Request r)
         {
@@ -198,11 +199,17 @@ namespace StoreServer.Handlers
             var lines = Price(r, customer, location, rate);
             var sub = lines.Sum(l => l.Net);
             var tax = Round(sub * rate);
-            return new JsonObject
+            var totals = new JsonObject
             {
                 ["SubTotal"] = sub, ["TaxTotal"] = tax, ["Total"] = sub + tax,
                 ["Items"] = lines.Select(l => (JsonNode)Item(l)).ToJsonArray()
             };
+            var refused = lines.FirstOrDefault(l => l.Error != null);
+            if (refused != null)
+            {
+                throw Request.Fail(refused.Error, "ItemErrors", totals);
+            }
+            return totals;
         }
 
         #endregion
