@@ -103,7 +103,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = Services.PointOfSale.Customer?.Acct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CARD",
                         CardToken = transaction.Token,
@@ -121,7 +121,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = Services.PointOfSale.Customer?.Acct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CARD",
                         CardToken = transaction.Token,
@@ -141,7 +141,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     Acct = Services.PointOfSale.Customer?.Acct,
                     LocId = Services.PointOfSale.SelectedLocation.Id,
-                    TaxId = null,
+                    TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                     Items = ItemsWithDiscount,
                     TenderType = "CARD",
                     CardToken = transaction.Token,

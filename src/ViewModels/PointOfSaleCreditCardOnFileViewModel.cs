@@ -114,7 +114,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = Services.PointOfSale.Customer.Acct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = Services.PointOfSale.ItemsWithDiscount,
                         TenderType = "ONFILE",
                         CardToken = null,
@@ -132,7 +132,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = Services.PointOfSale.Customer.Acct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = Services.PointOfSale.ItemsWithDiscount,
                         TenderType = "ONFILE",
                         CardToken = null,
@@ -150,7 +150,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = Services.PointOfSale.Customer.Acct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = Services.PointOfSale.ItemsWithDiscount,
                         TenderType = "ONFILE",
                         CardToken = null,
@@ -168,7 +168,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     Acct = Services.PointOfSale.Customer.Acct,
                     LocId = Services.PointOfSale.SelectedLocation.Id,
-                    TaxId = null,
+                    TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                     Items = Services.PointOfSale.ItemsWithDiscount,
                     TenderType = "ONFILE",
                     CardToken = null,

@@ -267,6 +267,22 @@ namespace ZendaDex.Tests
             Assert.Contains("Receipt sent.", app.Run("answer buyer@mail.example", "wait"));
         }
 
+        [Theory]
+        [InlineData("tap Credit Card (Keyed)", "wait", "type CardNumber 4111111111111111", "type ExpirationMonth 12", "type ExpirationYear 39", "type Cvv 123", "tap Submit", "wait")]
+        [InlineData("tap Credit Card (On File)", "wait", "tap TokenList 0", "wait")]
+        public void ACardIsChargedTheSalesTaxAuthority(params string[] tender)
+        {
+            using var app = Sale();
+            app.Run(Customer("Carter"));
+            Scan(app, "CR103");
+            app.Run(Option("Change Location/Tax Authority"));
+            app.Run("pick taxAuthorityPicker Tax Exempt", "tap Done", "wait");
+            Assert.Contains("Total: ¤31.99", app.Show());
+            app.Run("tap Tender", "wait");
+            var sale = Recorded(app.Run(tender));
+            Assert.Equal(("3", 31.99m), (sale.Str("TaxId"), sale.Num("Paid")));
+        }
+
         [Fact]
         public void ChargeToAnAccount()
         {
