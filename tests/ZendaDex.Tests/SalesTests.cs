@@ -127,6 +127,21 @@ namespace ZendaDex.Tests
             Assert.Contains(after, app.Show());
         }
 
+        [Theory]
+        [InlineData("PB307", "tap Update Discount", "answer 5", "PB307 cannot be discounted.", "0: 1 | PB307 | Protec Clarinet PRO PAC Case | ¤89.99")]
+        [InlineData("EE1CL", "tap Change Price", "answer 5", "The price of EE1CL cannot be below 10.00.", "0: 1 | EE1CL | Essential Elements Book 1 - Clarinet | ¤12.99")]
+        public void TheServerRefusesALine(string code, string tap, string answer, string refusal, string line)
+        {
+            using var app = Sale();
+            Scan(app, code);
+            app.Run("tap pointOfSaleItems 0", "wait", "toggle autoPriceSwitch", tap, answer, "wait");
+            var output = app.Run("tap Save", "wait");
+            Assert.Contains($"[alert] Alert!: {refusal}", output);
+            Assert.DoesNotContain("Item has been saved.", output);
+            app.Run("answer", "wait", "back", "wait");
+            Assert.Contains(line, app.Show());
+        }
+
         #endregion
 
         #region [ Sale options ]
@@ -151,6 +166,24 @@ namespace ZendaDex.Tests
 
             var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
             Assert.Equal(("2", "3", 35.98m), (sale.Str("Loc"), sale.Str("TaxId"), sale.Num("Paid")));
+        }
+
+        [Theory]
+        [InlineData(2, new[] { "tap Update Quantity", "answer 2", "wait", "tap Save" }, "0: 2 | PB307 | Protec Clarinet PRO PAC Case | ¤179.98", "Subtotal: ¤220.46")]
+        [InlineData(1, new[] { "tap Delete", "answer Yes" }, "1: 1 | PB307 | Protec Clarinet PRO PAC Case | ¤89.99", "Subtotal: ¤118.78")]
+        public void BlanketDiscountAfterALineIsEditedOrDeleted(int row, string[] edit, string line, string subtotal)
+        {
+            using var app = Sale();
+            Scan(app, "PB307", "EE1CL", "CR103");
+            app.Run($"tap pointOfSaleItems {row}", "wait");
+            app.Run(edit);
+            app.Run("wait", "answer", "wait");
+            app.Run(Option("Discounts"));
+            Assert.DoesNotContain("[error]", app.Run("pick discModePicker Blanket Percent", "type Discount 10", "tap Done", "wait"));
+            var page = app.Show();
+            Assert.Contains(line, page);
+            Assert.Contains("| CR103 | Vandoren Clarinet Reeds (box of 10) | ¤28.79", page);
+            Assert.Contains(subtotal, page);
         }
 
         [Fact]
@@ -232,6 +265,22 @@ namespace ZendaDex.Tests
 
             app.Run("answer Email Receipt from AIM", "wait", "wait", "answer NW Front Counter", "wait");
             Assert.Contains("Receipt sent.", app.Run("answer buyer@mail.example", "wait"));
+        }
+
+        [Theory]
+        [InlineData("tap Credit Card (Keyed)", "wait", "type CardNumber 4111111111111111", "type ExpirationMonth 12", "type ExpirationYear 39", "type Cvv 123", "tap Submit", "wait")]
+        [InlineData("tap Credit Card (On File)", "wait", "tap TokenList 0", "wait")]
+        public void ACardIsChargedTheSalesTaxAuthority(params string[] tender)
+        {
+            using var app = Sale();
+            app.Run(Customer("Carter"));
+            Scan(app, "CR103");
+            app.Run(Option("Change Location/Tax Authority"));
+            app.Run("pick taxAuthorityPicker Tax Exempt", "tap Done", "wait");
+            Assert.Contains("Total: ¤31.99", app.Show());
+            app.Run("tap Tender", "wait");
+            var sale = Recorded(app.Run(tender));
+            Assert.Equal(("3", 31.99m), (sale.Str("TaxId"), sale.Num("Paid")));
         }
 
         [Fact]
