@@ -68,6 +68,24 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void AnUnknownCodeIsCountedAsAnExceptionOnlyWhenChosen()
+        {
+            using var app = Count();
+            app.Run("pick itemNotFoundPicker Do Not Add", "tap expandBtn", "wait", "scan ZZ-0001", "wait", "answer", "wait", "tap View Cart", "wait");
+            Assert.DoesNotContain("ZZ-0001", app.Show());
+
+            Assert.Contains("[alert] Item Not Found: Count ZZ-0001 as an exception?",
+                app.Run("pick itemNotFoundPicker Add As Exception", "tap expandBtn", "wait", "scan ZZ-0001", "wait", "answer", "wait"));
+            app.Run("answer Yes", "wait", "tap View Cart", "wait");
+            Assert.Contains("0: 1 | ZZ-0001 | Not in inventory", app.Show());
+
+            var batch = "Count" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Submit(app, batch);
+            Assert.Contains("0: SKU: ZZ-0001 | Serial:  | Qty: 1 | Item ZZ-0001 was not found. Counted as an exception.", app.Show());
+            Assert.True(Data.List("SpotChecks").Single(s => s.Str("Batch") == batch)["Counts"].AsArray().OfType<JsonObject>().Single().Flag("Exception"));
+        }
+
+        [Fact]
         public void ACodeMatchingSeveralItemsAsksWhichOneAndACountCanBeDeleted()
         {
             using var app = Count();
@@ -92,7 +110,7 @@ namespace ZendaDex.Tests
         [Theory]
         [InlineData(new string[0], "tap Submit to AIM", "[alert] No Items: You have no scanned items to spot check.")]
         [InlineData(new[] { "EXL110" }, "tap Submit to AIM|answer Yes|wait|answer", "[List physicalInventoryItems]\n    0: 1 | EXL110")]
-        [InlineData(new[] { "NOSUCH1" }, "show", "[alert] Alert!: No item found.")]
+        [InlineData(new[] { "NOSUCH1" }, "show", "[alert] Not Found: The scanned item is not in the inventory.")]
         public void TheCountChecksItsItemsAndTheBatchName(string[] codes, string steps, string shown)
         {
             using var app = Count(codes);

@@ -181,7 +181,7 @@ namespace ZendaDex.Tests
         public void AnItemWithoutSerialOffersToNoteTheText()
         {
             using var app = Admin(OpenW26002());
-            Assert.Contains("[alert] Alert: Item Not Found.", app.Run("type serialTxt NOSUCH1", "wait"));
+            Assert.Contains("[alert] Alert: No matching serial number found.", app.Run("type serialTxt NOSUCH1", "wait"));
             app.Run("answer");
             Assert.Contains("Do you want to add the search string to the notes?", app.Run("type serialTxt CR1025", "wait"));
             app.Run("answer Yes", "wait");

@@ -87,7 +87,7 @@ namespace ZendaDex.Tests
         }
 
         [Theory]
-        [InlineData("NOSUCH1", "[alert] Alert!: No item found.")]
+        [InlineData("NOSUCH1", "[alert] Not Found: The scanned item is not in the inventory.")]
         [InlineData("VL80-12", "[alert] Alert!: No available serials.")]
         public void ScanChecks(string code, string alert)
         {

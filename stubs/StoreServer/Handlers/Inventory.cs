@@ -277,16 +277,12 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// Units found by code (Item) with their quantities at LocationCode ("ALL" for every
-        /// location; the caller's location by default).
+        /// location; the caller's location by default). An unknown code gets an empty Results list.
         /// </summary>
         private static JsonObject InventoryLookup(Request r)
         {
             var item = r.Arg("Item") ?? throw Request.Fail("Please enter an item to look up.", "MissingItem");
             var units = Lookup(r.Store, item);
-            if (units.Count == 0)
-            {
-                throw Request.Fail("Item Not Found.", "ItemNotFound");
-            }
             var loc = "ALL".Same(r.Arg("LocationCode")) ? 0 : (long)CallLocation(r).Num("Id");
             return new JsonObject
             {
