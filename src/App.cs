@@ -27,7 +27,8 @@ namespace ZendaDex.Core
             navigation.NavigateToMasterView = (page, data) => Current.MainPage = new AIMSiNavigationPage(page);
             navigation.NavigateToView = (page, data) => ShowPage(page);
             navigation.PushView = (page, data) => CurrentNavigation?.PushAsync(page);
-            navigation.PopView = () => CurrentNavigation?.PopAsync();
+            // A page that leaves itself from the root of the menu's detail goes back home.
+            navigation.PopView = () => { if (CurrentNavigation?.NavigationStack.Count > 1) CurrentNavigation.PopAsync(); else GotoHomePage(); };
 
             MainPage = QuickViews.SplashView();
         }

@@ -217,6 +217,11 @@ namespace ZendaDex.Tests
             var page = Page(app);
             Assert.Contains($"[Entry SearchBox|All] = {customer.Str("Acct")}", page);
             Assert.Contains($"0: {customer.Str("Acct")} | RUIZ TOMAS | Tomas Ruiz", page);
+
+            // From the side menu, a saved customer leaves the form, so it cannot be submitted twice.
+            app.Run("tap Add Customer", "wait", "type Name Priya Natarajan", "type Phone 206-555-0998", "pick \"Home Location\" \"DT (Downtown)\"", "tap Submit", "wait");
+            Assert.Single(Data.List("Customers"), c => c.Str("Name") == "Priya Natarajan");
+            Assert.Contains("HomeView", Page(app));
         }
 
         /// <summary>A driver's licence barcode (AAMVA text) in the Host's scan notation: \n is a line break.</summary>
