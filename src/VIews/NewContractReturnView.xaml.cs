@@ -10,10 +10,12 @@ using ZendaDex.Core.ViewModels;
 using Syncfusion.XForms.ComboBox;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using SelectionChangedEventArgs = Syncfusion.XForms.ComboBox.SelectionChangedEventArgs;
 
 namespace ZendaDex.Core.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewContractReturnView : NewContractReturnViewBase
     {
         public ObservableCollection<SchoolGeneric> Schools { set; get; }

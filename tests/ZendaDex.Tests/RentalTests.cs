@@ -228,6 +228,26 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void EditAListedScheduledReturn()
+        {
+            using var app = Admin("tap Schedule Returns", "wait", "tap Refresh", "wait");
+            var row = System.Text.RegularExpressions.Regex.Match(app.Show(), @"(\d+): 1003-1 Li Wei").Groups[1].Value;
+            app.Run($"tap row {row}", "wait");
+            var page = app.Show();
+            Assert.Contains("[Button Li Wei (1003-1)]", page);
+            Assert.Contains("[Entry scannedItemTxt|Serial] = BT55010", page);
+            Assert.Contains("[Entry statusPicker|Status] = Scheduled", page);
+            Assert.Contains("[Date datePicker] = 2026-12-18", page);
+
+            var done = app.Run("pick optionsPicker Customer drop-off", "pick statusPicker Confirmed", "type datePicker 2027-01-20", "tap Submit", "wait");
+            Assert.Contains("[alert] Success: Scheduled return 81001 was successfully created.", done);
+            var scheduled = Data.Find("ScheduledReturns", "Ref", "81001");
+            Assert.Equal(("2", "2027-01-20"), (scheduled.Str("Status"), scheduled.Str("Date")));
+            app.Run("answer", "wait", "back", "wait", "tap Refresh", "wait");
+            Assert.Contains("1003-1 Li Wei | Student: Mia Wei | Item: TR300H2 Bach TR300H2 Student Trumpet | Serial: BT55010 | Return Option: Customer drop-off", app.Show());
+        }
+
+        [Fact]
         public void ReturnErrorsShowOnTheScreen()
         {
             using var app = Admin("tap Schedule Returns", "wait", "tap Refresh", "wait", "tap Add", "wait");
