@@ -4,10 +4,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -16,7 +19,7 @@ namespace ZendaDex.Host
     /// <summary>One thing on the screen that a command can read or act on.</summary>
     public sealed class Item
     {
-        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, image, scanner or pad.</summary>
+        /// <summary>label, entry, button, switch, picker, date, list, row, toolbar, tab, web, pdf, image, scanner or pad.</summary>
         public string Kind;
         /// <summary>The element, toolbar item, cell or page it is.</summary>
         public object Target;
@@ -179,11 +182,37 @@ namespace ZendaDex.Host
             switch (s)
             {
                 case UrlWebViewSource u: return u.Url;
-                case HtmlWebViewSource h:
-                    var html = (h.Html ?? "").Replace('\n', ' ');
-                    return "html: " + (html.Length > 60 ? html.Substring(0, 60) + "..." : html);
+                case HtmlWebViewSource _: return "html";
                 default: return "";
             }
+        }
+
+        /// <summary>
+        /// An HTML page's text as a web view shows it: tags dropped, a line per table row,
+        /// paragraph or break, a row's cells joined by |. A form's text is left to its fields.
+        /// </summary>
+        internal static IEnumerable<string> HtmlLines(string html)
+        {
+            var text = Regex.Replace(html ?? "", @"<(head|script|style|form)\b.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            text = Regex.Replace(Regex.Replace(text, @"\s+", " "), @"</?(br|tr|p|div|li|h\d|table)\b[^>]*>", "\n", RegexOptions.IgnoreCase);
+            text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(text, @"</t[dh]>", " | ", RegexOptions.IgnoreCase), "<[^>]*>", "")).Replace('\u00a0', ' ');
+            return text.Split('\n').Select(l => l.Trim().TrimEnd('|').Trim()).Where(l => l != "");
+        }
+
+        /// <summary>A PDF's text lines: the strings its Tj operators show, a new line at each line move.</summary>
+        internal static IEnumerable<string> PdfLines(Stream stream)
+        {
+            if (stream == null || !stream.CanSeek) return Enumerable.Empty<string>();
+            var at = stream.Position;
+            var buffer = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(buffer);
+            stream.Position = at;
+            var lines = new List<string> { "" };
+            foreach (Match m in Regex.Matches(Encoding.Latin1.GetString(buffer.ToArray()), @"\(((?:\\.|[^\\)])*)\)\s*Tj|T\*|\bT[dD]\b|\bET\b"))
+                if (m.Groups[1].Success) lines[lines.Count - 1] += Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1");
+                else lines.Add("");
+            return lines.Select(l => l.TrimEnd()).Where(l => l != "");
         }
 
         #endregion
@@ -289,7 +318,8 @@ namespace ZendaDex.Host
                     case Slider sl: Add("entry", sl, $"{Head("Slider", Name(sl))}] = {Format(sl.Value)}", depth, _lastLabel); return;
                     case ListView lv: AddListView(lv, depth); return;
                     case ItemsView iv: AddItemsView(iv, depth); return;
-                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); AddWebForm(w, depth + 1); return;
+                    case WebView w: Add("web", w, $"[Web {WebText(w.Source)}]", depth); AddLines(w, HtmlLines((w.Source as HtmlWebViewSource)?.Html), depth + 1); AddWebForm(w, depth + 1); return;
+                    case Syncfusion.SfPdfViewer.XForms.SfPdfViewer pdf: Add("pdf", pdf, $"[Pdf {pdf.PageCount} page(s)]", depth); AddLines(pdf, PdfLines(pdf.InputFileStream), depth + 1); return;
                     case Image img: Add("image", img, $"[Image {SourceText(img.Source)}]{(Tappable(img) ? " (tap)" : "")}", depth, Name(img)); return;
                     case ActivityIndicator ai: if (ai.IsRunning) Add("label", ai, "[Busy]", depth); return;
                 }
@@ -308,6 +338,12 @@ namespace ZendaDex.Host
                         .Where(p => typeof(View).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0 && p.DeclaringType.Assembly != s_forms)
                         .Select(p => p.GetValue(e) as Element).Where(c => c != null).Distinct().ToList();
                 return children;
+            }
+
+            /// <summary>Lines of text a web or PDF view shows, under it.</summary>
+            void AddLines(Element e, IEnumerable<string> lines, int depth)
+            {
+                foreach (var line in lines) Add("label", e, line, depth).Text = line;
             }
 
             /// <summary>The fields, check boxes and submit buttons of the form a web view shows.</summary>

@@ -83,6 +83,13 @@ namespace ZendaDex.Tests
             Assert.Contains("| WEI LI |", Page(app));
         }
 
+        [Fact]
+        public void ASearchFromTheSecondPageShowsItsOnlyPage()
+        {
+            using var app = Admin("tap Customer History", "wait", "tap Next Page", "wait", "type SearchBox Lindqvist", "tap Search", "wait");
+            Assert.Contains("Page 1 of 1", Page(app));
+        }
+
         #endregion
 
         #region [ History, contract and receipts ]

@@ -71,6 +71,19 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void TheReceiptOfASaleShowsItsLinesAndTotal()
+        {
+            using var app = Sale();
+            Scan(app, "CR1025");
+            var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
+            app.Run("answer View Receipt", "wait");
+            var receipt = app.Show();
+            Assert.Contains("[Pdf 1 page(s)]\n    HARMONY MUSIC\n    North West (NW)\n    INVOICE " + sale.Str("Ref"), receipt);
+            Assert.Contains("1 x Vandoren Clarinet Reeds (box o 31.99", receipt);
+            Assert.Matches(@"\n +Total +35\.27\n +Paid +35\.27\n", receipt);
+        }
+
+        [Fact]
         public void PickASerialAndTheItemOfSeveralMatches()
         {
             using var app = Sale();

@@ -25,12 +25,13 @@ namespace Syncfusion.SfDataGrid.XForms.DataPager
         public int PageSize { get; set; } = 10;
 
         /// <summary>
-        /// Number of pages; the owner sets it once it knows the total row count.
+        /// Number of pages; the owner sets it once it knows the total row count. The page shown
+        /// stays inside the new count.
         /// </summary>
         public int PageCount
         {
             get => pageCount;
-            set { pageCount = value; ShowPage(); }
+            set { pageCount = value; PageIndex = Math.Max(0, Math.Min(PageIndex, value - 1)); ShowPage(); }
         }
         int pageCount;
 
