@@ -714,6 +714,9 @@ namespace ZendaDex.Core.ViewModels
 
                         if (curItem != null)
                         {
+                            // A changed price becomes the line's own override, which every later
+                            // request of the sale sends.
+                            curItem.PriceOverride = curItem.NewPriceOverride ?? curItem.PriceOverride;
                             // A changed quantity is committed here. ScanQuantity takes NewQty, and
                             // the pending New* fields are cleared so the next edit starts fresh.
                             // The line is then moved to index 0 so the edited item shows first.

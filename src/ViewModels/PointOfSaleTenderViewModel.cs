@@ -160,7 +160,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null, 
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CHARGE",      
                         CardToken = null,
@@ -175,7 +175,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null, 
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CHARGE",      
                         CardToken = null,
@@ -192,7 +192,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     Acct = UserAcct,
                     LocId = Services.PointOfSale.SelectedLocation.Id,
-                    TaxId = null, 
+                    TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                     Items = ItemsWithDiscount,
                     TenderType = "CHARGE",      
                     CardToken = null,
@@ -278,7 +278,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CASH",
                         CardToken = null,
@@ -294,7 +294,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "CASH",
                         CardToken = null,
@@ -312,7 +312,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     Acct = UserAcct,
                     LocId = Services.PointOfSale.SelectedLocation.Id,
-                    TaxId = null,
+                    TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                     Items = ItemsWithDiscount,
                     TenderType = "CASH",
                     CardToken = null,
@@ -377,7 +377,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "SUSPEND",
                         CardToken = null,
@@ -392,7 +392,7 @@ namespace ZendaDex.Core.ViewModels
                     {
                         Acct = UserAcct,
                         LocId = Services.PointOfSale.SelectedLocation.Id,
-                        TaxId = null,
+                        TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                         Items = ItemsWithDiscount,
                         TenderType = "SUSPEND",
                         CardToken = null,
@@ -409,7 +409,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     Acct = UserAcct,
                     LocId = Services.PointOfSale.SelectedLocation.Id,
-                    TaxId = null,
+                    TaxId = Services.PointOfSale.SelectedTaxAuthority?.Id,
                     Items = ItemsWithDiscount,
                     TenderType = "SUSPEND",
                     CardToken = null,

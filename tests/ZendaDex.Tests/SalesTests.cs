@@ -37,7 +37,7 @@ namespace ZendaDex.Tests
         static string[] Option(string option) => new[] { "tap ...", $"answer {option}", "wait" };
 
         /// <summary>The sale recorded under the receipt number the output shows.</summary>
-        JsonObject Recorded(string output) => Data.Find("Transactions", "Ref", Regex.Match(output, @"Receipt \(#(\d+)\)").Groups[1].Value);
+        JsonObject Recorded(string output) => Data.Find("Transactions", "Ref", Regex.Match(output, @"(?:Receipt \(#|Reference Number: )(\d+)").Groups[1].Value);
 
         static JsonObject[] Lines(JsonObject sale) => sale["Lines"].AsArray().OfType<JsonObject>().ToArray();
 
@@ -125,6 +125,21 @@ namespace ZendaDex.Tests
             var page = app.Show();
             Assert.Contains("0: 3 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46 | ¤21.97", page);
             Assert.Contains("Subtotal: ¤21.97", page);
+        }
+
+        [Theory]
+        [InlineData("tap Update Quantity", "answer 3", "¤35.25")]
+        [InlineData("wait", "wait", "¤11.75")]
+        public void AChangedPriceStaysWithItsLineAndIsRecorded(string tap, string answer, string line)
+        {
+            using var app = Sale();
+            Scan(app, "EE1CL");
+            app.Run("tap pointOfSaleItems 0", "wait", tap, answer, "wait", "toggle autoPriceSwitch", "tap Change Price", "answer 11.75", "tap Save", "wait", "answer", "wait");
+            Scan(app, "CR103");
+            var page = app.Show();
+            Assert.Contains("| EE1CL | Essential Elements Book 1 - Clarinet | " + line, page);
+            var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
+            Assert.Equal(Regex.Match(page, @"\bTotal: ¤([\d.]+)").Groups[1].Value, sale.Num("Paid").ToString("0.00"));
         }
 
         [Theory]
@@ -283,7 +298,8 @@ namespace ZendaDex.Tests
         [Theory]
         [InlineData("tap Credit Card (Keyed)", "wait", "type CardNumber 4111111111111111", "type ExpirationMonth 12", "type ExpirationYear 39", "type Cvv 123", "tap Submit", "wait")]
         [InlineData("tap Credit Card (On File)", "wait", "tap TokenList 0", "wait")]
-        public void ACardIsChargedTheSalesTaxAuthority(params string[] tender)
+        [InlineData("tap Credit Card (On File)", "wait", "tap TokenList 1", "wait", "answer", "wait", "tap Cash", "wait")]
+        public void EachTenderRecordsTheSalesTaxAuthority(params string[] tender)
         {
             using var app = Sale();
             app.Run(Customer("Carter"));
