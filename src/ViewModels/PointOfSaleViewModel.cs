@@ -1191,8 +1191,7 @@ namespace ZendaDex.Core.ViewModels
             {
                 Services.PointOfSale.ItemsWithDiscount.Clear();
             }
-            // This assumes Services.PointOfSale.POSItems is not null. FinalizeTrans sets it to
-            // null on success, so calling this after a sale throws.
+            // FinalizeTrans sets Services.PointOfSale.POSItems to null on success.
             Services.PointOfSale.POSItems?.Clear();
             POSItems.Clear();
             ItemsWithDiscount.Clear();
@@ -1367,9 +1366,16 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.POSItems = null;
                             Services.PointOfSale.ItemsWithDiscount = null;
                             Services.PointOfSale.Notes = "";
+                            Services.PointOfSale.PoNumber = "";
+                            Services.PointOfSale.Deposit = Deposit = 0;
+                            // The page's own list goes too, so leaving for the receipt does not
+                            // hand the sold lines back to the sale.
+                            RefreshList();
 
                             PrintUtils.Print(response.RefNumber, ContentPage, false, this, Services.PointOfSale.Customer?.Acct);
                             Services.PointOfSale.Customer = null;
+                            CustomerName = "Cash Sale";
+                            ShowSelectCustomer = true;
                             EnableFinalize = true;
                             ProcessingTransaction = false;
                         }

@@ -244,6 +244,14 @@ namespace ZendaDex.Tests
             page = app.Show();
             Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
             Assert.Contains("Subtotal: ¤0.00", page);
+            Assert.DoesNotContain("SALE-NEW-1", page);
+
+            app.Run(Customer("Brooks"));
+            app.Run(Option("Change Mode"));
+            app.Run("pick modesPicker Order", "tap Done", "wait");
+            Scan(app, "CR1025");
+            sale = Recorded(app.Run("tap Finalize", "wait"));
+            Assert.Equal(("1005", "", 0m), (sale.Str("Acct"), sale.Str("PONumber") ?? "", sale.Num("Paid")));
         }
 
         [Theory]
@@ -260,7 +268,9 @@ namespace ZendaDex.Tests
             var sale = Recorded(app.Run("tap Finalize", "wait"));
             Assert.Equal((type, "1001", 0m, "ACVO"), (sale.Str("Type"), sale.Str("Acct"), sale.Num("Paid"), Lines(sale)[0].Str("Sku")));
             app.Run("answer Cancel Print", "wait");
-            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", app.Show());
+            var page = app.Show();
+            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
+            Assert.Contains("Cash Sale\n  [Button Select Customer]", page);
             Assert.Contains("Choose serial", Scan(app, "YCL255") + app.Run("wait"));
         }
 
