@@ -111,6 +111,7 @@ namespace ZendaDex.Core.Views
             else
             {
 	            ViewModel.CustomerName = "Cash Sale";
+                ViewModel.ShowSelectCustomer = true;
             }
 
 			// The location may still be loading (GetLocations sets it for a user who is not an

@@ -29,6 +29,7 @@ namespace ZendaDex.Host
         readonly StringBuilder _out = new StringBuilder();
         readonly List<object> _alerts = new List<object>();
         List<Page> _shown = new List<Page>();
+        readonly HashSet<NavigationPage> _navigations = new HashSet<NavigationPage>();
 
         public Application App { get; private set; }
 
@@ -220,6 +221,7 @@ namespace ZendaDex.Host
                 foreach (var root in roots) EnablePages(root);
                 var chain = Screen.PageChain(App, out var modal);
                 if (!modal && App.MainPage is FlyoutPage fp && fp.Flyout != null) chain.Insert(1, fp.Flyout);
+                foreach (var nav in chain.OfType<NavigationPage>().Where(_navigations.Add)) Watch(nav);
                 if (chain.SequenceEqual(_shown)) return;
                 var gone = _shown.Where(p => !chain.Contains(p)).Reverse().ToList();
                 var come = chain.Where(p => !_shown.Contains(p)).ToList();
@@ -227,6 +229,22 @@ namespace ZendaDex.Host
                 foreach (var p in gone) Run(p.SendDisappearing);
                 foreach (var p in come) Run(p.SendAppearing);
             }
+        }
+
+        /// <summary>
+        /// As a renderer does, a page that the navigation page pops gets Disappearing during the
+        /// pop: by back or PopAsync while it still stands on the stack, by PopToRootAsync as the
+        /// shown page leaves. SyncPages sends it no second one.
+        /// </summary>
+        void Watch(NavigationPage nav)
+        {
+            var controller = (INavigationPageController)nav;
+            controller.PopRequested += (s, e) => Run(e.Page.SendDisappearing);
+            controller.PopToRootRequested += (s, e) =>
+            {
+                var top = _shown.SkipWhile(p => p != nav).Skip(1).FirstOrDefault();
+                if (top != null && top != nav.RootPage) Run(top.SendDisappearing);
+            };
         }
 
         static void EnablePages(Page page)

@@ -367,6 +367,23 @@ namespace ZendaDex.Tests
             }
         }
 
+        [Theory]
+        [InlineData("admin", "Admin#2024", "Cash")]
+        [InlineData("clerk", "Clerk#2024", "Suspend")]
+        public void LeavingTheReceiptReturnsToAnEmptySale(string user, string password, string tender)
+        {
+            using var app = Sale(user, password);
+            app.Run(Customer("Lindqvist"));
+            Scan(app, "ACVO");
+            var sales = Data.List("Transactions").Count();
+            app.Run("tap Tender", "wait", $"tap {tender}", "wait", "answer View Receipt", "wait", "back", "wait");
+            var page = app.Show();
+            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
+            Assert.Contains("Cash Sale\n  [Button Select Customer]", page);
+            Assert.DoesNotContain("| ACVO |", page);
+            Assert.Equal(sales + 1, Data.List("Transactions").Count());
+        }
+
         [Fact]
         public void NoListeningWorkstation()
         {
