@@ -25,9 +25,14 @@ namespace ZendaDex.Core.ViewModels
         private string _optionStr;
         private string _statusStr;
         private ContractInfo _curContract;
+        private DateTime? _returnDate;
         public Color _btnBackgroundColor;
 
-        public DateTime? ReturnDate { get; set; }
+        public DateTime? ReturnDate
+        {
+            get => _returnDate;
+            set => OnPropertyChanged(_returnDate = value, "ReturnDate");
+        }
         public ObservableCollection<ContractScheduledReturnOption> Options { get; set; }
         public ObservableCollection<ContractScheduledReturnOption> Statuses { get; set; }
         public ContractScheduledReturnOption SelectedOption { get; set; }

@@ -219,6 +219,16 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void AReturnLoadedByItsSerialKeepsItsDate()
+        {
+            var date = Data.Find("ScheduledReturns", "Ref", "81001").Str("Date");
+            using var app = Admin("tap Schedule Returns", "wait", "tap Refresh", "wait", "tap Add", "wait", "type scannedItemTxt BT55010", "wait", "answer Yes", "wait");
+            Assert.Contains($"[Date datePicker] = {date}\n", app.Show());
+            Assert.Contains("[alert] Success: Scheduled return 81001", app.Run("tap Submit", "wait"));
+            Assert.Equal(date, Data.Find("ScheduledReturns", "Ref", "81001").Str("Date"));
+        }
+
+        [Fact]
         public void MarkAScheduledReturnReturned()
         {
             using var app = Admin("tap Schedule Returns", "wait", "tap Refresh", "wait");
