@@ -45,6 +45,8 @@ namespace ZendaDex.Tests
         public void RentByCardEndsWithTheContract()
         {
             using var app = Admin(OpenForm);
+            app.Run("toggle Reeds", "toggle Essential Elements", "toggle Protec case upgrade");
+            var total = System.Text.RegularExpressions.Regex.Match(app.Show(), @"Total due today\n  ¤([\d.]+)").Groups[1].Value;
             app.Run(Fill("Card Renter"));
             app.Run("tap Submit", "wait");
             Assert.Contains("RentInstrumentPaymentView", app.Show());
@@ -60,6 +62,8 @@ namespace ZendaDex.Tests
             Assert.Equal("1", rental.Str("Status"));
             Assert.True(rental.Flag("Signed"));
             Assert.Equal("Visa ending 1111", rental.Str("PaidBy"));
+            Assert.Equal("151.00", total);
+            Assert.Equal(total, rental.Num("Paid").ToString("0.00"));
         }
 
         [Fact]

@@ -381,12 +381,12 @@ namespace StoreServer.Handlers
 
         /// <summary>
         /// What an online contract charges today: the first payment and each accessory, delivery
-        /// and maintenance line, taxed at its rate.
+        /// and maintenance line, each taxed at its rate and rounded, as the form quoted them.
         /// </summary>
         public static (decimal Sub, decimal Tax) DueToday(Store store, JsonObject contract)
         {
-            var sub = contract.Num("DownPay") + Stock.Objects(contract["Accessories"]).Sum(a => a.Num("Price"));
-            return (sub, Round(sub * contract.Num("Rate")));
+            var lines = Stock.Objects(contract["Accessories"]).Select(a => a.Num("Price")).Prepend(contract.Num("DownPay")).ToList();
+            return (lines.Sum(), lines.Sum(price => Round(price * contract.Num("Rate"))));
         }
 
         private static string Money(decimal value) => value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
