@@ -45,6 +45,8 @@ namespace ZendaDex.Tests
         public void RentByCardEndsWithTheContract()
         {
             using var app = Admin(OpenForm);
+            app.Run("toggle Reeds", "toggle Essential Elements", "toggle Protec case upgrade");
+            var total = System.Text.RegularExpressions.Regex.Match(app.Show(), @"Total due today\n  ¤([\d.]+)").Groups[1].Value;
             app.Run(Fill("Card Renter"));
             app.Run("tap Submit", "wait");
             Assert.Contains("RentInstrumentPaymentView", app.Show());
@@ -60,6 +62,8 @@ namespace ZendaDex.Tests
             Assert.Equal("1", rental.Str("Status"));
             Assert.True(rental.Flag("Signed"));
             Assert.Equal("Visa ending 1111", rental.Str("PaidBy"));
+            Assert.Equal("151.00", total);
+            Assert.Equal(total, rental.Num("Paid").ToString("0.00"));
         }
 
         [Fact]
@@ -216,6 +220,16 @@ namespace ZendaDex.Tests
             var scheduled = Data.List("ScheduledReturns").Last(s => s.Str("Acct") == "1001");
             Assert.Equal("2030-01-15", scheduled.Str("Date"));
             Assert.Equal("3", scheduled.Str("Option"));
+        }
+
+        [Fact]
+        public void AReturnLoadedByItsSerialKeepsItsDate()
+        {
+            var date = Data.Find("ScheduledReturns", "Ref", "81001").Str("Date");
+            using var app = Admin("tap Schedule Returns", "wait", "tap Refresh", "wait", "tap Add", "wait", "type scannedItemTxt BT55010", "wait", "answer Yes", "wait");
+            Assert.Contains($"[Date datePicker] = {date}\n", app.Show());
+            Assert.Contains("[alert] Success: Scheduled return 81001", app.Run("tap Submit", "wait"));
+            Assert.Equal(date, Data.Find("ScheduledReturns", "Ref", "81001").Str("Date"));
         }
 
         [Fact]
