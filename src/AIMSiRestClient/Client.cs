@@ -41,6 +41,7 @@ namespace ZendaDex.Core.AIMSiRestClient
 
         private RestClient mRestClient;
         private EngineStatus newStateMachineStatus;
+        private TaskCompletionSource<bool> mRedirectDone;
         
         public Client(RestConfig restConfig, INetworkService network)
         {
@@ -519,6 +520,7 @@ namespace ZendaDex.Core.AIMSiRestClient
                 while (response != null && response.Data != null && response.Data.NewEndpoint.IsNotEmpty())
                 {
                     HandleRedirect(response.Data);
+                    await mRedirectDone.Task;
                     restRequest = GetRestRequest(apiString, method, requestBody);
                     response    = await ExecuteApi<T>(restRequest);
                 }
@@ -559,6 +561,7 @@ namespace ZendaDex.Core.AIMSiRestClient
                 while (response != null && response.Data != null && response.Data.NewEndpoint.IsNotEmpty())
                 {
                     HandleRedirect(response.Data);
+                    await mRedirectDone.Task;
                     restRequest = GetRestRequest("Security", Method.POST, requestSignOn);
                     response    = await ExecuteApi<RestResponseModels.SignOn>(restRequest);
                 }
@@ -589,26 +592,36 @@ namespace ZendaDex.Core.AIMSiRestClient
             // the work moves to the main thread.
             var lepRequest = GetRestRequest("GetLocalEndpoint", Method.GET, new RestRequestModels.GetLocalEndpoint { PassKey = "<LOCAL_ENDPOINT_PASSKEY>" });
 
+            var done = new TaskCompletionSource<bool>();
+            mRedirectDone = done;
+
             Device.BeginInvokeOnMainThread(async () => 
             {
-                var localEndpointResp = await ExecuteApi<RestResponseModels.GetLocalEndpoint>(lepRequest);
-                // The staging flag is reset on every redirect. A failed lookup counts as not
-                // staging.
-                IOC.Services.Cache.IsStaging = localEndpointResp?.Data?.IsStaging == true;
-
-                if (localEndpointResp?.Data?.HasLocalEndpoint == true)
+                try
                 {
-                    // When a local endpoint exists, only the domain part of the redirect is
-                    // swapped, and the token from the local-endpoint reply replaces the one from
-                    // the redirect.
-                    endpoint = endpoint.Replace(result.NewEndpointDomain, localEndpointResp.Data.LocalEndpoint);
-                    oAuth = localEndpointResp.Data.NewOAuthToken;
+                    var localEndpointResp = await ExecuteApi<RestResponseModels.GetLocalEndpoint>(lepRequest);
+                    // The staging flag is reset on every redirect. A failed lookup counts as not
+                    // staging.
+                    IOC.Services.Cache.IsStaging = localEndpointResp?.Data?.IsStaging == true;
+
+                    if (localEndpointResp?.Data?.HasLocalEndpoint == true)
+                    {
+                        // When a local endpoint exists, only the domain part of the redirect is
+                        // swapped, and the token from the local-endpoint reply replaces the one from
+                        // the redirect.
+                        endpoint = endpoint.Replace(result.NewEndpointDomain, localEndpointResp.Data.LocalEndpoint);
+                        oAuth = localEndpointResp.Data.NewOAuthToken;
+                    }
+
+                    Core.IOC.Services.Environment.Environment.EndpointName = endpoint;
+
+                    var bindingEndpoint = $"{endpoint.Replace("//", "/").Replace(":/", "://").Before("/api")}/api";
+                    InitRestService(bindingEndpoint, oAuth, Core.IOC.Services.Cache.IsStaging);
                 }
-
-                Core.IOC.Services.Environment.Environment.EndpointName = endpoint;
-
-                var bindingEndpoint = $"{endpoint.Replace("//", "/").Replace(":/", "://").Before("/api")}/api";
-                InitRestService(bindingEndpoint, oAuth, Core.IOC.Services.Cache.IsStaging);
+                finally
+                {
+                    done.TrySetResult(true);
+                }
             });           
         }
         #endregion
