@@ -127,12 +127,22 @@ namespace ZendaDex.Core.Classes
         {
 			IOC.Services.MobileRestClient.GetLocations(new GetLocations(), (queueLocations, response) =>
 			{
-				Device.BeginInvokeOnMainThread(() =>
+				Device.BeginInvokeOnMainThread(async () =>
 				{
+					if (response == null)
+					{
+						await ((Page)parent).DisplayAlert("Alert!", "No response from server", "Ok");
+						return;
+					}
+					if (!Utils.IsEmpty(response.Status?.ErrorMessage))
+					{
+						await ((Page)parent).DisplayAlert("Alert", response.Status.ErrorMessage, "Ok");
+						return;
+					}
 					// The location is matched by description against the cached client location.
 					// If nothing matches, the flow stops with no message and the action sheet is
 					// not shown again.
-					LocationInfo currentLocation = response.Locations.FirstOrDefault(o => o.Desc == IOC.Services.Cache.ClientLocation);
+					LocationInfo currentLocation = response.Locations?.FirstOrDefault(o => o.Desc == IOC.Services.Cache.ClientLocation);
 
                     if (currentLocation != null)
 					    GetWorkstations(currentLocation.Id, outputType);
@@ -155,6 +165,11 @@ namespace ZendaDex.Core.Classes
 					// After a server error, only the card-payment and tender view models reopen
 					// the receipt menu, so the clerk can pick another output. Other callers stay
 					// on the current page.
+					if (response == null)
+					{
+						await ((Page)parent).DisplayAlert("Alert!", "No response from server", "Ok");
+						return;
+					}
 					if (!Utils.IsEmpty(response.Status.ErrorMessage))
 					{
 						await ((Page)parent).DisplayAlert("Alert", response.Status.ErrorMessage, "Ok");

@@ -313,7 +313,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     // The current location is the one whose description equals the cached client
                     // location; CurrentLoc stays null if none matches.
-                    CurrentLoc = response.Locations.Where(o => o.Desc == IOC.Services.Cache.ClientLocation).FirstOrDefault();
+                    CurrentLoc = response?.Locations?.Where(o => o.Desc == IOC.Services.Cache.ClientLocation).FirstOrDefault();
                 });
             }));
         }

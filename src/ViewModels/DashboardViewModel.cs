@@ -167,6 +167,8 @@ namespace ZendaDex.Core.ViewModels
                 {
                     // Unlike the other callbacks, this one does not marshal to the main thread
                     // before assigning a bound property.
+                    if (response?.Locations == null)
+                        return;
                     Services.Dashboard.Locations = response.Locations;
                     Locations = response.Locations;
                 });

@@ -473,6 +473,8 @@ namespace ZendaDex.Core.ViewModels
                 (queueLocations, response) =>
                 {
                     IsLoading = false;
+                    if (response?.Locations == null)
+                        return;
                     Services.PointOfSale.Locations = response.Locations;
                     Locations = response.Locations;
 

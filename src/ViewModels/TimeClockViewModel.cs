@@ -110,11 +110,11 @@ namespace ZendaDex.Core.ViewModels
 
             var request = new GetLocations();
 
-            // The answer is handed to the main thread, where the page binds it; a null response throws.
+            // The answer is handed to the main thread, where the page binds it; a null response gives no list.
             Services.MobileRestClient.GetLocations(request, (queueLocations, response) => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 IsLoading = false;
-                Locations = response.Locations;
+                Locations = response?.Locations;
             }));
         }
 
@@ -165,6 +165,8 @@ namespace ZendaDex.Core.ViewModels
             Services.MobileRestClient.GetLocations(request, (queueLocations, response) => Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 IsLoading = false;
+                if (response?.Locations == null)
+                    return;
                 foreach (var item in response.Locations)
                 {
                     // Matching is an exact, case-sensitive comparison of Desc; a null Desc throws.
