@@ -15,11 +15,11 @@ namespace ZendaDex.Core.Controls
         public AutoPriceRecord AutoPrice { get; set; }
         /// <summary>
         /// Fixed row height the list uses for this cell. The grid rows below add up to 73 plus 10
-        /// of padding, so content taller than 55 gets clipped or overlaps.
+        /// of padding, so content taller than 83 gets clipped or overlaps.
         /// </summary>
         public static int GetHeight()
         {
-            return 55;
+            return 83;
         }
 
         /// <summary>
