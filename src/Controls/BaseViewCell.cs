@@ -27,9 +27,10 @@ namespace ZendaDex.Core.Controls
         /// </summary>
         protected virtual void OnPropertyChanged<T>(T propertyValue, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            if (mPropertyChanged != null && propertyName != string.Empty)
+            if (propertyName != string.Empty)
             {
-                mPropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+                base.OnPropertyChanged(propertyName);
+                mPropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
                    
             }
         }
