@@ -13,12 +13,12 @@ namespace ZendaDex.Core.Controls
         CustomerSearchRecord customer;
 
         /// <summary>
-        /// Fixed row height that the list uses; it is smaller than the grid's rows plus padding (22
+        /// Fixed row height that the list uses; it equals the grid's rows plus padding (22
         /// + 36 + 14 + 1 + 10 = 83).
         /// </summary>
         public static int GetHeight()
         {
-            return 55;
+            return 22 + 36 + 14 + 1 + 10;
         }
 
         /// <summary>
