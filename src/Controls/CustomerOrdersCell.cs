@@ -117,13 +117,13 @@ namespace ZendaDex.Core.Controls
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10, GridUnitType.Absolute) });
              
 
-            // Several views share cells on purpose: the chevron and reference overlap the row, and
-            // reference and received date sit in the same cell, kept apart by Start and End
-            // alignment.
-            grid.Children.Add(actionImg, 0, 0);
-            grid.Children.Add(lblRef, 1, 0);
-            grid.Children.Add(lbReceivediDate, 1, 0);
-            grid.Children.Add(lbEstReceiveDate, 1, 1);
+            // Several views share cells on purpose: reference and received date sit in the same
+            // cell, kept apart by Start and End alignment. The chevron sits alone in the 10-unit
+            // column at the right.
+            grid.Children.Add(actionImg, 1, 0);
+            grid.Children.Add(lblRef, 0, 0);
+            grid.Children.Add(lbReceivediDate, 0, 0);
+            grid.Children.Add(lbEstReceiveDate, 0, 1);
             grid.Children.Add(lblDesc, 0, 1);
             grid.Children.Add(lblAmount, 0, 2);
             grid.Children.Add(lblOrigAmt, 0, 2);

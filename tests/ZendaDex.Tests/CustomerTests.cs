@@ -186,7 +186,7 @@ namespace ZendaDex.Tests
         [InlineData("1001", "View Invoices", "500102 | 10/18/2026 | Invoice: CR103")]
         [InlineData("1001", "View Contracts", "| 09/02/2026 | Rental #1: YCL255")]
         [InlineData("1001", "View Service Tickets", "500401 | 12/08/2026 | ")]
-        [InlineData("1008", "View Orders", "500202 | 12/03/2026 | Order: VL80-12")]
+        [InlineData("1008", "View Orders", "500202 | 12/03/2026 | Est Rec Date: 12/20/2026 | Order: VL80-12")]
         [InlineData("1003", "View Short Term Rentals", "500301 | 11/30/2026 | Short Term Rental:")]
         [InlineData("1009", "View Orders", "[alert] Alert!: No orders found.")]
         public void GoOpensTheListOfTheKindPicked(string acct, string option, string expected)
