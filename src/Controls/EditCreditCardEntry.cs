@@ -34,7 +34,7 @@ namespace ZendaDex.Core.Controls
         }
         public bool HasValue()
         {
-            return !Text.IsNotEmpty();
+            return Text.IsNotEmpty();
         }
 
         public EditCreditCardEntry InitilizeControl()
