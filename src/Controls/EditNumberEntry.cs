@@ -36,7 +36,7 @@ namespace ZendaDex.Core.Controls
         }
         public bool HasValue()
         {
-            return !Text.IsNotEmpty();
+            return Text.IsNotEmpty();
         }
 
         public EditNumberEntry InitilizeControl()
