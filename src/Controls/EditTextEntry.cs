@@ -37,7 +37,7 @@ namespace ZendaDex.Core.Controls
 
         public bool HasValue()
         {
-            return !Text.IsNotEmpty();
+            return Text.IsNotEmpty();
         }
 
 
