@@ -75,7 +75,7 @@ namespace ZendaDex.Core.Controls
                         PdfDocumentStream = new MemoryStream(pdfBytes);
 
                         if (PdfDocumentStream != null)
-                            Device.BeginInvokeOnMainThread(() => { });
+                            Device.BeginInvokeOnMainThread(() => pdfViewer.InputFileStream = PdfDocumentStream);
                     }
                 }
                 else
