@@ -13,12 +13,13 @@ namespace ZendaDex.Core.Controls
         LoanerItem LoanerItem;
 
         /// <summary>
-        /// Static so the list can size rows without building a cell. It returns 55 whatever the
+        /// Static so the list can size rows without building a cell. It returns 91 whatever the
         /// row's content is.
         /// </summary>
         public static int GetHeight()
         {
-            return 55;
+            // Padding 5 + 5, four 18-unit rows, one 1-unit row, four 2-unit row gaps.
+            return 91;
         }
 
         /// <summary>
