@@ -117,6 +117,10 @@ namespace ZendaDex.Core.Controls
         public WhiteLabelStoresCell(WhiteLabelProfile CurrentItem = null, int index = 0)
         {
             this.CurrentItem = CurrentItem;
+            if (CurrentItem != null)
+            {
+                GetCompanyLogo();
+            }
 
             var ImgSource = new Image { Source = CompanyLogo };
             ImgSource.HeightRequest = 20;
