@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ZendaDex.Core.ViewModels;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
@@ -136,9 +137,7 @@ namespace ZendaDex.Core.CustomTabItem
                     Padding = 2
                 };
 
-                // The handler ignores which button was pressed and deletes the carousel's selected
-                // index, so the photo removed is the selected one, not necessarily the one whose
-                // button was tapped.
+                // The handler deletes the photo bound to the button that was pressed.
                 deleteToolBtn.Clicked += DeleteBtn_Clicked;
 
                 var image = new Image { Aspect = Aspect.AspectFit, WidthRequest = 150, HeightRequest = 150, HorizontalOptions = LayoutOptions.Center };
@@ -168,9 +167,10 @@ namespace ZendaDex.Core.CustomTabItem
 
         private async void DeleteBtn_Clicked(object sender, EventArgs e)
         {
-            // SelectedIndex is passed through as a nullable int, so the view model gets null when
-            // the carousel is missing.
-            var select = imagesCarousel?.SelectedIndex;
+            // The pressed button's item gives the index, passed through as a nullable int, so the
+            // view model gets null when the carousel is missing.
+            var item = (sender as BindableObject)?.BindingContext;
+            var select = imagesCarousel?.ItemsSource?.Cast<object>().ToList().IndexOf(item);
             // "MODEL" picks the image set; it must match the key used by TakeAnImage so delete and
             // capture act on the same photos.
             ViewModel.DeleteImage("MODEL",select);

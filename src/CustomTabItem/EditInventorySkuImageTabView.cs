@@ -3,6 +3,7 @@ using ZendaDex.Core.Controls;
 using ZendaDex.Core.Models;
 using Syncfusion.SfCarousel.XForms;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace ZendaDex.Core.CustomTabItem
@@ -138,9 +139,10 @@ namespace ZendaDex.Core.CustomTabItem
 
         private async void DeleteBtn_Clicked(object sender, EventArgs e)
         {
-            // The clicked delete button belongs to a template copy, so the carousel's
-            // SelectedIndex decides which photo is removed, not the item the button sits on.
-            var selIndex = imagesCarousel?.SelectedIndex;
+            // The clicked delete button belongs to a template copy whose BindingContext is the
+            // item it sits on, so that item's position in the source decides which photo is removed.
+            var item = (sender as BindableObject)?.BindingContext;
+            var selIndex = imagesCarousel?.ItemsSource?.Cast<object>().ToList().IndexOf(item);
             ((dynamic)ViewModel).DeleteImage("SKU", selIndex);
         }
 

@@ -1,6 +1,7 @@
 namespace ZendaDex.Core.CustomTabItem
 {
     using System;
+    using System.Linq;
     using ZendaDex.Core.ViewModels;
     using ZendaDex.Core.Classes;
     using ZendaDex.Core.Controls;
@@ -171,10 +172,11 @@ namespace ZendaDex.Core.CustomTabItem
         /// <param name="e">E.</param>
         private async void DeleteBtn_Clicked(object sender, EventArgs e)
         {
-            // The button inside an item does not say which item it belongs to; the carousel's
-            // current SelectedIndex decides which image is deleted. The index is null when the
+            // The button's BindingContext is the item it sits on, so that item's position in the
+            // carousel's source decides which image is deleted. The index is null when the
             // carousel has not been created.
-            var selectedIndex = this.imagesCarousel?.SelectedIndex;
+            var item = (sender as BindableObject)?.BindingContext;
+            var selectedIndex = this.imagesCarousel?.ItemsSource?.Cast<object>().ToList().IndexOf(item);
             ViewModel.DeleteImage(selectedIndex);
         }
 
