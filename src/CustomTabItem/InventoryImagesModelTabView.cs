@@ -158,15 +158,24 @@ namespace ZendaDex.Core.CustomTabItem
         }
 
         /// <summary>
-        /// The button does not say which image it belongs to. The selected carousel index decides
-        /// what gets deleted, so a tap on a card other than the centred one deletes the selected
-        /// image.
+        /// The button's binding context is the image of its card; its position in the carousel's
+        /// items decides what gets deleted, falling back to the selected index if it is not found.
         /// </summary>
         private async void DeleteBtn_Clicked(object sender, EventArgs e)
         {
             // The null-conditional makes index an int?, which stays null only if the carousel was
             // never created.
             var index = imagesCarousel?.SelectedIndex;
+            var item = (sender as BindableObject)?.BindingContext;
+            if (item != null && imagesCarousel?.ItemsSource is System.Collections.IEnumerable items)
+            {
+                int i = 0;
+                foreach (var it in items)
+                {
+                    if (Equals(it, item)) { index = i; break; }
+                    i++;
+                }
+            }
             // ViewModel is typed only as VM, so DeleteImage and TakeAnImage are resolved at run
             // time. A view model without them fails only when the button is tapped.
             dynamic viewModel = ViewModel;

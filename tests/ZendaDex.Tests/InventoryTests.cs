@@ -134,6 +134,16 @@ namespace ZendaDex.Tests
             Assert.Equal(before, ImagesOf("SAD", 1005));
         }
 
+        [Fact]
+        public void ATappedImageIsTheOneDeleted()
+        {
+            using var app = Admin("tap Edit Inventory", "wait", "scan AS400", "wait", "tap Images", "wait",
+                "tap FAButton 1", "wait", "tap Save Images", "wait");
+            Assert.Contains("Images saved.", app.Show());
+            var left = Data.List("Images").Where(i => i.Str("Of") == "SAD" && i.Str("Pk") == "1002").Select(i => i.Str("Id"));
+            Assert.Equal(new[] { "504" }, left);
+        }
+
         #endregion
 
         #region [ Item history ]
