@@ -164,12 +164,26 @@ namespace ZendaDex.Core.CustomTabItem
         }
 
         /// <summary>
-        /// The deleted image is chosen by the carousel's SelectedIndex, not by which card's button
-        /// was tapped, so the two can differ when a side card is tapped.
+        /// The deleted image is the one bound to the card whose button was tapped, falling back to
+        /// the carousel's SelectedIndex when that card's item cannot be found.
         /// </summary>
         private async void DeleteBtn_Clicked(object sender, EventArgs e)
         {
             var index = imagesCarousel?.SelectedIndex;
+            var item = (sender as BindableObject)?.BindingContext;
+            if (item != null && imagesCarousel?.ItemsSource != null)
+            {
+                int i = 0;
+                foreach (var o in imagesCarousel.ItemsSource)
+                {
+                    if (Equals(o, item))
+                    {
+                        index = i;
+                        break;
+                    }
+                    i++;
+                }
+            }
             // Member lookup through dynamic means DeleteImage and TakeAnImage are bound only at
             // run time. Any VM used with this tab must provide them with compatible parameters.
             dynamic viewModel = ViewModel;
