@@ -27,10 +27,10 @@ namespace ZendaDex.Core.Helpers
             switch (action)
             {
                 case ExistenceCheckResult.NotFound:
-                    // Creates the Photos folder as a side effect, then checks again in the storage
-                    // root, not inside Photos.
-                    await rootFolder.CreateFolderAsync("Photos", CreationCollisionOption.OpenIfExists);
-                    result = await rootFolder.CheckExistsAsync(fileName);
+                    // Creates the Photos folder as a side effect, then checks again inside Photos,
+                    // where SaveImage writes.
+                    IFolder photos = await rootFolder.CreateFolderAsync("Photos", CreationCollisionOption.OpenIfExists);
+                    result = await photos.CheckExistsAsync(fileName);
                     return (result == ExistenceCheckResult.FileExists);
                 case ExistenceCheckResult.FileExists:
                     return true;
@@ -65,9 +65,8 @@ namespace ZendaDex.Core.Helpers
             IFolder rootFolder = FileSystem.Current.LocalStorage;
             var folder = await rootFolder.CreateFolderAsync("Photos", CreationCollisionOption.OpenIfExists);
 
-            // Existence is checked in the storage root while the file is read from Photos, so both
-            // places must hold the name.
-            if (!string.IsNullOrEmpty(fileName) && folder != null && await fileName.IsFileExistAsync())
+            // Existence is checked in Photos, the same folder the file is read from.
+            if (!string.IsNullOrEmpty(fileName) && folder != null && await folder.CheckExistsAsync(fileName) == ExistenceCheckResult.FileExists)
             {
                 var file = await folder.GetFileAsync(fileName);
 
