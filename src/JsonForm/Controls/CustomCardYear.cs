@@ -1,6 +1,7 @@
 using ZendaDex.Core.JsonForm.Models;
 using Element = ZendaDex.Core.JsonForm.Models.Element;
 using ZendaDex.Core.Models;
+using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
@@ -8,7 +9,7 @@ namespace ZendaDex.Core.JsonForm.Controls
 {
     /// <summary>
     /// A picker for the card expiry year. Index 0 holds the "Select Year" prompt, and the years are
-    /// a fixed list from 2020 to 2028.
+    /// twenty consecutive years starting at the current year.
     /// </summary>
     public class CustomCardYear : Picker, ICustomControl<Picker>
     {
@@ -64,24 +65,20 @@ namespace ZendaDex.Core.JsonForm.Controls
         {
             values = new Dictionary<string, string>
             {
-                { "", "Select Year" },
-                { "2020", "2020" },
-                { "2021", "2021" },
-                { "2022", "2022" },
-                { "2023", "2023" },
-                { "2024", "2024" },
-                { "2025", "2025" },
-                { "2026", "2026" },
-                { "2027", "2027" },
-                { "2028", "2028" }
+                { "", "Select Year" }
             };
+            var firstYear = DateTime.Now.Year;
+            for (var year = firstYear; year < firstYear + 20; year++)
+            {
+                values.Add(year.ToString(), year.ToString());
+            }
 
             SelectedIndex = -1;
             var indx = 0;
             foreach (var item in values)
             {
                 Items.Add(item.Value);
-                // A preset year outside the fixed list finds no match, so the picker shows the
+                // A preset year outside the list finds no match, so the picker shows the
                 // prompt instead.
                 if (item.Value == element.value)
                 {
