@@ -65,10 +65,13 @@ namespace ZendaDex.Core.JsonForm.Controls
             ElementType = ElementEnum.editor;
             Text = element.value;
             Placeholder = element.placeholder;
-            // Height is applied without a check for being positive, unlike in the entry and label
-            // controls. A height of 0 is passed through as is.
-            HeightRequest = element.height;
-            MinimumHeightRequest = element.height;
+            // Height is applied only when positive, as in the entry and label
+            // controls.
+            if (element.height > 0)
+            {
+                HeightRequest = element.height;
+                MinimumHeightRequest = element.height;
+            }
 
             if (element.fontsize > 0)
             {

@@ -98,8 +98,10 @@ namespace ZendaDex.Core.JsonForm.Controls
             Element = element;
             ElementType = ElementEnum.picker;
             HorizontalOptions = LayoutOptions.FillAndExpand;
-            WidthRequest = element.width;
-            HeightRequest = element.height;
+            if (element.width > 0)
+                WidthRequest = element.width;
+            if (element.height > 0)
+                HeightRequest = element.height;
             Title = element.label;
             Margin = new Thickness(element.margin);
             if (!string.IsNullOrEmpty(element.backgroundcolor))
