@@ -55,8 +55,8 @@ namespace ZendaDex.Core.JsonForm.Controls
 
         public FormInput GetFormInput()
         {
-            // Throws when nothing is selected, because SelectedItem is null at index -1.
-            return new FormInput(ID, SelectedItem.ToString());
+            // Gives a null value when nothing is selected, because SelectedItem is null at index -1.
+            return new FormInput(ID, SelectedItem?.ToString());
         }
 
         public bool HasValue()
