@@ -55,8 +55,8 @@ namespace ZendaDex.Core.JsonForm.Controls
 
         public FormInput GetFormInput()
         {
-            // SelectedItem is null while SelectedIndex is -1, so this throws if nothing is picked.
-            return new FormInput(ID, SelectedItem.ToString());
+            // SelectedItem is null while SelectedIndex is -1, so an empty value is sent if nothing is picked.
+            return new FormInput(ID, SelectedItem?.ToString() ?? "");
         }
 
         public bool HasValue()
