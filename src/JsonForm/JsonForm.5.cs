@@ -129,8 +129,8 @@ namespace ZendaDex.Core.JsonForm
                 price = instrumentRec.Grade.DownMaint + (instrumentRec.Grade.DownMaintTax ?? 0);
             else
                 decimal.TryParse(element.value, out price);
-            // The total is only raised when the switch starts on. The subtotal and tax branches
-            // below add their amounts whether it starts on or off.
+            // The total is only raised when the switch starts on. The maintenance and plain
+            // branches below do the same for the subtotal and tax; the others use their own rules.
             if (@switch.IsToggled)
             {
                 totalAmt += price;
@@ -140,8 +140,11 @@ namespace ZendaDex.Core.JsonForm
             if (maintList.Contains(element.label) && instrumentRec.Grade.DownMaintTax != default(decimal))
             {
                 str = element.label + $" {instrumentRec.Grade.DownMaint:C2} (+ {instrumentRec.Grade.DownMaintTax:C2} in Tax)";
-                subTotalAmt += instrumentRec.Grade.DownMaint;
-                taxTotalAmt += (instrumentRec.Grade.DownMaintTax ?? 0);
+                if (@switch.IsToggled)
+                {
+                    subTotalAmt += instrumentRec.Grade.DownMaint;
+                    taxTotalAmt += (instrumentRec.Grade.DownMaintTax ?? 0);
+                }
             }
             else if (accessory != null && accessory.TaxAmount != null && accessory.TaxAmount != default(decimal))
             {
@@ -168,7 +171,8 @@ namespace ZendaDex.Core.JsonForm
             else
             {
                 str = element.label + $"{price:C2}";
-                subTotalAmt += price;
+                if (@switch.IsToggled)
+                    subTotalAmt += price;
             }
             // The maintenance label gets a price suffix here, so the list entry is swapped for the
             // new text. Check_Toggled looks the label up in this list later and would not match
@@ -224,12 +228,12 @@ namespace ZendaDex.Core.JsonForm
                 }
             }
             // Every change must be the exact reverse of the matching add, so the three totals stay
-            // in step. The subtotal and tax only change for accessory or maintenance rows, even
-            // though the total uses the element value.
+            // in step. The subtotal and tax change by the same amounts the build step used for
+            // the row.
             if (control.IsToggled)
             {
                 totalAmt += price;
-                if (accessory != null)
+                if (accessory != null && accessory.TaxAmount != null && accessory.TaxAmount != default(decimal))
                 {
                     subTotalAmt += accessory.Price;
                     taxTotalAmt += (accessory.TaxAmount ?? 0);
@@ -239,12 +243,16 @@ namespace ZendaDex.Core.JsonForm
                     subTotalAmt += instrumentRec.Grade.DownMaint;
                     taxTotalAmt += (instrumentRec.Grade.DownMaintTax ?? 0);
                 }
+                else if (!(control.Element.id == "InstrumentDownPayment" && instrumentRec.Grade.DownPayTax != default(decimal)))
+                {
+                    subTotalAmt += price;
+                }
 
             }
             else
             {
                 totalAmt -= price;
-                if (accessory != null)
+                if (accessory != null && accessory.TaxAmount != null && accessory.TaxAmount != default(decimal))
                 {
                     subTotalAmt -= accessory.Price;
                     taxTotalAmt -= (accessory.TaxAmount ?? 0);
@@ -253,6 +261,10 @@ namespace ZendaDex.Core.JsonForm
                 {
                     subTotalAmt -= instrumentRec.Grade.DownMaint;
                     taxTotalAmt -= (instrumentRec.Grade.DownMaintTax ?? 0);
+                }
+                else if (!(control.Element.id == "InstrumentDownPayment" && instrumentRec.Grade.DownPayTax != default(decimal)))
+                {
+                    subTotalAmt -= price;
                 }
             }
 

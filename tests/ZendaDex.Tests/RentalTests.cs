@@ -78,6 +78,28 @@ namespace ZendaDex.Tests
         }
 
         [Fact]
+        public void ATaxExemptSchoolsSubtotalFollowsTheSwitches()
+        {
+            var schools = Data.List("Schools").ToList();
+            var taxIds = schools.Select(o => o["TaxId"].DeepClone()).ToList();
+            schools.ForEach(o => o["TaxId"] = 3);
+            try
+            {
+                using var app = Admin(OpenForm);
+                Assert.Contains("Subtotal\n  ¤65.98\n  Tax\n  ¤0.00\n  Total due today\n  ¤65.98", app.Show());
+                app.Run("toggle Essential Elements");
+                Assert.Contains("Subtotal\n  ¤78.97\n  Tax\n  ¤0.00\n  Total due today\n  ¤78.97", app.Show());
+                app.Run("toggle Essential Elements");
+                Assert.Contains("Subtotal\n  ¤65.98\n  Tax\n  ¤0.00\n  Total due today\n  ¤65.98", app.Show());
+            }
+            finally
+            {
+                for (var i = 0; i < schools.Count; i++)
+                    schools[i]["TaxId"] = taxIds[i];
+            }
+        }
+
+        [Fact]
         public void SubmitNamesTheFirstEmptyRequiredField()
         {
             using var app = Admin(OpenForm);
