@@ -276,12 +276,14 @@ namespace ZendaDex.Core.Models
 
         /// <summary>
         /// Matches the client location exactly, with case, unlike the constructor. It does not
-        /// update VariantDetail, _locationDetails, Sku, QtyOut or QtyOnOrder, so FieldsChanges
-        /// still targets the location picked earlier. With no locations, only Attributes changes.
+        /// update VariantDetail, Sku, QtyOut or QtyOnOrder. It points _locationDetails at the
+        /// chosen location, so FieldsChanges targets it. With no locations, only Attributes and
+        /// _locationDetails (cleared) change.
         /// </summary>
         public void BuildVariantsModel(InventoryDetailByVariant data)
         {
             Attributes = data.GetObjectIfNull().Attributes.GetObjectIfNull();
+            _locationDetails = null;
 
             if (data.LocationDetails?.Any() == true)
             {
@@ -292,6 +294,7 @@ namespace ZendaDex.Core.Models
                     loc = data.LocationDetails.FirstOrDefault();
                 }
 
+                _locationDetails = loc;
                 Serials = loc.Serials.GetObjectIfNull();
                 SaqPk = loc.SaqPk;
                 RetailPrice = loc.Retail;
