@@ -1109,10 +1109,13 @@ namespace ZendaDex.Core.AIMSiRestClient
                         // color, because DateTime.MinValue is earlier than now.
                         if (Expiration.StartsWith("X")) return default(DateTime);
 
-                        // The bool returned by TryParse is not checked. When a part is not a
-                        // number, the out variable holds 0.
-                        int.TryParse(Expiration?.Split('/')?[0] ?? "2000", out int month);
-                        int.TryParse(Expiration?.Split('/')?[1] ?? "2000", out int year);
+                        // A value without a slash, or whose month part is not a month number,
+                        // yields null like an unknown expiry.
+                        var parts = Expiration.Split('/');
+                        if (parts.Length < 2 || !int.TryParse(parts[0], out int month) || month < 1 || month > 12) return default(DateTime?);
+                        // The bool returned by TryParse for the year is not checked. When that part
+                        // is not a number, the out variable holds 0.
+                        int.TryParse(parts[1], out int year);
 
                         // The year is 2000 plus the two-digit value, so 27 becomes 2027. The day
                         // is always 1.
