@@ -181,9 +181,8 @@ namespace ZendaDex.Core.Services
             if(branding != null)
             {   
                 // Only non-null fields overwrite the current branding, so values the server omits
-                // keep their local ones. This uses _Branding directly and needs the Branding
-                // getter to have run first.
-                _Branding.CopyFromNotNulls(branding);
+                // keep their local ones. Reading Branding first loads it if it is not loaded yet.
+                this.Branding.CopyFromNotNulls(branding);
 
                 // Captions and colors are merged field by field, while logos and menus below are
                 // replaced as a whole.
@@ -210,9 +209,9 @@ namespace ZendaDex.Core.Services
         {
             if (branding != null)
             {
-                // Same merge as LoadFromServer but from a local Branding; it also relies on
-                // _Branding being already loaded.
-                _Branding.CopyFromNotNulls(branding);
+                // Same merge as LoadFromServer but from a local Branding; reading Branding first
+                // loads it if it is not loaded yet.
+                this.Branding.CopyFromNotNulls(branding);
 
                 _Branding.MenuCaptions.CopyFromNotNulls(branding.MenuCaptions);
                 _Branding.BrandingColors.CopyFromNotNulls(branding.BrandingColors);
