@@ -72,7 +72,7 @@ namespace ZendaDex.Core.Services
             {
                 foreach(var PhotoQuailityItem in PhotoQuailityList)
                 {
-                    PhotoQuailitys.Add(Convert.ToDouble(PhotoQuailityItem));
+                    PhotoQuailitys.Add(Convert.ToDouble(PhotoQuailityItem, System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
 
@@ -83,7 +83,7 @@ namespace ZendaDex.Core.Services
             {
                 foreach (var PhotoWidthItem in PhotoWidthList)
                 {
-                    PhotoWidths.Add(Convert.ToDouble(PhotoWidthItem));
+                    PhotoWidths.Add(Convert.ToDouble(PhotoWidthItem, System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -278,7 +278,7 @@ namespace ZendaDex.Core.Services
 
             ImageSource photoResult = ImageSource.FromStream(() =>
             {
-                return new MemoryStream(imageRaw);
+                return imageRaw != null ? new MemoryStream(imageRaw) : null;
             });
 
 
