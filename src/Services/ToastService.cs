@@ -9,9 +9,8 @@ namespace ZendaDex.Core.Services
        
         public void ShowToast(string message)
         {
-            // The message is passed through string.Format with no arguments, so braces in it are
-            // read as format syntax.
-            Android.Widget.Toast.MakeText(Application.Context, string.Format(message), ToastLength.Short).Show();
+            // The message is shown as given, so braces in it are kept as literal text.
+            Android.Widget.Toast.MakeText(Application.Context, message, ToastLength.Short).Show();
         }
 
     }
