@@ -126,6 +126,13 @@ namespace ZendaDex.Core.Views
             string ResponseText = GetQueryValue(queryRespDict, "response_code_text");
             string CardToken = GetQueryValue(queryRespDict, "payer_identifier");
 
+            // A declined or failed gateway response carries no card token, so nothing is sent.
+            if (string.IsNullOrEmpty(CardToken))
+            {
+                DisplayAlert("Card Not Saved", string.IsNullOrEmpty(ResponseText) ? ResponseCode : ResponseText, "OK");
+                return;
+            }
+
             string cardBrand = GetQueryValue(queryRespDict, "card_brand");
 
             string CardType = "";
