@@ -66,7 +66,7 @@ namespace ZendaDex.Core.CustomTabItem
             };
 
             combo.SetBinding(VisualElement.IsEnabledProperty, new Binding("isEnabled"));
-            combo.SetBinding(SfComboBox.DataSourceProperty, new Binding(datasource));
+            combo.SetBinding(SfComboBox.DataSourceProperty, new Binding(String.IsNullOrEmpty(datasource) ? "." : datasource));
             combo.SetBinding(SfComboBox.TextProperty, new Binding(model));
             
             controls.Add(lbl);
@@ -89,7 +89,7 @@ namespace ZendaDex.Core.CustomTabItem
         protected SfDataGrid AddSfDataGrid(IList<View> controls, string datasource = "")
         {
             var sfdatagrid = new SfDataGrid { VerticalOptions= LayoutOptions.FillAndExpand, HorizontalOptions=LayoutOptions.FillAndExpand};
-            sfdatagrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding(datasource));
+            sfdatagrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding(String.IsNullOrEmpty(datasource) ? "." : datasource));
 
             controls.Add(sfdatagrid);
             return sfdatagrid;

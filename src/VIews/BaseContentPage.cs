@@ -289,7 +289,7 @@ namespace ZendaDex.Core.Views
                 SuggestionMode = Syncfusion.XForms.ComboBox.SuggestionMode.Contains,
                 ComboBoxMode = Syncfusion.XForms.ComboBox.ComboBoxMode.Advanced
             };
-            cbxWidget.SetBinding(Syncfusion.XForms.ComboBox.SfComboBox.DataSourceProperty, new Xamarin.Forms.Binding(datasource, BindingMode.Default));
+            cbxWidget.SetBinding(Syncfusion.XForms.ComboBox.SfComboBox.DataSourceProperty, new Xamarin.Forms.Binding(String.IsNullOrEmpty(datasource) ? "." : datasource, BindingMode.Default));
 
             cbxWidget.SetBinding(Syncfusion.XForms.ComboBox.SfComboBox.TextProperty, new Binding(model, BindingMode.Default));
             controls.Add(txtName);
