@@ -70,15 +70,21 @@ namespace ZendaDex.Core.Views
             
             // The warning appears only when items exist and the mode really changed; previousMode
             // is captured in OnAppearing. If the user answers No, the page stays open but the
-            // picker's new mode is already stored.
+            // stored mode and deposit button go back to the previous ones.
             if(Services.PointOfSale.POSItems.Count > 0 && !this.previousMode.Equals(modesPicker.Text))
             {
                 if (await DisplayAlert("Alert!", "There are items on the list. If you proceed to change the mode, these items will be deleted.", "Yes", "No"))
                 {
                     // ModeChanged tells the caller to clear the listed items; this page never
                     // deletes them itself.
+                    Services.PointOfSale.SelectedMode = modesPicker.Text;
                     Services.PointOfSale.ModeChanged = true;
                     Services.Navigation.Pop();
+                }
+                else
+                {
+                    Services.PointOfSale.SelectedMode = this.previousMode;
+                    Services.PointOfSale.ShowDepositBtn = this.previousMode.Equals("Approval") || this.previousMode.Equals("Order");
                 }
             }
             else

@@ -254,6 +254,21 @@ namespace ZendaDex.Tests
             Assert.Equal(("1005", "", 0m), (sale.Str("Acct"), sale.Str("PONumber") ?? "", sale.Num("Paid")));
         }
 
+        [Fact]
+        public void AModeChangeAnsweredNoKeepsTheSale()
+        {
+            using var app = Sale();
+            Scan(app, "CR103");
+            app.Run(Option("Change Mode"));
+            app.Run("pick modesPicker Order", "tap Done", "wait", "answer No", "wait", "back", "wait");
+            var page = app.Show();
+            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
+            Assert.DoesNotContain("Deposit", page);
+            Assert.Contains("0: 1 | CR103 |", page);
+            var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
+            Assert.NotEqual("ORD", sale.Str("Type"));
+        }
+
         [Theory]
         [InlineData("Proposal", "PRP")]
         [InlineData("Approval", "APR")]
