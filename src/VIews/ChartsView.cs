@@ -207,7 +207,7 @@ namespace ZendaDex.Core.Views
                     new RowDefinition{Height = GridLength.Auto},
                 },
                 ColumnDefinitions = {
-                    new ColumnDefinition { Width = GridLength.Auto }
+                    new ColumnDefinition { Width = GridLength.Star }
                 },
             };
 
@@ -222,6 +222,7 @@ namespace ZendaDex.Core.Views
             {
                 Content = mGrid
             };
+            chart.SetBinding(VisualElement.HeightRequestProperty, new Binding(nameof(Height), source: this));
 
             chartView = new StackLayout()
             {
