@@ -160,10 +160,13 @@ namespace ZendaDex.Core.Views
             {
                 if (code.IsNotEmpty())
                 {
-                    // Setting the text in code does not fire Unfocused, so the entry is unfocused
-                    // right after; the lookup then runs only if the entry held focus.
+                    // Setting the text in code does not fire Unfocused, so a focused entry is
+                    // unfocused right after; otherwise the lookup is called directly.
                     serialTxt.Text = code;
-                    serialTxt.Unfocus();
+                    if (serialTxt.IsFocused)
+                        serialTxt.Unfocus();
+                    else
+                        ViewModel.LoadSearchInventory(code);
                 }
             }, () => { }, "");
         }

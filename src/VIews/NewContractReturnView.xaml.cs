@@ -99,8 +99,8 @@ namespace ZendaDex.Core.Views
 
         public void scannedItemTxt_Unfocused(object sender, FocusEventArgs e)
         {
-            // The contract lookup runs on leaving the field, so the scan callback unfocuses it to
-            // start the same lookup.
+            // The contract lookup runs on leaving the field, so the scan callback unfocuses a
+            // focused field to start the same lookup, and otherwise starts it directly.
             if (scannedItemTxt.Text.IsEmpty()) return;
             ViewModel.GetContractFromSerial(scannedItemTxt.Text);
         }
@@ -123,7 +123,10 @@ namespace ZendaDex.Core.Views
                 if (code.IsNotEmpty())
                 {
                     scannedItemTxt.Text = code;
-                    scannedItemTxt.Unfocus();
+                    if (scannedItemTxt.IsFocused)
+                        scannedItemTxt.Unfocus();
+                    else
+                        ViewModel.GetContractFromSerial(code);
                 }
             });
         }
