@@ -90,11 +90,13 @@ namespace ZendaDex.Core.Views
         }
 
         /// <summary>
-        /// Assumes every selected item is a GetCustomerHistory Record; a null selection or another
-        /// item type would throw here.
+        /// Assumes every selected item is a GetCustomerHistory Record; a null selection is ignored,
+        /// another item type would throw here.
         /// </summary>
         public void InvoicesList_ItemSelectedAsync(object sender, SelectedItemChangedEventArgs e) 
         {
+            if (e.SelectedItem == null)
+                return;
             var customerHistory = ((ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory.Record)e.SelectedItem);
 
             // Prints by reference number with the account and the record date.
