@@ -58,6 +58,7 @@ namespace ZendaDex.Core.Views
             if (Services.Dashboard.SelectedReportType != null)
             {
                 this.reportTypePicker.SelectedIndex = Services.Dashboard.SelectedReportTypeIndex;
+                this.reportTypePicker.SelectedIndexChanged -= ReportTypePicker_SelectedIndexChanged;
                 this.reportTypePicker.SelectedIndexChanged += ReportTypePicker_SelectedIndexChanged;
             }
 
@@ -72,6 +73,7 @@ namespace ZendaDex.Core.Views
             if (Services.Dashboard.SelectedReportTypesPref != null)
             {
                 this.reportTypePrefPicker.SelectedIndex = Services.Dashboard.SelectedReportTypesPrefIndex;
+                this.reportTypePrefPicker.SelectedIndexChanged -= ReportTypePrefPicker_SelectedIndexChanged;
                 this.reportTypePrefPicker.SelectedIndexChanged += ReportTypePrefPicker_SelectedIndexChanged;
                 ViewModel.ShowReportPreference = true;
             }
@@ -461,6 +463,7 @@ namespace ZendaDex.Core.Views
                 if (ViewModel.ReportTypes.Count == 0)
                 {
                     reportTypePrefPicker.SelectedIndex = -1;
+                    reportTypePrefPicker.SelectedIndexChanged -= ReportTypePrefPicker_SelectedIndexChanged;
                     reportTypePrefPicker.SelectedIndexChanged += ReportTypePrefPicker_SelectedIndexChanged;
                     reportTypePrefPicker.Title = "Custom";
                     ViewModel.ShowReportPreference = false;

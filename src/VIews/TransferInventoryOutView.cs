@@ -85,14 +85,16 @@ namespace ZendaDex.Core.Views
             if (Services.TransferInventoryOut.SelectedReason != null)
             {
                 reasonsPicker.Text = Services.TransferInventoryOut.SelectedReason.Reason;
-                // SelectionChanged is added again on every appearance, on top of the subscription
-                // in CreateControls, so one selection can run the handler more than once.
+                // SelectionChanged is taken off before it is added, so the subscription in
+                // CreateControls stays the only one.
+                reasonsPicker.SelectionChanged -= ReasonsPicker_SelectionChanged;
                 reasonsPicker.SelectionChanged += ReasonsPicker_SelectionChanged;
             }
             if (Services.TransferInventoryOut.Location != null)
             {
                 location = Services.TransferInventoryOut.Location;
                 locationPicker.Text = Services.TransferInventoryOut.Location.Desc;
+                locationPicker.SelectionChanged -= LocationPicker_SelectionChanged;
                 locationPicker.SelectionChanged += LocationPicker_SelectionChanged;
             }
             // Clears the RMA box when the shared RMA is null; a non-null RMA leaves whatever text
