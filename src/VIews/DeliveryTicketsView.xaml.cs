@@ -127,8 +127,12 @@ namespace ZendaDex.Core.Views
         private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             DeliveryTicket ticket = (DeliveryTicket)e.SelectedItem;
-            // This prints whenever the selection changes, including when it is cleared. A null
-            // SelectedItem would fail at ticket.RefNumber.
+            // This prints whenever a ticket is selected. A cleared selection (null SelectedItem)
+            // prints nothing.
+            if (ticket == null)
+            {
+                return;
+            }
             Classes.PrintUtils.Print(ticket.RefNumber.ToString(), this);
         }
     }
