@@ -69,10 +69,14 @@ namespace ZendaDex.Core.Views
         }
 
         /// <summary>
-        /// Assumes the selected item is a GetCustomerHistory Record; a null selection would throw.
+        /// Assumes the selected item is a GetCustomerHistory Record; a null selection is ignored,
+        /// and the selection is cleared so the same record can be picked again.
         /// </summary>
         public void OrdersList_ItemSelected(object sender, SelectedItemChangedEventArgs e) 
         {
+            if (e.SelectedItem == null)
+                return;
+            ((ListView)sender).SelectedItem = null;
             var customerHistory = ((ZendaDex.Core.AIMSiRestClient.RestResponseModels.GetCustomerHistory.Record)e.SelectedItem);
 
             // Prints by reference number with the account and the record date.

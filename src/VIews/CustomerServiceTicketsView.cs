@@ -75,11 +75,14 @@ namespace ZendaDex.Core.Views
         }
 
         /// <summary>
-        /// Assumes the selected item is a TicketInfo; a null selection would throw when rowInfo is
-        /// used.
+        /// Assumes the selected item is a TicketInfo; a null selection is ignored, and the
+        /// selection is cleared so the same ticket can be opened again.
         /// </summary>
         public void TicketsList_ItemSelected(object sender, SelectedItemChangedEventArgs e) 
         {
+            if (e.SelectedItem == null)
+                return;
+            ((ListView)sender).SelectedItem = null;
             var rowInfo = ((TicketInfo)e.SelectedItem);
             // The ticket is wrapped in the generic an type before being passed to the detail view
             // model.

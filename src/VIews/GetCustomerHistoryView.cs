@@ -219,8 +219,8 @@ namespace ZendaDex.Core.Views
 		}
 
 		/// <summary>
-		/// Selection is the only trigger here, and SelectedItem is not cleared, so tapping the same
-		/// record again raises no new event.
+		/// Selection is the only trigger here, and SelectedItem is cleared after each pick, so
+		/// tapping the same record again raises a new event.
 		/// </summary>
 		public async void HistoryList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
@@ -228,6 +228,7 @@ namespace ZendaDex.Core.Views
 			{
 				return;
 			}
+			HistoryList.SelectedItem = null;
 
 			// The cast yields null for any item that is not a Record, which the next line would
 			// then dereference.
