@@ -47,9 +47,8 @@ namespace ZendaDex.Core.Views
             ViewModel.ShowSelect = !ViewModel.FromSearchInventory;
             if (ViewModel.SearchedBySerial)
             {
-                // Index 2 is the serials tab only when exactly one of the variants and more-info
-                // tabs was added; the indexes shift with those conditions.
-                tabView.SelectedIndex = 2;
+                // The serials tab's index shifts with the variants and more-info tabs before it.
+                tabView.SelectedIndex = tabView.Items.IndexOf(tabView.Items.FirstOrDefault(o => o is InventorySerialsTabView<InventoryDetailTabViewModel>));
             }
         }
 
@@ -153,8 +152,8 @@ namespace ZendaDex.Core.Views
         }
 
         /// <summary>
-        /// The item type is worked out from the tab that is showing. Only indexes 2 and 3 are
-        /// checked for serials, and any other index is checked only for a variants tab.
+        /// The item type is worked out from the tab that is showing. A serials tab gives SERIAL,
+        /// and any index other than 2 or 3 is otherwise checked only for a variants tab.
         /// </summary>
         async void SelectInvBtn_Clicked(object sender, EventArgs e)
         {
@@ -186,10 +185,15 @@ namespace ZendaDex.Core.Views
                     }
                     break;
                 default:
-                    // Any index other than 2 or 3 looks at the first tab. Variants is added only
-                    // in first place, so the first tab decides between VARIANT and SKU.
+                    // The serials tab sits at index 1 when neither the variants nor the more-info tab
+                    // was added. Otherwise the first tab decides between VARIANT and SKU, as
+                    // variants is added only in first place.
                     tabItem = tabView.Items.FirstOrDefault();
-                    if (tabItem is InventoryVariantsTabView<InventoryDetailTabViewModel>)
+                    if (tabView.Items.ElementAtOrDefault(selectedIndex) is InventorySerialsTabView<InventoryDetailTabViewModel>)
+                    {
+                        FinishUp("SERIAL");
+                    }
+                    else if (tabItem is InventoryVariantsTabView<InventoryDetailTabViewModel>)
                     {
                         FinishUp("VARIANT");
                     }
