@@ -67,11 +67,14 @@ namespace ZendaDex.Core.Views
            
 
             // For "SAS" items the serial whose SasPk matches InventoryPk is added, giving a title
-            // like "SKU1 (SN5)". No match leaves serial null and the title line fails.
+            // like "SKU1 (SN5)". No match leaves serial null and the title is the SKU alone.
             if(Services.Image.InvType == "SAS")
             {
                 InventoryDetailBySerial serial = ViewModel.InventoryDetail.Serials.FirstOrDefault(o => o.SasPk == Services.Image.InventoryPk);
-                title += " (" + serial.Serial + ")";
+                if (serial != null)
+                {
+                    title += " (" + serial.Serial + ")";
+                }
             }
       
 
