@@ -65,7 +65,7 @@ namespace ZendaDex.Core.Views
 		}
 
 		/// <summary>
-		/// Writes an empty SavedDocument.pdf under a Syncfusion folder in external storage,
+		/// Writes the saved document to SavedDocument.pdf under a Syncfusion folder in external storage,
 		/// deleting any earlier file of that name first.
 		/// </summary>
 		public void PdfViewer_DocumentSaveInitiated(object sender, DocumentSaveInitiatedEventArgs args)
@@ -88,6 +88,15 @@ namespace ZendaDex.Core.Views
 			}
 
 			var outputStream = new Java.IO.FileOutputStream(file);
+			using (var buffer = new MemoryStream())
+			{
+				if (args.SaveStream.CanSeek)
+				{
+					args.SaveStream.Position = 0;
+				}
+				args.SaveStream.CopyTo(buffer);
+				outputStream.Write(buffer.ToArray());
+			}
 			outputStream.Flush();
 			outputStream.Close();
 		}

@@ -23,6 +23,8 @@ namespace Java.IO
             }
         }
 
+        public void Write(byte[] buffer) => stream.Write(buffer, 0, buffer.Length);
+
         public void Flush() => stream.Flush();
 
         public void Close() => stream.Dispose();
