@@ -39,6 +39,8 @@ namespace ZendaDex.Core.Views
             zxingScanner.IsScanning = true;
             ViewModel.IsScanning = true;
             ViewModel.IsAnalyzing = true;            
+            if (isTorchOn)
+                _ = Flashlight.TurnOnAsync();
 
         }
 
@@ -50,6 +52,8 @@ namespace ZendaDex.Core.Views
             zxingScanner.IsScanning = false;
             ViewModel.IsScanning = false;
             ViewModel.IsAnalyzing = false;             
+            if (isTorchOn)
+                _ = Flashlight.TurnOffAsync();
         }
 
         public override void InitlizeView()

@@ -36,6 +36,8 @@ namespace ZendaDex.Core.Views
             zxingScanner.IsEnabled = true;
             this.ViewModel.IsScanning = true;
             this.ViewModel.IsAnalyzing = true;
+            if (isTorchOn)
+                _ = Xamarin.Essentials.Flashlight.TurnOnAsync();
         }
         protected override void OnDisappearing()
         {
@@ -46,6 +48,8 @@ namespace ZendaDex.Core.Views
             zxingScanner.IsScanning = false;
             this.ViewModel.IsScanning = false;
             this.ViewModel.IsAnalyzing = false;
+            if (isTorchOn)
+                _ = Xamarin.Essentials.Flashlight.TurnOffAsync();
 
         }
         public override void InitlizeView()

@@ -36,6 +36,8 @@ namespace ZendaDex.Core.Views
             // so keep the two methods in step.
             this.ViewModel.IsScanning = true;
             this.ViewModel.IsAnalyzing = true;
+            if (isTorchOn)
+                _ = Xamarin.Essentials.Flashlight.TurnOnAsync();
             // Cleared on every appearance, so the previous page sees true only when the keyboard
             // button caused the pop.
             Services.PointOfSale.KeyboardClicked = false;
@@ -59,6 +61,8 @@ namespace ZendaDex.Core.Views
             zxingScanner.IsScanning = false;
             this.ViewModel.IsScanning = false;
             this.ViewModel.IsAnalyzing = false;
+            if (isTorchOn)
+                _ = Xamarin.Essentials.Flashlight.TurnOffAsync();
             // Hands the scanned items and discounts back to the shared service, so the cart keeps
             // them after leaving this page.
             Services.PointOfSale.POSItems = this.ViewModel.POSItems;
