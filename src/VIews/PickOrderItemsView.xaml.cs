@@ -89,7 +89,10 @@ namespace ZendaDex.Core.Views
                 CustomerOrderItem oi = entry.BindingContext as CustomerOrderItem;
                 if (oi != null)
                 {
-                    decimal currPicked = decimal.Parse(entry.Text);
+                    if (!decimal.TryParse(entry.Text, out decimal currPicked))
+                    {
+                        return;
+                    }
 
                     // The limit is what remains, Quantity minus QuantityPicked. A rejected value
                     // stays in the entry and Picked is left unchanged.
