@@ -14,6 +14,8 @@ namespace ZendaDex.Core.Views
 
     public partial class PickOrdersView : PickOrdersViewBase
     {
+        private bool returningFromItems;
+
         public PickOrdersView(IAppServices service) : base(service)
         {
             InitializeComponent();
@@ -30,8 +32,9 @@ namespace ZendaDex.Core.Views
             // The navigation stack's last entry is the top page; returning from the item view
             // refreshes the list instead of clearing the reference.
             int lastViewPosition = Navigation.NavigationStack.Count - 1;
-            if (lastViewPosition >= 0 && Navigation.NavigationStack[lastViewPosition] is PickOrderItemsView)
+            if (returningFromItems || (lastViewPosition >= 0 && Navigation.NavigationStack[lastViewPosition] is PickOrderItemsView))
             {
+                returningFromItems = false;
                 ViewModel.GetOrders();
             }
             else
@@ -83,6 +86,7 @@ namespace ZendaDex.Core.Views
                 return;
             }
 
+            returningFromItems = true;
             ViewModel.GetOrderItems();
         }
 
@@ -93,6 +97,7 @@ namespace ZendaDex.Core.Views
         private void OrderListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             ViewModel.SelectedOrder = (CustomerWebOrder)e.SelectedItem;
+            returningFromItems = true;
             // Passes the selected order as an anonymous object; the item view model reads it by
             // the property name SelectedWebOrder.
             this.Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedWebOrder = (CustomerWebOrder)e.SelectedItem });
@@ -105,6 +110,7 @@ namespace ZendaDex.Core.Views
             if ((CustomerWebOrder)dataGrid.CurrentItem != null)
             {
                 ViewModel.SelectedOrder = (CustomerWebOrder)dataGrid.CurrentItem;
+                returningFromItems = true;
                 this.Services.Navigation.Push<PickOrderItemsViewModel>(new { SelectedWebOrder = (CustomerWebOrder)dataGrid.CurrentItem });
             }
         }
