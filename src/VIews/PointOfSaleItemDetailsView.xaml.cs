@@ -92,9 +92,9 @@ namespace ZendaDex.Core.Views
             if (result != null)
             {
                 // An empty entry or a quantity of zero or less becomes a delete request, which
-                // still asks for confirmation. int.Parse throws on text that is not a whole
-                // number.
-                if (!result.Equals(null) && !result.Equals("") && int.Parse(result) > 0)
+                // still asks for confirmation. Text that is not a whole number is treated the
+                // same way.
+                if (!result.Equals(null) && !result.Equals("") && int.TryParse(result, out int parsedQuantity) && parsedQuantity > 0)
                 {
                     ViewModel.UpdateQuantity(result);
                 }

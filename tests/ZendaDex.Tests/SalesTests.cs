@@ -145,6 +145,7 @@ namespace ZendaDex.Tests
         [Theory]
         [InlineData("tap Update Discount", "answer 50", "Discount is more than the total item price or empty.", "back", "0: 1 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46 | ¤7.99")]
         [InlineData("tap Update Quantity", "answer 0", "Are you sure you want to delete this item?", "wait", "Subtotal: ¤0.00")]
+        [InlineData("tap Update Quantity", "answer 1.5", "Are you sure you want to delete this item?", "wait", "Subtotal: ¤0.00")]
         public void RefuseADiscountOrDeleteALine(string tap, string answer, string alert, string leave, string after)
         {
             using var app = Sale();
