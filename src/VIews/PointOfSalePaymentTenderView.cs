@@ -98,10 +98,14 @@ namespace ZendaDex.Core.Views
             }
 
             // Deposit is copied only when it is positive and the deposit option is on; otherwise
-            // the view model keeps whatever value it already held.
+            // the view model's deposit is reset to zero.
             if (Services.PointOfSale.Deposit > 0 && Services.PointOfSale.ShowDepositBtn == true)
             {
                 ViewModel.Deposit = Services.PointOfSale.Deposit;
+            }
+            else
+            {
+                ViewModel.Deposit = 0;
             }
         }
 
@@ -146,9 +150,9 @@ namespace ZendaDex.Core.Views
                 Margin = new Thickness(0, 10, 0, 10),
             };
             customerLbl = new Label() { Text = "Customer Name : ", HeightRequest = 15 };
-            // The text is read once, when the control is created, and has no binding, so a
-            // CustomerName set later in OnAppearing does not change what this label shows.
+            // The text is bound to CustomerName, so a value set later in OnAppearing is shown.
             customerName = new Label() { Text = ViewModel.CustomerName, HeightRequest = 15 };
+            customerName.SetBinding(Label.TextProperty, "CustomerName");
             depositLbl = new Label() { Text = "Deposit : ", HeightRequest = 15 };
             deposit = new Label() { WidthRequest = 30, HeightRequest = 15 };
             // Amounts show with two decimals after a dollar sign, e.g. 12.5 becomes "$ 12.50".
