@@ -43,13 +43,11 @@ namespace ZendaDex.Core.Views
             Services.PointOfSale.KeyboardClicked = false;
             if (ViewModel.ContMode == true)
             {
-                ViewModel.ContMode = false;
-                continousBtn.ImageSource = "infinityblack.png";
+                continousBtn.ImageSource = "infinitygreen.png";
             }
             else
             {
-                ViewModel.ContMode = true;
-                continousBtn.ImageSource = "infinitygreen.png";
+                continousBtn.ImageSource = "infinityblack.png";
             }
         }
         protected override void OnDisappearing()

@@ -40,6 +40,7 @@ namespace ZendaDex.Core.ViewModels
             Locations = Services.PointOfSale.Locations;
             TaxAuthorities = Services.PointOfSale.TaxAuthorities;
             PageEnabled = true;
+            ContMode = true;
             PropertyChanged += ScannerViewModel_PropertyChanged;
         }
         #endregion
