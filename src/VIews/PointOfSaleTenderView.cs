@@ -102,9 +102,9 @@ namespace ZendaDex.Core.Views
             totalsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100, GridUnitType.Star) });
 
             customerLbl = new Label { Text = "Customer Name : ", HeightRequest = 15 };
-            // Text is a one-time copy taken at creation. Later CustomerName changes do not reach
-            // this label, since it has no binding.
+            // Text is bound to CustomerName, so later changes reach this label.
             customerName = new Label { Text = ViewModel.CustomerName, HeightRequest = 15 };
+            customerName.SetBinding(Label.TextProperty, "CustomerName");
             subtotalLbl = new Label { Text = "SubTotal : ", HeightRequest = 15 };
             subtotal = new Label { WidthRequest = 30, HeightRequest = 15 };
             // Amounts are bound with two decimals. For example, 12.5 shows as "$ 12.50".
