@@ -113,9 +113,9 @@ namespace ZendaDex.Core.Views
 
             loadingIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsVisible");
             receiveTransfer = new FAButton("Receive Transfers") { Text = "Receive Transfers", HeightRequest = 20, BorderWidth = 1 };
-            // Rows, top to bottom: a 20-unit camera preview, then header, list and button in star
-            // proportions 10:55:10. For example, 750 units of height left after the preview gives
-            // 100, 550 and 100.
+            // Rows, top to bottom: the camera preview at its own height, then header, list and
+            // button in star proportions 10:55:10. For example, 750 units of height left after the
+            // preview gives 100, 550 and 100.
             halfScreenGrid = new Grid
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -123,7 +123,7 @@ namespace ZendaDex.Core.Views
                 RowSpacing = 0,
                 RowDefinitions =
                         {
-                            new RowDefinition { Height = new GridLength(20, GridUnitType.Absolute)},
+                            new RowDefinition { Height = new GridLength(20, GridUnitType.Auto)},
                             new RowDefinition { Height = new GridLength(10, GridUnitType.Star)},
                             new RowDefinition { Height = new GridLength(55, GridUnitType.Star)},
                             new RowDefinition { Height = new GridLength(10, GridUnitType.Star)}
