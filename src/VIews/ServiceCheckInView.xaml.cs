@@ -215,6 +215,8 @@ namespace ZendaDex.Core.Views
                 bntStop.IsEnabled = true;
                 bntStop.BackgroundColor = Color.SteelBlue;
                 await recordTask;
+                if (isTimerRunning)
+                    StopRecording();
             }
         }
 
