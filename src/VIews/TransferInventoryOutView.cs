@@ -195,9 +195,9 @@ namespace ZendaDex.Core.Views
             viewPage.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
             viewPage.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
             viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(25, GridUnitType.Star) });
-            // Second column is 35 pixels wide, yet the pickers and the RMA entry sit in it, next
-            // to the labels in the wider star column.
-            viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(35, GridUnitType.Absolute) });
+            // Second column takes the larger star share; the pickers and the RMA entry sit in it,
+            // next to the labels in the first star column.
+            viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(35, GridUnitType.Star) });
 
 
             locationLbl = new Label { Text = "Location  : ", Margin = 5 };
