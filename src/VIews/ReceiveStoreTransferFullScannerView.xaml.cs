@@ -38,17 +38,14 @@ namespace ZendaDex.Core.Views
                 ViewModel.LastScannedItem = Services.ReceiveStoreTransfer.LastScannedItem;
             }
 
-            // Every appearance flips ContMode instead of restoring it. The icon is set in the same
-            // branch, so green always means on and black off.
+            // Each appearance keeps ContMode and shows it on the icon: green for on, black for off.
             if (ViewModel.ContMode)
             {
-                ViewModel.ContMode = false;
-                continousBtn.ImageSource = "infinityblack.png";
+                continousBtn.ImageSource = "infinitygreen.png";
             }
             else
             {
-                ViewModel.ContMode = true;
-                continousBtn.ImageSource = "infinitygreen.png";
+                continousBtn.ImageSource = "infinityblack.png";
             }
 
         }

@@ -36,18 +36,14 @@ namespace ZendaDex.Core.Views
                 ViewModel.LastScannedItem = this.Services.TransferInventoryOut.LastScannedItem;
             }
 
-            // Every appearance flips ContMode in the same way the button does. The green icon
-            // means on and the black one means off, so the icon must change whenever the mode
-            // changes.
+            // Each appearance keeps ContMode and shows it on the icon: green for on, black for off.
             if (ViewModel.ContMode)
             {
-                ViewModel.ContMode = false;
-                continousBtn.ImageSource = "infinityblack.png";
+                continousBtn.ImageSource = "infinitygreen.png";
             }
             else
             {
-                ViewModel.ContMode = true;
-                continousBtn.ImageSource = "infinitygreen.png";
+                continousBtn.ImageSource = "infinityblack.png";
             }
         }
 

@@ -11,8 +11,8 @@ namespace ZendaDex.Core.Views
     public partial class TransferRequestFullScannerView : TransferRequestFullScannerViewMain
     {
         /// <summary>
-        /// Continuous mode flips on every appearance as well as on each tap, so its state after
-        /// returning here depends on how many times the page has been shown.
+        /// Continuous mode flips on each tap; on appearance the button icon shows its current
+        /// state.
         /// </summary>
         public TransferRequestFullScannerView()
         {
@@ -40,13 +40,11 @@ namespace ZendaDex.Core.Views
 
             if (ViewModel.ContMode)
             {
-                ViewModel.ContMode = false;
-                continousBtn.ImageSource = "infinityblack.png";
+                continousBtn.ImageSource = "infinitygreen.png";
             }
             else
             {
-                ViewModel.ContMode = true;
-                continousBtn.ImageSource = "infinitygreen.png";
+                continousBtn.ImageSource = "infinityblack.png";
             }
         }
 

@@ -31,17 +31,14 @@ namespace ZendaDex.Core.Views
                 ViewModel.LastScannedItem = this.Services.TransferStoreToStore.LastScannedItem;
             }
 
-            // Flips continuous mode on every appearance, as the button does, rather than setting a
-            // fixed value. The icon follows the new state: green for on, black for off.
+            // Each appearance keeps ContMode and shows it on the icon: green for on, black for off.
             if (ViewModel.ContMode)
             {
-                ViewModel.ContMode = false;
-                continousBtn.ImageSource = "infinityblack.png";
+                continousBtn.ImageSource = "infinitygreen.png";
             }
             else
             {
-                ViewModel.ContMode = true;
-                continousBtn.ImageSource = "infinitygreen.png";
+                continousBtn.ImageSource = "infinityblack.png";
             }
         }
 
