@@ -28,7 +28,10 @@ namespace ZendaDex.Core.Views
         /// </summary>
         void ZXingScannerView_OnScanResult(ZXing.Result scanResult)
         {
-            ((TransferStoreToStoreScannedItemsViewModel)this.BindingContext).ScannedItem = scanResult.ToString();
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                ((TransferStoreToStoreScannedItemsViewModel)this.BindingContext).ScannedItem = scanResult.ToString();
+            });
         }
 
         private async void Button_Clicked(object sender, EventArgs e)
