@@ -84,7 +84,7 @@ namespace ZendaDex.Core.Views
             if (locationFromPicker.SelectedIndex < 0)
             {
                 this.locationFromPicker.SelectedIndex = 0;
-                this.selectedLocationFrom = (LocationInfo)e.Value;
+                this.selectedLocationFrom = (LocationInfo)this.locationFromPicker.SelectedItem;
             }
             else
             {
