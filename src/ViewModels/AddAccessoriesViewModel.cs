@@ -233,11 +233,12 @@ namespace ZendaDex.Core.ViewModels
                 this.IsLoading = true;
                 
                 // CurrentLoc is filled asynchronously by GetLocation, so a scan before that
-                // response arrives finds it still null.
+                // response arrives finds it still null; the lookup then names no location and the
+                // server takes the user's own store.
                 var request = new AIMSiRestClient.RestRequestModels.InventoryLookup()
                 {
                     Item = SearchStr,
-                    LocationCode = CurrentLoc.ShortDesc
+                    LocationCode = CurrentLoc?.ShortDesc
                 };
 
                 await this.Services.MobileRestClient.InventoryLookup(request, ((queue, response) =>
