@@ -59,9 +59,11 @@ namespace ZendaDex.Core.ViewModels
 
 			Services.MobileRestClient.GetLocations(new GetLocations(), (queueLocations, response) =>
 			{
-				// Runs in the client callback without a main-thread switch and reads
-				// response.Locations without a null check.
+				// Runs in the client callback without a main-thread switch and returns
+				// early when the response or its locations are null.
 				IsLoading = false;
+				if (response == null || response.Locations == null)
+					return;
 				Services.PointOfSale.Locations = response.Locations;
 				Locations = response.Locations;
 
