@@ -236,7 +236,7 @@ namespace ZendaDex.Core.ViewModels.Common
                 Mfg = InventoryRecord.Mfg;
                 InvType = InventoryRecord.InvType;
 
-                Description = Description;
+                Description = InventoryRecord.Description;
                 // Prices get a "$ " prefix before the ToMoney text, for example "$ " plus the
                 // formatted retail value.
                 Retail = "$ " + locationDetails?.Retail.ToMoney();
