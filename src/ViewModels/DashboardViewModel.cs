@@ -247,14 +247,14 @@ namespace ZendaDex.Core.ViewModels
             customReportTypesPref.Key = 0;
             customReportTypesPref.Name = "Custom";
 
-            // One Custom preference is appended for every non-Custom report type, not once. For
-            // example, three server types plus Custom add three entries of the same object.
+            // One Custom preference is appended when a non-Custom report type exists and the
+            // list does not already hold one.
             foreach (var item in ReportTypes)
             {
-                if (!item.Name.Equals("Custom"))
+                if (!item.Name.Equals("Custom") && ReportTypesPref != null && !ReportTypesPref.Any(pref => pref.Name == "Custom"))
                 {
-                    // This changes the list shared with Services.Dashboard.ReportTypesPref and
-                    // repeats on each call, so duplicates build up across selections.
+                    // This changes the list shared with Services.Dashboard.ReportTypesPref, so
+                    // only one Custom entry is kept across selections.
                     ReportTypesPref?.Add(customReportTypesPref);
                 }
             }
