@@ -35,13 +35,27 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// Replaces the contract list with this filtered collection, so accessories of any type
-        /// other than "A" are dropped from the contract.
+        /// Replaces the contract's type "A" accessories with this collection, keeping accessories
+        /// of other types on the contract.
         /// </summary>
         public void DeleteAccessory(C2BAccessory accessory)
         {
             Accessories.Remove(accessory);
-            this.Services.ContractFulfillment.CurrentContract.Accessories = Accessories;
+            this.Services.ContractFulfillment.CurrentContract.Accessories = MergedAccessories();
+        }
+
+        private RangeObservableCollection<C2BAccessory> MergedAccessories()
+        {
+            var merged = new RangeObservableCollection<C2BAccessory>();
+            foreach (var item in this.Services.ContractFulfillment.CurrentContract.Accessories.Where(o => o.Type != "A").ToList())
+            {
+                merged.AddNoNotify(item);
+            }
+            foreach (var item in Accessories)
+            {
+                merged.AddNoNotify(item);
+            }
+            return merged;
         }
 
         public void AddAccessory()
@@ -51,7 +65,7 @@ namespace ZendaDex.Core.ViewModels
 
         public void UpdateAccessories()
         {
-            this.Services.ContractFulfillment.CurrentContract.Accessories = Accessories;
+            this.Services.ContractFulfillment.CurrentContract.Accessories = MergedAccessories();
 
             this.Services.Navigation.Pop();
         }
