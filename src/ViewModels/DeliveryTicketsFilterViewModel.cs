@@ -328,9 +328,8 @@ namespace ZendaDex.Core.ViewModels
                         return;
                     }
 
-                    // Status is read without a null check, so a response without Status throws
-                    // here.
-                    if (!response.Status.ErrorMessage.IsEmpty())
+                    // A response without Status is read as carrying no error message.
+                    if (response.Status != null && !response.Status.ErrorMessage.IsEmpty())
                     {
                         IsLoading = false;
                         ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");

@@ -116,11 +116,11 @@ namespace ZendaDex.Core.ViewModels
                     }
 
                     // Reached only when Status is null or has no error message. If Status is null
-                    // and Tickets is null, this line throws.
-                    if (response.Tickets == null && !response.Status.StatusCode.Equals("Ok"))
+                    // and Tickets is null, the reply is treated as a failure.
+                    if (response.Tickets == null && (response.Status == null || !response.Status.StatusCode.Equals("Ok")))
                     {
                         IsLoading = false;
-                        ContentPage.DisplayAlert("Alert!", response.Status.StatusCode, "Ok");
+                        ContentPage.DisplayAlert("Alert!", response.Status?.StatusCode ?? "No response from the server.", "Ok");
                         return;
                     }
 
