@@ -78,9 +78,16 @@ namespace ZendaDex.Core.ViewModels
                                     {
 
                                         // When a key is given, the lone result is chosen only if
-                                        // its SadPk matches; otherwise null is passed on to
-                                        // GetItemDetails.
-                                        GetItemDetails(response.Results.FirstOrDefault(o => o.SadPk == invPk));
+                                        // its SadPk matches; otherwise the item is reported as not
+                                        // found.
+                                        var match = response.Results.FirstOrDefault(o => o.SadPk == invPk);
+                                        if (match != null)
+                                            GetItemDetails(match);
+                                        else
+                                        {
+                                            IsLoading = false;
+                                            await ContentPage.DisplayAlert("Warning!", "Inventory Item Not Found.", "OK");
+                                        }
                                     }
                                     else
                                     {
@@ -94,13 +101,15 @@ namespace ZendaDex.Core.ViewModels
                                         SearchedItems.Add(o);
 
                                     // IsLoading stays true on the single-match path, where
-                                    // GetItemDetails takes over the loading state, and on the
-                                    // not-found path.
+                                    // GetItemDetails takes over the loading state.
                                     IsLoading = false;
                                 }
                             }
                             else
+                            {
+                                IsLoading = false;
                                 await ContentPage.DisplayAlert("Warning!", "Inventory Item Not Found.", "OK");
+                            }
                         });
                     });
                 }
@@ -157,7 +166,10 @@ namespace ZendaDex.Core.ViewModels
                                 Services.Navigation.Push<EditInventoryItemViewModel>(response);
                             }
                             else
+                            {
+                                IsLoading = false;
                                 await ContentPage.DisplayAlert("Warning!", "Inventory Item Not Found.", "OK");
+                            }
                         });
                     });
         
