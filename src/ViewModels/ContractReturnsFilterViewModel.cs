@@ -177,7 +177,6 @@ namespace ZendaDex.Core.ViewModels
 
         public void UpdateSchools()
         {
-            Schools.Clear();
             IsLoading = true;
             RestRequestModels.GetSchoolList request;
             // With no district selected, the request carries no DistrictId, so schools are not
@@ -191,6 +190,7 @@ namespace ZendaDex.Core.ViewModels
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsLoading = false;
+                    Schools.Clear();
                     if (response == null || response.Schools == null || response.Schools.Count <= 0) return;
                     foreach (var school in response.Schools)
                     {

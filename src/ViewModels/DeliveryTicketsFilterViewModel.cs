@@ -257,7 +257,6 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void UpdateSchools()
         {
-            Schools.Clear();
             IsLoading = true;
 
             // The district Id is cast to int, so the value must fit in an int range.
@@ -268,6 +267,7 @@ namespace ZendaDex.Core.ViewModels
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsLoading = false;
+                    Schools.Clear();
 
                     if (response == null || response.Schools == null || response.Schools.Count <= 0)
                         return;

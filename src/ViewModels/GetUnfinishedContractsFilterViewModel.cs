@@ -30,7 +30,7 @@ namespace ZendaDex.Core.ViewModels
         private bool _IsLoading = false;
         /// <summary>
         /// Drives the loading indicator. It is set to true before each request and to false inside
-        /// that request's callback.
+        /// that request's callback, unless a newer school or teacher request has replaced it.
         /// </summary>
         public bool IsVisible
         {
@@ -45,6 +45,9 @@ namespace ZendaDex.Core.ViewModels
         }
 
         public string SearchString = "";
+
+        private int _schoolRequestId = 0;
+        private int _teacherRequestId = 0;
 
         public GetUnfinishedContractsFilterViewModel(IAppServices services) : base(services)
         {
@@ -112,6 +115,7 @@ namespace ZendaDex.Core.ViewModels
             // changes.
             Schools.Clear();
             Teachers.Clear();
+            ++_teacherRequestId;
 
             IsVisible = true;
 
@@ -120,10 +124,13 @@ namespace ZendaDex.Core.ViewModels
                 DistrictId = districtId
             };
 
+            int requestId = ++_schoolRequestId;
             Services.MobileRestClient.C2BGetSchoolInfo(request, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    if (requestId != _schoolRequestId)
+                        return;
                     IsVisible = false;
                     if (response != null && response.Schools != null && response.Schools.Count > 0)
                     {
@@ -149,10 +156,13 @@ namespace ZendaDex.Core.ViewModels
                 SchoolId = schoolId
             };
 
+            int requestId = ++_teacherRequestId;
             Services.MobileRestClient.C2BGetTeacherInfo(request, (queue, response) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    if (requestId != _teacherRequestId)
+                        return;
                     IsVisible = false;
                     if (response != null && response.Teachers != null && response.Teachers.Count > 0)
                     {
