@@ -460,6 +460,12 @@ namespace ZendaDex.Core.ViewModels
             if (SelectedStatus == null && !Utils.IsEmpty(StatusStr))
                 SelectedStatus = Statuses.Where(o => o.Description == StatusStr).FirstOrDefault();
 
+            if (SelectedOption == null || SelectedStatus == null)
+            {
+                await ContentPage.DisplayAlert("Alert!", "Please select an option and a status.", "OK");
+                return;
+            }
+
             IsLoading = true;
 
             // Acct and Sub come from the shared selected contract, not from CurContract, so they
