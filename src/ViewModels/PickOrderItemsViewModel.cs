@@ -150,9 +150,10 @@ namespace ZendaDex.Core.ViewModels
                 });
             }
 
-            // With nothing picked no request is made, so IsLoading stays true after this return.
+            // With nothing picked no request is made, so loading ends before this return.
             if (!items.Any())
             {
+                IsLoading = false;
                 await ContentPage.DisplayAlert("Alert!", "No picked items to submit", "OK");                
                 return;
             }
