@@ -126,9 +126,10 @@ namespace ZendaDex.Core.ViewModels
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // ShowLoadingIndicator is turned off only on the path with orders; the null,
-                    // error and empty paths leave it shown.
+                    // ShowLoadingIndicator is turned off as soon as the response arrives, on every
+                    // path.
                     IsLoading = false;
+                    ShowLoadingIndicator = false;
 
                     //Null Response
                     if (response == null)
@@ -206,8 +207,8 @@ namespace ZendaDex.Core.ViewModels
 
 
         /// <summary>
-        /// RefString must equal a loaded order's WebOrder exactly. IsLoading is set here and not
-        /// cleared by this method on either path.
+        /// RefString must equal a loaded order's WebOrder exactly. IsLoading is set here and
+        /// cleared by this method only when no order matches.
         /// </summary>
         public async void GetOrderItems()
         {
@@ -217,6 +218,7 @@ namespace ZendaDex.Core.ViewModels
 
             if (SelectedOrder == null)
             {
+                IsLoading = false;
                  await ContentPage.DisplayAlert("Alert!","Web order not found!", "OK");
             }
             else
