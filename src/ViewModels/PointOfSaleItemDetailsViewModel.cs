@@ -189,6 +189,10 @@ namespace ZendaDex.Core.ViewModels
         public float prevItemDollarDisc;
         public float prevItemPercentageDisc;
 
+        private float _origItemLinePrice;
+        private POSItem _deletedItem;
+        private int _deletedIndex;
+
         private ObservableCollection<ItemWithPrice> itemsWithPrice;
         public ObservableCollection<ItemWithPrice> ItemsWithPrice
         {
@@ -246,6 +250,7 @@ namespace ZendaDex.Core.ViewModels
             // These Orig* values are the rollback point. Every failed server call restores the
             // line from them.
             OrigItemPrice = SelectedItem.PriceEach;
+            _origItemLinePrice = SelectedItem.Price;
             OrigItemDiscount = SelectedItem.Discount.HasValue ? (float)SelectedItem.Discount.Value : 0;
             OrigItemExtendedPrice = SelectedItem.PriceEach * ItemQuantity;
             OrigItemTotal = SelectedItem.Price - ItemDiscount;
@@ -294,6 +299,7 @@ namespace ZendaDex.Core.ViewModels
             DiscountBtnLbl = "Dollar Discount";
             IsPercentageDiscount = false;
             OrigItemPrice = SelectedItem.PriceEach;
+            _origItemLinePrice = SelectedItem.Price;
             OrigItemDiscount = SelectedItem.Discount.HasValue ? (float)SelectedItem.Discount.Value : 0;
             OrigItemExtendedPrice = SelectedItem.PriceEach * ItemQuantity;
             OrigItemTotal = SelectedItem.Price - ItemDiscount;
@@ -334,6 +340,8 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public async void Delete(bool confirmation)
         {
+            _deletedIndex = POSItems.IndexOf(SelectedItem);
+            _deletedItem = _deletedIndex >= 0 ? SelectedItem : null;
             POSItems.Remove(SelectedItem);
             Services.PointOfSale.POSItems = POSItems;
 
@@ -444,7 +452,9 @@ namespace ZendaDex.Core.ViewModels
                     if (response == null)
                     {
                         await ContentPage.DisplayAlert("Alert!", "No response from server.", "Ok");
-                        SelectedItem.Price = OrigItemPrice;
+                        ItemQuantity = SelectedItem.ScanQuantity;
+                        SelectedItem.NewQty = ItemQuantity;
+                        SelectedItem.Price = _origItemLinePrice;
                         SelectedItem.PriceEach = OrigItemExtendedPrice / ItemQuantity;
                         SelectedItem.Discount = OrigItemDiscount;
                         SelectedItem.ScanQuantity = ItemQuantity;
@@ -461,7 +471,9 @@ namespace ZendaDex.Core.ViewModels
                     if (!Utils.IsEmpty(response.Status.ErrorMessage))
                     {
                         await ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");
-                        SelectedItem.Price = OrigItemPrice;
+                        ItemQuantity = SelectedItem.ScanQuantity;
+                        SelectedItem.NewQty = ItemQuantity;
+                        SelectedItem.Price = _origItemLinePrice;
                         SelectedItem.PriceEach = OrigItemExtendedPrice / ItemQuantity;
                         SelectedItem.Discount = OrigItemDiscount;
                         SelectedItem.ScanQuantity = ItemQuantity;
@@ -474,7 +486,7 @@ namespace ZendaDex.Core.ViewModels
                     }
 
                     // The cast selects the LINQ Any extension over the Items collection.
-                    if (((IEnumerable<PosResponseItem>)response.Items).Any())
+                    if (response.Items != null && ((IEnumerable<PosResponseItem>)response.Items).Any())
                     {
                         // The selected line is found with the same key rule used when building the
                         // request: SasPk when it is set, otherwise SkuPk.
@@ -492,7 +504,9 @@ namespace ZendaDex.Core.ViewModels
                         if (!Utils.IsEmpty(posItem.ErrorMessage))
                         {
                             await ContentPage.DisplayAlert("Alert!", posItem.ErrorMessage, "Ok");
-                            SelectedItem.Price = OrigItemPrice;
+                            ItemQuantity = SelectedItem.ScanQuantity;
+                            SelectedItem.NewQty = ItemQuantity;
+                            SelectedItem.Price = _origItemLinePrice;
                             SelectedItem.PriceEach = OrigItemExtendedPrice / ItemQuantity;
                             SelectedItem.Discount = OrigItemDiscount;
                             SelectedItem.ScanQuantity = ItemQuantity;
@@ -640,7 +654,15 @@ namespace ZendaDex.Core.ViewModels
                     if (response == null)
                     {
                         await ContentPage.DisplayAlert("Alert!", "No response from server.", "Ok");
-                        SelectedItem.Price = OrigItemPrice;
+                        if (_deletedItem != null)
+                        {
+                            POSItems.Insert(_deletedIndex, _deletedItem);
+                            Services.PointOfSale.POSItems = POSItems;
+                            _deletedItem = null;
+                        }
+                        ItemQuantity = SelectedItem.ScanQuantity;
+                        SelectedItem.NewQty = ItemQuantity;
+                        SelectedItem.Price = _origItemLinePrice;
                         SelectedItem.PriceEach = OrigItemExtendedPrice / ItemQuantity;
                         SelectedItem.Discount = OrigItemDiscount;
                         SelectedItem.ScanQuantity = ItemQuantity;
@@ -672,7 +694,15 @@ namespace ZendaDex.Core.ViewModels
                         {
                             await ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");
                         }
-                        SelectedItem.Price = OrigItemPrice;
+                        if (_deletedItem != null)
+                        {
+                            POSItems.Insert(_deletedIndex, _deletedItem);
+                            Services.PointOfSale.POSItems = POSItems;
+                            _deletedItem = null;
+                        }
+                        ItemQuantity = SelectedItem.ScanQuantity;
+                        SelectedItem.NewQty = ItemQuantity;
+                        SelectedItem.Price = _origItemLinePrice;
                         SelectedItem.PriceEach = OrigItemExtendedPrice / ItemQuantity;
                         SelectedItem.Discount = OrigItemDiscount;
                         SelectedItem.ScanQuantity = ItemQuantity;

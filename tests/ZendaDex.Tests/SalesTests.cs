@@ -171,6 +171,19 @@ namespace ZendaDex.Tests
             Assert.Contains(line, app.Show());
         }
 
+        [Fact]
+        public void ARefusedSaveKeepsTheLinesQuantity()
+        {
+            using var app = Sale();
+            Scan(app, "EE1CL");
+            app.Run("tap pointOfSaleItems 0", "wait", "tap Update Quantity", "answer 3", "wait", "toggle autoPriceSwitch", "tap Change Price", "answer 5", "wait");
+            Assert.Contains("The price of EE1CL cannot be below 10.00.", app.Run("tap Save", "wait"));
+            app.Run("answer", "wait", "back", "wait");
+            var page = app.Show();
+            Assert.Contains("0: 1 | EE1CL | Essential Elements Book 1 - Clarinet | ¤12.99", page);
+            Assert.Contains("Subtotal: ¤12.99", page);
+        }
+
         #endregion
 
         #region [ Sale options ]
