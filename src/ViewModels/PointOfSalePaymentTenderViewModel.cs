@@ -231,9 +231,8 @@ namespace ZendaDex.Core.ViewModels
                     else if (response.CategoryListing != null && response.CategoryListing.Count > 0)
                     {
                         // Only categories with AllowedOnMobile set become buttons. A category
-                        // whose AllowedOnMobile has no value throws here, because .Value is read
-                        // directly.
-                        foreach (CategoryInfo item in response.CategoryListing.Where(o => o.AllowedOnMobile.Value))
+                        // whose AllowedOnMobile has no value is skipped.
+                        foreach (CategoryInfo item in response.CategoryListing.Where(o => o.AllowedOnMobile == true))
                         {
                             PayCatList.AddNoNotify(item);
                             Console.WriteLine(item.ToJson());
@@ -397,10 +396,12 @@ namespace ZendaDex.Core.ViewModels
 
             CategoryInfo catInfo =
                 PayCatList.FirstOrDefault(o => o.CategoryNumber == catNum);
-            // Only category type "S" is submitted. For any other type an alert is shown and the
-            // method returns, leaving EnablePaymentBtn false and the background LightGray.
+            // Only category type "S" is submitted. For any other type the buttons are re-enabled,
+            // an alert is shown and the method returns.
             if (catInfo.PaymentCategoryType != "S")
             {
+                EnablePaymentBtn = true;
+                BackgroundColor = Color.SteelBlue;
                 await ContentPage.DisplayAlert("Alert!", "The " + catInfo.TypeStr + " category type is not yet supported.",
                     "OK");
                 return;
@@ -497,15 +498,15 @@ namespace ZendaDex.Core.ViewModels
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         // A server error message re-enables the buttons. Success requires a reply
-                        // with no ErrorItems. The later branches read response members without a
-                        // null check, so a null reply reaches them only to throw.
+                        // with no ErrorItems. A null reply or a reply without ErrorItems reaches
+                        // the "Null response" branch, which re-enables the buttons.
                         if (response != null && response.Status.ErrorMessage != null)
                         {
                             EnablePaymentBtn = true;
                             BackgroundColor = Color.SteelBlue;
                             await ContentPage.DisplayAlert("Error", response.Status.ErrorMessage, "OK");
                         }
-                        else if (response != null && !(response.ErrorItems.Count > 0))
+                        else if (response != null && response.ErrorItems != null && !(response.ErrorItems.Count > 0))
                         {
                             // On success the shared cart, totals, customer, PO number and notes
                             // are reset before printing, so the next sale starts empty.
@@ -520,14 +521,14 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.Notes = "";
                             PrintUtils.Print(response.RefNumber, ContentPage, true, this);
                         }
-                        else if (response.ErrorItems.Count > 0)
+                        else if (response?.ErrorItems?.Count > 0)
                         {
                             EnablePaymentBtn = true;
                             BackgroundColor = Color.SteelBlue;
                             await ContentPage.DisplayAlert("Payment Unsuccessful", "Error posting transaction.",
                                 "OK");
                         }
-                        else if (response.RefNumber == null || response.ErrorItems == null)
+                        else if (response == null || response.RefNumber == null || response.ErrorItems == null)
                         {
                             EnablePaymentBtn = true;
                             BackgroundColor = Color.SteelBlue;
@@ -652,7 +653,7 @@ namespace ZendaDex.Core.ViewModels
                             Services.PointOfSale.Notes = "";
                             PrintUtils.Print(response.RefNumber, ContentPage);
                         }
-                        else if (response.Status.ErrorMessage != null)
+                        else if (response != null && response.Status.ErrorMessage != null)
                         {
                             EnablePaymentBtn = true;
                             BackgroundColor = Color.SteelBlue;
@@ -696,9 +697,8 @@ namespace ZendaDex.Core.ViewModels
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     IsLoading = false;
-                    // Status is read before response is checked for null, so a null reply throws
-                    // here instead of reaching the else branch.
-                    if (!response.Status.ErrorMessage.IsEmpty())
+                    // A null reply reaches the else branch, which re-enables the buttons.
+                    if (response != null && !response.Status.ErrorMessage.IsEmpty())
                     {
                         EnablePaymentBtn = true;
                         BackgroundColor = Color.SteelBlue;
