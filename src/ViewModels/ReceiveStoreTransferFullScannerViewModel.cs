@@ -401,12 +401,11 @@ namespace ZendaDex.Core.ViewModels
                 {
                     if (response != null && response.Results != null && response.Results.Count > 0)
                     {
-                        var transferItem = new TransferLineItem();
-                        // A single TransferLineItem is reused inside the loop. With several
-                        // results, the same object is added again each time with the values of the
-                        // current result, and CartItemCount goes up once per result.
+                        // A new TransferLineItem is made for each result, and CartItemCount goes
+                        // up once per result.
                         foreach (var item in response.Results)
                         {
+                            var transferItem = new TransferLineItem();
                             transferItem.QtyIn = 1;
                             transferItem.QtyOut = 0;
                             transferItem.SasPk = item.SasPk;

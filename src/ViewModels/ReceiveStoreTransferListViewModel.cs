@@ -339,11 +339,11 @@ namespace ZendaDex.Core.ViewModels
                  {
                      if (response != null && response.Results != null && response.Results.Count > 0)
                      {
-                         TransferLineItem transferLineItem = new TransferLineItem();
                          foreach (InventoryLookupObj results in response.Results)
                          {
-                             // The same TransferLineItem instance is reused for every result
-                             // returned by the lookup.
+                             // A new TransferLineItem is created for each result returned by the
+                             // lookup.
+                             TransferLineItem transferLineItem = new TransferLineItem();
                              transferLineItem.QtyIn = 1;
                              transferLineItem.QtyOut = 0;
                              transferLineItem.SasPk = results.SasPk;

@@ -262,6 +262,10 @@ namespace ZendaDex.Core.ViewModels
                                         }
                                     }
                                 }
+                                else if (await ContentPage.DisplayAlert("Alert", "Item not on this store to store transfer. Do you wish to add it?", "Yes", "No"))
+                                {
+                                    AddOvershipmentItem(scannedItem);
+                                }
                             }
                             else if (inventoryLookupModel.InventoryType == "S")
                             {
@@ -332,12 +336,10 @@ namespace ZendaDex.Core.ViewModels
                 {
                     if (response != null && response.Results != null && response.Results.Count > 0)
                     {
-                        // A single TransferLineItem instance is reused across the loop. If the
-                        // lookup returns several results, the same object is added several times
-                        // and ends up holding the fields of the last result.
-                        TransferLineItem newLineItem = new TransferLineItem();
+                        // A new TransferLineItem is created for each result returned by the lookup.
                         foreach (var item in response.Results)
                         {
+                            TransferLineItem newLineItem = new TransferLineItem();
                             newLineItem.QtyIn = 1;
                             newLineItem.QtyOut = 0;
                             newLineItem.SasPk = item.SasPk;
@@ -380,6 +382,7 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void FetchInventoryRecordAsync()
         {
+            StoreToStoreTransferItems = new List<StoreToStoreTransferItem>();
             foreach (var item in LineItems)
             {
                 var storeItem = new StoreToStoreTransferItem();
@@ -400,8 +403,8 @@ namespace ZendaDex.Core.ViewModels
                 // becomes 2.
                 storeItem.Quantity = (int)item.QtyIn;
                 storeItem.OvershipItem = item.OverShipment;
-                // Items are added to a list kept on the instance. Calling this again without
-                // clearing the list resends the earlier items along with the new ones.
+                // Items are added to a list kept on the instance, which is started afresh on each
+                // call.
                 StoreToStoreTransferItems.Add(storeItem);
             }
             var refNumber = Services.ReceiveStoreTransfer.TransferReferenceNumber;
