@@ -108,8 +108,13 @@ namespace ZendaDex.Core.ViewModels
         {
             IOC.Services.MobileRestClient.GetLocations(new AIMSiRestClient.RestRequestModels.GetLocations(), (queueLocations, response) =>
             {
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (response == null || response.Locations == null)
+                    {
+                        await ContentPage.DisplayAlert("Alert!", "No response from server", "Ok");
+                        return;
+                    }
                     // The client location is matched by description, not id. If no location's Desc
                     // equals the cached ClientLocation, the flow stops silently with no alert.
                     var loc = response.Locations.FirstOrDefault(o => o.Desc == IOC.Services.Cache.ClientLocation);
@@ -132,6 +137,11 @@ namespace ZendaDex.Core.ViewModels
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (response == null)
+                    {
+                        await ContentPage.DisplayAlert("Alert", "No response from server", "Ok");
+                        return;
+                    }
                     if (!response.Status.ErrorMessage.IsEmpty())
                     {
                         await ContentPage.DisplayAlert("Alert", response.Status.ErrorMessage, "Ok");
