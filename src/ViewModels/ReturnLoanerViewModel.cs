@@ -139,9 +139,9 @@ namespace ZendaDex.Core.ViewModels
             // The customer button stays disabled until a non-null response arrives; a null
             // response leaves it disabled.
             EnableCustomerBtn = false;
-            // ReturnLoanerItems is not cleared before this loop, so it is emptied only after a
-            // successful post; if a post gets a null response, the next call adds the same items
-            // again.
+            // ReturnLoanerItems is cleared before this loop, so a call after a null response
+            // starts from an empty list rather than adding the same items again.
+            ReturnLoanerItems.Clear();
             foreach (var item in LoanerItems)
             {
                 var ReturnLoanerItem = new ReturnLoanerItem();
