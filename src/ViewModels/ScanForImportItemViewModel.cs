@@ -69,10 +69,12 @@ namespace ZendaDex.Core.ViewModels
         {
             var temp = SelectedItem;
             // Removing and re-adding makes the observable collection raise change events, so the
-            // list redraws the edited row, now placed at the end. The removal happens before
-            // parsing, so a non-integer result throws with the item already out of the list.
+            // list redraws the edited row, now placed at the end. A result that is not a whole
+            // number leaves the item as it was.
+            if (!int.TryParse(result, out var quantity))
+                return;
             InventoryRecords.Remove(SelectedItem);
-            temp.ScanQuantity = int.Parse(result);
+            temp.ScanQuantity = quantity;
             Services.ScanForImport.SelectedItem = temp;
             SelectedItem = temp;
             InventoryRecords.Add(temp);
