@@ -183,7 +183,7 @@ namespace ZendaDex.Core.ViewModels
                         }
 
                         var selectedItem = await ContentPage.DisplayActionSheet("Select Contracts", "Cancel", null, contracts.ToArray());
-                        if (selectedItem.IsEmpty())
+                        if (selectedItem.IsEmpty() || selectedItem == "Cancel")
                             return;
                         // The split on "-" assumes the account number has no dash. The sub is then
                         // the text before "|", trimmed of the padding spaces.
