@@ -102,7 +102,7 @@ namespace ZendaDex.Core.ViewModels
             SearchString = searchString;
             AIMSiRestClient.RestRequestModels.SearchInventory inventoryToSearch;
 
-            if (Services.SearchInventory.InStockOnly)
+            if (Services.SearchInventory.InStockOnly && CurLocation != null)
             {
                 // A minimum available quantity of 1 at CurLocation limits results to items in
                 // stock there.
@@ -201,7 +201,7 @@ namespace ZendaDex.Core.ViewModels
                 // The response is logged before IsLoading is cleared and before navigating to the
                 // detail page.
                 this.Services.LogCat.Print(response.GetJson());
-				IsLoading = false;
+				Xamarin.Forms.Device.BeginInvokeOnMainThread(() => IsLoading = false);
                 response.inventorypk = invPk;
                 // Only the first variant's location details are searched.
                 foreach (InventoryDetailByLocation location in response.VariantDetails[0].LocationDetails)
@@ -211,9 +211,9 @@ namespace ZendaDex.Core.ViewModels
                     {
                         foreach (var inventoryDetailSerial in location.Serials)
                         {
-                            // The comparison ignores case. A null serial or a null SearchString
-                            // would throw here.
-                            if (inventoryDetailSerial.Serial.ToUpper().Equals(SearchString.ToUpper()))
+                            // The comparison ignores case. A null serial would throw here; a null
+                            // SearchString matches nothing.
+                            if (inventoryDetailSerial.Serial.ToUpper().Equals(SearchString?.ToUpper()))
                             {
                                 isSerialScan = true;
                                 // The flag is set on the shared service and is not cleared
