@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using ZendaDex.Core.AIMSiRestClient.RestRequestModels;
 using ZendaDex.Core.AIMSiRestClient.RestResponseModels;
@@ -347,7 +348,7 @@ namespace ZendaDex.Core.ViewModels
 
 							    // Only the first variant, first location and first serial are
 							    // examined.
-							    if (response.VariantDetails[0].LocationDetails[0].Serials != null)
+							    if (response.VariantDetails?.FirstOrDefault()?.LocationDetails?.FirstOrDefault()?.Serials?.Any() == true)
 							    {
 									// A prompt appears only when a customer is selected, the
 									// serial has an account, and the two differ; otherwise the
