@@ -164,6 +164,7 @@ namespace ZendaDex.Core.ViewModels
                             SelectedService.TimerActive = false;
                             SelectedService.TimerStartTime = null;
                             SelectedService.TotalTime = response.TotalTime.Value;
+                            SelectedService.Time = response.TotalTime.Value;
                         }
                     }
                 });
@@ -214,6 +215,7 @@ namespace ZendaDex.Core.ViewModels
                             SelectedService.TimerActive = false;
                             SelectedService.TimerStartTime = null;
                             SelectedService.TotalTime = response.TotalTime.Value;
+                            SelectedService.Time = response.TotalTime.Value;
                         }
                     }
                 });
@@ -229,6 +231,8 @@ namespace ZendaDex.Core.ViewModels
             Services.ServiceTimer.SelectedServiceInfo = SelectedService;
             // The shared list may be null here, because the ticket page sets it to null when it is
             // built.
+            if (Services.ServiceTimer.TicketServices == null)
+                return;
             foreach (var ticketService in Services.ServiceTimer.TicketServices)
             {
                 if (ticketService.Id == SelectedService.Id)
@@ -370,9 +374,9 @@ namespace ZendaDex.Core.ViewModels
                                         updatedServiceTicket.Technician = "(No assigned technician)";
                                     }
 
-                                    // A completed date equal to the parsed minimum date means not
+                                    // A completed date equal to the minimum date means not
                                     // completed, and a blank is shown.
-                                    if (service.CompletedDate == DateTime.Parse("1/1/0001 12:00:00 AM"))
+                                    if (service.CompletedDate == DateTime.MinValue)
                                     {
                                         updatedServiceTicket.DateCompleted = "";
                                     }
