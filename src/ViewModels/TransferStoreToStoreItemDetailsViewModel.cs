@@ -24,6 +24,8 @@ namespace ZendaDex.Core.ViewModels
         }
 
         public TransferStoreToStoreItemDetailsViewModel( IAppServices services) : base(services) {
+            selectedItem = Services.TransferStoreToStore.SelectedItem;
+            inventoryRecords = Services.TransferStoreToStore.InventoryRecords;
         }
 
         public TransferStoreToStoreItemDetailsViewModel()
@@ -50,10 +52,11 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void Update(string result) {
             var oldItem = SelectedItem;
+            // Non-numeric or out-of-range text leaves the item as it was.
+            if (!int.TryParse(result, out var quantity))
+                return;
             _ = InventoryRecords.Remove(SelectedItem);
-            // int.Parse throws on non-numeric or out-of-range text, and by then the item is
-            // already out of the list.
-            oldItem.ScanQuantity = int.Parse(result);
+            oldItem.ScanQuantity = quantity;
             Services.TransferStoreToStore.SelectedItem = oldItem;
             SelectedItem = oldItem;
             InventoryRecords.Add(oldItem);
