@@ -74,8 +74,10 @@ namespace ZendaDex.Core.ViewModels
                             }
                             else
                             {
-                                // The null check above does not guard this branch: with no
-                                // collection assigned, the first new Sku throws.
+                                // The null check above does not guard this branch, so a
+                                // collection is created here when none is assigned.
+                                if (_storeToStoreTransferItems == null)
+                                    StoreToStoreTransferItems = new ObservableCollection<StoreToStoreTransferItem>();
                                 _storeToStoreTransferItems.Add(row);
                                 MoveItemOnTop(row);
                             }
