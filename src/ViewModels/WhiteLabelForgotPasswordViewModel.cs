@@ -70,9 +70,13 @@ namespace ZendaDex.Core.ViewModels
              {
                  Device.BeginInvokeOnMainThread(async () =>
                  {
-                     // A null response ends silently, and so does any status other than "Ok". The
-                     // user gets no message in either case.
-                     if (response == null) return;
+                     // A null response, or any status other than "Ok", tells the user the password
+                     // was not updated, with the server's reason where it gives one.
+                     if (response == null || response.Status.StatusCode != "Ok")
+                     {
+                         await ContentPage.DisplayAlert("Alert!", response?.Status.ErrorMessage ?? "Password was not updated.", "Ok");
+                         return;
+                     }
 
                      if (response.Status.StatusCode == "Ok")
                      {
