@@ -31,8 +31,9 @@ namespace ZendaDex.Droid.Services
             player.Prepared += (s, e) => { player.Start(); };
             // The returned task finishes only when playback reaches the end; if it never
             // completes, awaiting callers wait indefinitely.
-            player.Completion += (sender, e) => { tcs.SetResult(true); };
+            player.Completion += (sender, e) => { player.Release(); tcs.SetResult(true); };
             player.SetDataSource(descriptor.FileDescriptor, descriptor.StartOffset, descriptor.Length);
+            descriptor.Close();
             // Prepare is synchronous, so Prepared fires during or right after this call rather
             // than at some later point.
             player.Prepare();
