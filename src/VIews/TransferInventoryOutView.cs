@@ -85,14 +85,16 @@ namespace ZendaDex.Core.Views
             if (Services.TransferInventoryOut.SelectedReason != null)
             {
                 reasonsPicker.Text = Services.TransferInventoryOut.SelectedReason.Reason;
-                // SelectionChanged is added again on every appearance, on top of the subscription
-                // in CreateControls, so one selection can run the handler more than once.
+                // SelectionChanged is taken off before it is added, so the subscription in
+                // CreateControls stays the only one.
+                reasonsPicker.SelectionChanged -= ReasonsPicker_SelectionChanged;
                 reasonsPicker.SelectionChanged += ReasonsPicker_SelectionChanged;
             }
             if (Services.TransferInventoryOut.Location != null)
             {
                 location = Services.TransferInventoryOut.Location;
                 locationPicker.Text = Services.TransferInventoryOut.Location.Desc;
+                locationPicker.SelectionChanged -= LocationPicker_SelectionChanged;
                 locationPicker.SelectionChanged += LocationPicker_SelectionChanged;
             }
             // Clears the RMA box when the shared RMA is null; a non-null RMA leaves whatever text
@@ -193,9 +195,9 @@ namespace ZendaDex.Core.Views
             viewPage.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
             viewPage.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
             viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(25, GridUnitType.Star) });
-            // Second column is 35 pixels wide, yet the pickers and the RMA entry sit in it, next
-            // to the labels in the wider star column.
-            viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(35, GridUnitType.Absolute) });
+            // Second column takes the larger star share; the pickers and the RMA entry sit in it,
+            // next to the labels in the first star column.
+            viewPage.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(35, GridUnitType.Star) });
 
 
             locationLbl = new Label { Text = "Location  : ", Margin = 5 };

@@ -233,11 +233,12 @@ namespace ZendaDex.Core.ViewModels
                 this.IsLoading = true;
                 
                 // CurrentLoc is filled asynchronously by GetLocation, so a scan before that
-                // response arrives finds it still null.
+                // response arrives finds it still null; the lookup then names no location and the
+                // server takes the user's own store.
                 var request = new AIMSiRestClient.RestRequestModels.InventoryLookup()
                 {
                     Item = SearchStr,
-                    LocationCode = CurrentLoc.ShortDesc
+                    LocationCode = CurrentLoc?.ShortDesc
                 };
 
                 await this.Services.MobileRestClient.InventoryLookup(request, ((queue, response) =>
@@ -313,7 +314,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     // The current location is the one whose description equals the cached client
                     // location; CurrentLoc stays null if none matches.
-                    CurrentLoc = response.Locations.Where(o => o.Desc == IOC.Services.Cache.ClientLocation).FirstOrDefault();
+                    CurrentLoc = response?.Locations?.Where(o => o.Desc == IOC.Services.Cache.ClientLocation).FirstOrDefault();
                 });
             }));
         }

@@ -257,7 +257,6 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void UpdateSchools()
         {
-            Schools.Clear();
             IsLoading = true;
 
             // The district Id is cast to int, so the value must fit in an int range.
@@ -268,6 +267,7 @@ namespace ZendaDex.Core.ViewModels
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsLoading = false;
+                    Schools.Clear();
 
                     if (response == null || response.Schools == null || response.Schools.Count <= 0)
                         return;
@@ -328,9 +328,8 @@ namespace ZendaDex.Core.ViewModels
                         return;
                     }
 
-                    // Status is read without a null check, so a response without Status throws
-                    // here.
-                    if (!response.Status.ErrorMessage.IsEmpty())
+                    // A response without Status is read as carrying no error message.
+                    if (response.Status != null && !response.Status.ErrorMessage.IsEmpty())
                     {
                         IsLoading = false;
                         ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");

@@ -145,6 +145,7 @@ namespace ZendaDex.Tests
         [Theory]
         [InlineData("tap Update Discount", "answer 50", "Discount is more than the total item price or empty.", "back", "0: 1 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46 | ¤7.99")]
         [InlineData("tap Update Quantity", "answer 0", "Are you sure you want to delete this item?", "wait", "Subtotal: ¤0.00")]
+        [InlineData("tap Update Quantity", "answer 1.5", "Are you sure you want to delete this item?", "wait", "Subtotal: ¤0.00")]
         public void RefuseADiscountOrDeleteALine(string tap, string answer, string alert, string leave, string after)
         {
             using var app = Sale();
@@ -168,6 +169,19 @@ namespace ZendaDex.Tests
             Assert.DoesNotContain("Item has been saved.", output);
             app.Run("answer", "wait", "back", "wait");
             Assert.Contains(line, app.Show());
+        }
+
+        [Fact]
+        public void ARefusedSaveKeepsTheLinesQuantity()
+        {
+            using var app = Sale();
+            Scan(app, "EE1CL");
+            app.Run("tap pointOfSaleItems 0", "wait", "tap Update Quantity", "answer 3", "wait", "toggle autoPriceSwitch", "tap Change Price", "answer 5", "wait");
+            Assert.Contains("The price of EE1CL cannot be below 10.00.", app.Run("tap Save", "wait"));
+            app.Run("answer", "wait", "back", "wait");
+            var page = app.Show();
+            Assert.Contains("0: 1 | EE1CL | Essential Elements Book 1 - Clarinet | ¤12.99", page);
+            Assert.Contains("Subtotal: ¤12.99", page);
         }
 
         #endregion
@@ -252,6 +266,21 @@ namespace ZendaDex.Tests
             Scan(app, "CR1025");
             sale = Recorded(app.Run("tap Finalize", "wait"));
             Assert.Equal(("1005", "", 0m), (sale.Str("Acct"), sale.Str("PONumber") ?? "", sale.Num("Paid")));
+        }
+
+        [Fact]
+        public void AModeChangeAnsweredNoKeepsTheSale()
+        {
+            using var app = Sale();
+            Scan(app, "CR103");
+            app.Run(Option("Change Mode"));
+            app.Run("pick modesPicker Order", "tap Done", "wait", "answer No", "wait", "back", "wait");
+            var page = app.Show();
+            Assert.Contains("page PointOfSaleMainView \"Point Of Sale\"", page);
+            Assert.DoesNotContain("Deposit", page);
+            Assert.Contains("0: 1 | CR103 |", page);
+            var sale = Recorded(app.Run("tap Tender", "wait", "tap Cash", "wait"));
+            Assert.NotEqual("ORD", sale.Str("Type"));
         }
 
         [Theory]
