@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
@@ -167,15 +168,9 @@ namespace ZendaDex.Core.CustomTabItem
             // never created.
             var index = imagesCarousel?.SelectedIndex;
             var item = (sender as BindableObject)?.BindingContext;
-            if (item != null && imagesCarousel?.ItemsSource is System.Collections.IEnumerable items)
-            {
-                int i = 0;
-                foreach (var it in items)
-                {
-                    if (Equals(it, item)) { index = i; break; }
-                    i++;
-                }
-            }
+            var position = imagesCarousel?.ItemsSource?.Cast<object>().ToList().IndexOf(item);
+            if (item != null && position >= 0)
+                index = position;
             // ViewModel is typed only as VM, so DeleteImage and TakeAnImage are resolved at run
             // time. A view model without them fails only when the button is tapped.
             dynamic viewModel = ViewModel;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ZendaDex.Core.Classes;
 using ZendaDex.Core.Controls;
 using ZendaDex.Core.Services;
@@ -171,19 +172,9 @@ namespace ZendaDex.Core.CustomTabItem
         {
             var index = imagesCarousel?.SelectedIndex;
             var item = (sender as BindableObject)?.BindingContext;
-            if (item != null && imagesCarousel?.ItemsSource != null)
-            {
-                int i = 0;
-                foreach (var o in imagesCarousel.ItemsSource)
-                {
-                    if (Equals(o, item))
-                    {
-                        index = i;
-                        break;
-                    }
-                    i++;
-                }
-            }
+            var position = imagesCarousel?.ItemsSource?.Cast<object>().ToList().IndexOf(item);
+            if (item != null && position >= 0)
+                index = position;
             // Member lookup through dynamic means DeleteImage and TakeAnImage are bound only at
             // run time. Any VM used with this tab must provide them with compatible parameters.
             dynamic viewModel = ViewModel;
