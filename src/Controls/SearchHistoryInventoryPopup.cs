@@ -37,8 +37,8 @@ namespace ZendaDex.Core.Controls
 
         public static CustomPopupLayout ShowPopup(HistroyRecordModel inventory)
         {
-            // A null footer makes LoadFooter leave the footer hidden.
-            SearchHistoryInventoryFooter footer = null;
+            // The footer holds the Print button for the record.
+            SearchHistoryInventoryFooter footer = SearchHistoryInventoryFooter.Create(inventory);
 
             // The popup is opened on the main thread, so the caller gets it back before it is
             // visible.

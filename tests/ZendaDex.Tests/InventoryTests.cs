@@ -159,7 +159,9 @@ namespace ZendaDex.Tests
             var popup = app.Show();
             Assert.Contains("Emma Carter", popup);
             Assert.Contains("RC10011", popup);
-            app.Run("back");
+            // The detail's footer prints the record.
+            Assert.Contains("Customer: Emma Carter (1001)", app.Run("tap Print", "wait", "show"));
+            app.Run("back", "back");
             Assert.DoesNotContain("Emma Carter", app.Show());
         }
 
