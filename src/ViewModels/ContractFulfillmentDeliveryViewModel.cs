@@ -239,13 +239,13 @@ namespace ZendaDex.Core.ViewModels
                 {
                     IsLoading = false;
                     // Searches by account number as text, so the results can hold other accounts.
-                    // Only an exact Acct match is taken. If none matches, customer is null and
-                    // reading its Name throws.
+                    // Only an exact Acct match is taken. If none matches, no customer is selected
+                    // and no name shows.
                     if (response?.Customers != null && response.Customers.Count > 0)
                     {
                         var customer = response.Customers.Where(o => o.Acct == customerAcct).FirstOrDefault();
                         SelectedCustomer = customer;
-                        MatchCustomerText = SelectedCustomer.Name;
+                        MatchCustomerText = SelectedCustomer?.Name;
                     }
                 });
             });
@@ -391,8 +391,8 @@ namespace ZendaDex.Core.ViewModels
                         OurPrice = serials.OurPrice;
                         ItemDesc = SerialItem.Description;
                         // Each non-zero price level gets one row, in the fixed order A, B, C,
-                        // Retail, Min Price. Prices is never cleared here, so a second lookup
-                        // appends to the rows from the first.
+                        // Retail, Min Price. The rows of an earlier lookup go first.
+                        Prices.Clear();
                         if (serials.PriceA != 0.0)
                         {
                             var p = new PricesObj

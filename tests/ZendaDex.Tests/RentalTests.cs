@@ -175,7 +175,8 @@ namespace ZendaDex.Tests
             using var app = Admin(OpenW26001);
             Assert.Contains("ContractFulfillmentDeliveryView \"Contract Fulfillment (W26001)\"", app.Show());
 
-            app.Run("type serialTxt K7001", "wait");
+            // A serial looked up first leaves none of its prices behind.
+            app.Run("type serialTxt YC10388", "wait", "type serialTxt K7001", "wait");
             var choice = app.Show();
             Assert.Contains("SelectSerialSkuView", choice);
             Assert.Contains("1: TR300H2 | Bach TR300H2 Student Trumpet", choice);
@@ -183,7 +184,8 @@ namespace ZendaDex.Tests
             app.Run("tap duplicateSerialList 0", "wait", "toggle Reeds", "pick cboPriceOverride Price A");
             var page = app.Show();
             Assert.Contains("Selmer AS400 Alto Saxophone", page);
-            Assert.Contains("Price Override] = Price A: ¤", page);
+            Assert.Contains("Price Override] = Price A: ¤1,949.00", page);
+            Assert.DoesNotContain("¤589.99", page);
 
             Assert.Contains("[alert] Success!: Contract submitted successfully.", app.Run("tap Submit", "wait"));
             var contract = Data.Find("OnlineContracts", "WebRef", "W26001");
