@@ -954,9 +954,11 @@ namespace ZendaDex.Core.ViewModels
                                 refreshed.Add(item);
                             }
                             // Only the old collection object is cleared here. The items themselves
-                            // are now held by refreshed, so they stay in the new list.
+                            // are now held by refreshed, so they stay in the new list, which the
+                            // shared list then points at.
                             POSItems.Clear();
                             POSItems = refreshed;
+                            Services.PointOfSale.POSItems = POSItems;
                             IsVisible = false;
                             PageEnabled = true;
                         }
@@ -980,9 +982,7 @@ namespace ZendaDex.Core.ViewModels
                 });
 
             // This runs before the server answers, so at that moment it holds the old collection
-            // object. When the callback later swaps POSItems for refreshed,
-            // Services.PointOfSale.POSItems still points at the cleared old object until something
-            // assigns it again.
+            // object; the callback points it at refreshed when it swaps POSItems.
             Services.PointOfSale.POSItems = POSItems;
         }
 
@@ -1068,6 +1068,7 @@ namespace ZendaDex.Core.ViewModels
                             }
                             POSItems.Clear();
                             POSItems = refreshed;
+                            Services.PointOfSale.POSItems = POSItems;
                         }
                         else
                         {
@@ -1086,8 +1087,8 @@ namespace ZendaDex.Core.ViewModels
                 });
 
             // These run right after the request is sent, not after the reply. ItemsWithDiscount
-            // gets its discounts only when the callback runs later, and POSItems is replaced there
-            // after this reference has already been stored.
+            // gets its discounts only when the callback runs later, and POSItems is replaced and
+            // stored again there.
             Services.PointOfSale.BlanketDiscountAvailable = false;
             Services.PointOfSale.ItemsWithDiscount = ItemsWithDiscount;
             Services.PointOfSale.ItemsWithPrice = ItemsWithPrice;

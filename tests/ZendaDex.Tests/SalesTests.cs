@@ -48,6 +48,8 @@ namespace ZendaDex.Tests
         {
             using var app = Sale();
             Scan(app, "EXL110", "EXL110");
+            // The sale's shared list, which the other sale pages read, holds the priced line.
+            Assert.Single(ZendaDex.Core.IOC.Services.PointOfSale.POSItems);
             app.Run("tap Scan", "wait", "scan CR1025", "wait", "tap View Cart", "wait");
             var page = app.Show();
             Assert.Contains("0: 1 | CR1025 | Vandoren Clarinet Reeds (box of 10) | ¤31.99", page);
@@ -198,6 +200,7 @@ namespace ZendaDex.Tests
             var page = app.Show();
             Assert.Contains("Subtotal: ¤35.98", page);
             Assert.Contains("Tax: ¤3.69", page);
+            Assert.Equal(2, ZendaDex.Core.IOC.Services.PointOfSale.POSItems.Count);
 
             app.Run(Option("Change Location/Tax Authority"));
             app.Run("pick locationsPicker Downtown", "pick taxAuthorityPicker Tax Exempt", "tap Done", "wait");
