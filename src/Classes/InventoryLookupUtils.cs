@@ -183,10 +183,14 @@ namespace ZendaDex.Core.Classes
                         {
                             if (invType == "SAS")
                             {
-                                // FirstOrDefault returns null when nothing matches, and the
-                                // property reads below would then throw. Results with a null
-                                // Serial also throw inside the predicate.
-                                var inventoryLookupObj = response.Results.FirstOrDefault(o => o.Serial.ToUpper() == SearchString.ToUpper() && o.InventoryType == "S");
+                                // A result with no Serial does not match, and no match is handed
+                                // back as not found.
+                                var inventoryLookupObj = response.Results.FirstOrDefault(o => o.Serial?.ToUpper() == SearchString.ToUpper() && o.InventoryType == "S");
+                                if (inventoryLookupObj == null)
+                                {
+                                    lookupHandler(null);
+                                    return;
+                                }
                                 model.AvailableQty = inventoryLookupObj.AvailableQty;
                                 model.ComputerQty = inventoryLookupObj.ComputerQty;
                                 model.Serial = inventoryLookupObj.Serial;
@@ -206,6 +210,11 @@ namespace ZendaDex.Core.Classes
                             else
                             {
                                 var inventoryLookupObj = response.Results.FirstOrDefault(o => o.Sku.ToUpper() == SearchString.ToUpper() && o.InventoryType == "A");
+                                if (inventoryLookupObj == null)
+                                {
+                                    lookupHandler(null);
+                                    return;
+                                }
                                 model.AvailableQty = inventoryLookupObj.AvailableQty;
                                 model.ComputerQty = inventoryLookupObj.ComputerQty;
                                 model.Serial = inventoryLookupObj.Serial;

@@ -90,9 +90,11 @@ namespace ZendaDex.Core.Controls
                     Label lbl = (Label)s;
                     if (lbl == null)
                         return;
+                    try
+                    {
                     // Expects the address text as at least two lines, with the second holding at
-                    // least three comma-separated parts. Fewer lines or commas throw here, before
-                    // the try, so the catch below does not see them.
+                    // least three comma-separated parts. Fewer lines or commas throw here, and the
+                    // catch below takes them as a map that cannot be opened.
                     string[] lines = lbl.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
                     var toast = lines[0];
@@ -104,8 +106,6 @@ namespace ZendaDex.Core.Controls
                     var location = parts[0];
                     var city = parts[1];
                     var zipCode = parts[2];
-                    try
-                    {
                      // The first line becomes Thoroughfare, and the comma parts fill Locality,
                      // AdminArea and PostalCode in that order. Reordering the parts changes which
                      // field each value lands in.

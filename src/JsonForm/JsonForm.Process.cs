@@ -180,8 +180,10 @@ namespace ZendaDex.Core.JsonForm
                 var accessoriesSection = section.elements.FirstOrDefault();
                 var currentAccessories = accessoriesSection.elements.FirstOrDefault(o => o.id == deliveryStr);
                 var orgAccessories = accessoriesSection.elements.FirstOrDefault(o => o.id == deliveryStr);
+                // The delivery's row moves to the end of the list; a form without one keeps its list.
                 accessoriesSection.elements.Remove(currentAccessories);
-                accessoriesSection.elements.Add(orgAccessories);
+                if (orgAccessories != null)
+                    accessoriesSection.elements.Add(orgAccessories);
             }
 
             // The update-defaults switch exists only on edit screens; on add screens no extra

@@ -27,10 +27,6 @@ namespace ZendaDex.Core.Views
         {
             base.OnAppearing();
 
-            // LocationFrom and LocationTo must both be set before this page appears, or reading
-            // Desc throws.
-            ViewModel.TransferRequestBtn = "Transfer " + this.Services.TransferStoreToStore.LocationFrom.Desc + " to " + this.Services.TransferStoreToStore.LocationTo.Desc;
-
             GetPosition();
 
             // The null check comes first because calling Equals on a null PreviousPage would
@@ -42,6 +38,10 @@ namespace ZendaDex.Core.Views
                 this.Services.TransferStoreToStore.LocationTo = this.Services.TransferStoreToStore.SelectedTransfer.To;
                 ViewModel.ProcessViewTransferRequest();
             }
+
+            // LocationFrom and LocationTo must both be set by now, the request's own included, or
+            // reading Desc throws.
+            ViewModel.TransferRequestBtn = "Transfer " + this.Services.TransferStoreToStore.LocationFrom.Desc + " to " + this.Services.TransferStoreToStore.LocationTo.Desc;
 
             // A null list in the service leaves the view model's records untouched.
             if (this.Services.TransferStoreToStore.InventoryRecords != null)

@@ -169,9 +169,9 @@ namespace ZendaDex.Core.ViewModels
                     return;
                 foreach (var item in response.Locations)
                 {
-                    // Matching is an exact, case-sensitive comparison of Desc; a null Desc throws.
-                    // If several locations match, the last one wins.
-                    if (item.Desc.Equals(locationDesc))
+                    // Matching is an exact, case-sensitive comparison of Desc; a null Desc never
+                    // matches. If several locations match, the last one wins.
+                    if (item.Desc?.Equals(locationDesc) == true)
                     {
                         this.SelectedLocation = item;
                         SelectedLocation = item;

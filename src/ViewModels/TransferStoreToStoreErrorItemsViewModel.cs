@@ -12,6 +12,7 @@ namespace ZendaDex.Core.ViewModels {
         }
 
         public TransferStoreToStoreErrorItemsViewModel(IAppServices services) : base(services) {
+            errorItems = Services.TransferStoreToStore.ErrorItems;
         }
 
         public TransferStoreToStoreErrorItemsViewModel() {
