@@ -391,7 +391,7 @@ namespace ZendaDex.Core.ViewModels
                         OurPrice = serials.OurPrice;
                         ItemDesc = SerialItem.Description;
                         // Each non-zero price level gets one row, in the fixed order A, B, C,
-                        // Retail, Min Price. The rows of an earlier lookup go first.
+                        // Retail, Min Price. The rows of an earlier lookup are cleared first.
                         Prices.Clear();
                         if (serials.PriceA != 0.0)
                         {
