@@ -381,7 +381,8 @@ namespace ZendaDex.Core.ViewModels
             foreach (var item in POSItems)
             {
                 var scanitemWithDiscount = new ScanItemWithDiscount();
-                scanitemWithDiscount.Sku = item.Sku;
+                scanitemWithDiscount.Sku = item.ExceptionInfo == null ? item.Sku : null;
+                scanitemWithDiscount.ExceptionInfo = item.ExceptionInfo;
                 scanitemWithDiscount.SkuPk = item.SkuPk;
                 scanitemWithDiscount.Serial = item.Serial;
                 scanitemWithDiscount.SasPk = item.SasPk;
@@ -425,7 +426,7 @@ namespace ZendaDex.Core.ViewModels
                 scanitemWithDiscount.NicsCat = item.NicsCat;
                 scanitemWithDiscount.NicsSub = item.NicsSub;
                 scanitemWithDiscount.PriceOverride = item.PriceOverride;
-                scanitemWithDiscount.Description = item.Description;
+                scanitemWithDiscount.Description = item.ExceptionInfo == null ? item.Description : null;
                 ItemsWithDiscount.Add(scanitemWithDiscount);
             }
 
@@ -596,7 +597,8 @@ namespace ZendaDex.Core.ViewModels
             foreach (var item in POSItems)
             {
                 var scanitemWithDiscount = new ScanItemWithDiscount();
-                scanitemWithDiscount.Sku = item.Sku;
+                scanitemWithDiscount.Sku = item.ExceptionInfo == null ? item.Sku : null;
+                scanitemWithDiscount.ExceptionInfo = item.ExceptionInfo;
                 scanitemWithDiscount.SkuPk = item.SkuPk;
                 scanitemWithDiscount.Serial = item.Serial;
                 scanitemWithDiscount.SasPk = item.SasPk;
@@ -632,7 +634,7 @@ namespace ZendaDex.Core.ViewModels
                 {
                     scanitemWithDiscount.PriceOverride = item.NewPriceOverride;
                 }
-                scanitemWithDiscount.Description = item.Description;
+                scanitemWithDiscount.Description = item.ExceptionInfo == null ? item.Description : null;
                 ItemsWithDiscount.Add(scanitemWithDiscount);
             }
 

@@ -456,9 +456,8 @@ namespace ZendaDex.Core.ViewModels
                     {
                         if (lineItem.Sku == null)
                         {
-                            // This returns from the whole method, not just the loop. Every line
-                            // after the first one without a Sku is dropped with no message.
-                            return;
+                            // A line without a Sku is skipped; the lines after it are still added.
+                            continue;
                         }
                         GetScannedItem(lineItem.Sku, "SKU");
                     }
@@ -594,11 +593,10 @@ namespace ZendaDex.Core.ViewModels
                         //Ensure the response is returned fine
                         if (response != null && response.Status.ErrorMessage.IsEmpty())
                         {
-                            // Variants are matched on Sku without regard to case, against the text
-                            // that was scanned. This means a serialized item found by any other
-                            // barcode shows "No available serials".
+                            // Variants are matched on Sku without regard to case, against the Sku
+                            // the lookup found, so any barcode of the item finds its serials.
                             InventoryDetailByVariant variant = response.VariantDetails.FirstOrDefault(
-                                o => o.Sku.ToUpper() == scannedItem.ToUpper());
+                                o => o.Sku.ToUpper() == inventoryLookupModel.Sku.ToUpper());
 
                             List<InventoryDetailBySerial> serials;
 
@@ -1402,11 +1400,10 @@ namespace ZendaDex.Core.ViewModels
                         }
                     });
                 });
-            // These run as soon as the request is sent, before the callback sets EnableFinalize to
-            // false. The finalize button is therefore re-enabled while the submission is still in
-            // flight.
-            EnableFinalize = true;
-            ProcessingTransaction = false;
+            // The finalize button stays disabled while the submission is in flight; the callback
+            // enables it again.
+            EnableFinalize = false;
+            ProcessingTransaction = true;
         }
 
         public void RecalcTax()
@@ -1417,7 +1414,8 @@ namespace ZendaDex.Core.ViewModels
             {
                 ScanItemWithDiscount scanItem = new ScanItemWithDiscount();
 
-                scanItem.Sku = item.Sku;
+                scanItem.Sku = item.ExceptionInfo == null ? item.Sku : null;
+                scanItem.ExceptionInfo = item.ExceptionInfo;
                 scanItem.SkuPk = item.SkuPk;
                 scanItem.Serial = item.Serial;
                 scanItem.SasPk = item.SasPk;
@@ -1426,7 +1424,7 @@ namespace ZendaDex.Core.ViewModels
                 scanItem.NicsCat = item.NicsCat;
                 scanItem.NicsSub = item.NicsSub;
                 scanItem.PriceOverride = item.PriceOverride;
-                scanItem.Description = item.Description;
+                scanItem.Description = item.ExceptionInfo == null ? item.Description : null;
 
                 ItemsWithDiscount.Add(scanItem);
             }

@@ -89,6 +89,7 @@ namespace ZendaDex.Tests
         public void PickASerialAndTheItemOfSeveralMatches()
         {
             using var app = Sale();
+            Assert.Contains("Choose serial", Scan(app, "086792955210") + app.Run("wait", "answer", "wait"));
             var serial = Regex.Match(Scan(app, "YCL255") + app.Run("wait"), @"Choose serial: (\w+)").Groups[1].Value;
             app.Run($"answer {serial}", "wait");
             Assert.Contains("This serial number is already scanned", Scan(app, serial));
@@ -127,6 +128,19 @@ namespace ZendaDex.Tests
             var page = app.Show();
             Assert.Contains("0: 3 | EXL110 | D'Addario EXL110 Electric Guitar Strings 10-46 | ¤21.97", page);
             Assert.Contains("Subtotal: ¤21.97", page);
+        }
+
+        [Fact]
+        public void EditANewItemsLine()
+        {
+            using var app = Sale();
+            app.Run(Option("Change Mode"));
+            app.Run("pick modesPicker Order", "tap Done", "wait");
+            Scan(app, "SALE-NEW-2");
+            app.Run("answer Yes", "wait", "pick categoryPicker Repair Labor", "wait", "pick subCategoryPicker Cleaning", "type priceVal 50", "tap Save", "wait");
+            Assert.Contains("Item has been saved.", app.Run("tap pointOfSaleItems 0", "wait", "tap Update Quantity", "answer 2", "wait", "tap Save", "wait"));
+            app.Run("answer", "wait");
+            Assert.Contains("0: 2 | SALE-NEW-2 | Cleaning | ¤100.00", app.Show());
         }
 
         [Theory]
@@ -248,6 +262,8 @@ namespace ZendaDex.Tests
             var page = app.Show();
             Assert.Contains("Point Of Sale (Order)", page);
             Assert.Contains("0: 1 | SALE-NEW-1 | Cleaning | ¤50.00", page);
+            app.Run(Option("Change Location/Tax Authority"));
+            Assert.DoesNotContain("[alert]", app.Run("pick taxAuthorityPicker Tax Exempt", "tap Done", "wait"));
 
             app.Run("tap Deposit", "answer 10", "wait");
             var sale = Recorded(app.Run("tap Tender", "wait"));
