@@ -69,10 +69,10 @@ namespace ZendaDex.Core.Classes
 
                         switch (action)
                         {
-                            // The action sheet returns its cancel button text. A null result
-                            // (sheet dismissed) goes to default, matches nothing, and the handler
-                            // gets an empty model rather than null.
+                            // The action sheet returns its cancel button text, or null when it
+                            // is dismissed; either way the handler gets null.
                             case "Cancel":
+                            case null:
                                 model = null;
                                 break;
 
@@ -240,9 +240,10 @@ namespace ZendaDex.Core.Classes
 
                             switch (action)
                             {
-                                // Same selection rules as the first overload: cancel gives null,
-                                // and a dismissed sheet gives an empty model.
+                                // Same selection rules as the first overload: cancel or a
+                                // dismissed sheet gives null.
                                 case "Cancel":
+                                case null:
                                     model = null;
                                     break;
 

@@ -62,8 +62,7 @@ namespace ZendaDex.Core.ViewModels
         {
             FormInputs = new List<FormInput>();
             C2BGetInstrumentDetail = null;
-            // The list from the caller is kept by reference, so fields added on submit also show
-            // up in the caller's list.
+            // The list from the caller is kept by reference; submit adds the bank fields to a copy.
             FormInputs = (List<FormInput>)data.Inputs;
             C2BGetInstrumentDetail = (C2BGetInstrumentDetail)data.Detail;
             RoutingNum = "";
@@ -82,12 +81,13 @@ namespace ZendaDex.Core.ViewModels
         }
 
         /// <summary>
-        /// Each call appends three more bank fields to FormInputs, so calling it twice sends
-        /// duplicate keys.
+        /// Each call sends FormInputs with the three bank fields added to a copy, so a second
+        /// submit sends them once, as they now stand.
         /// </summary>
         public void SubmitContract()
         {
             IsLoading = true;
+            var inputs = new List<FormInput>(FormInputs);
 
             FormInput finput = new FormInput()
             {
@@ -95,7 +95,7 @@ namespace ZendaDex.Core.ViewModels
                 Key = "AE_BANKROUTINGNUMBER",
                 Encrypted = false
             };
-            FormInputs.Add(finput);
+            inputs.Add(finput);
 
             FormInput finput2 = new FormInput()
             {
@@ -103,7 +103,7 @@ namespace ZendaDex.Core.ViewModels
                 Key = "AE_BANKACCOUNTNUMBER",
                 Encrypted = false
             };
-            FormInputs.Add(finput2);
+            inputs.Add(finput2);
 
             FormInput finput3 = new FormInput()
             {
@@ -111,9 +111,9 @@ namespace ZendaDex.Core.ViewModels
                 Key = "AE_BANKTRANSACTIONTYPE",
                 Encrypted = false
             };
-            FormInputs.Add(finput3);
+            inputs.Add(finput3);
 
-            C2BPostRental C2BPostRental = new C2BPostRental(C2BGetInstrumentDetail, FormInputs);
+            C2BPostRental C2BPostRental = new C2BPostRental(C2BGetInstrumentDetail, inputs);
 
             Services.MobileRestClient.C2BPostRental(C2BPostRental, (queue, response) =>
             {

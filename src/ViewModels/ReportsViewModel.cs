@@ -230,9 +230,8 @@ namespace ZendaDex.Core.ViewModels
                         await ContentPage.DisplayAlert("Alert!", "No response from server", "Ok");
                         return;
                     }
-                    // Any non-null ErrorMessage counts as failure here, unlike GetReports, which
-                    // also ignores an empty one.
-                    if (response.Status.ErrorMessage != null)
+                    // As in GetReports, an empty ErrorMessage counts as success.
+                    if (!response.Status.ErrorMessage.IsEmpty())
                     {
                         await ContentPage.DisplayAlert("Alert!", response.Status.ErrorMessage, "Ok");
                         return;

@@ -189,6 +189,13 @@ namespace ZendaDex.Core.ViewModels
         /// </summary>
         public void PostTimeClock(bool clockIn, bool clockOut, bool overrideInOut)
         {
+            // SelectedLocation is set by the location lookup; until then, or when no location
+            // matches, nothing is posted.
+            if (SelectedLocation == null)
+            {
+                ContentPage.DisplayAlert("Alert", "Please select a location.", "OK");
+                return;
+            }
 
             if (clockIn)
             {
@@ -200,8 +207,6 @@ namespace ZendaDex.Core.ViewModels
                 HasClockedOut = true;
                 HasClockedIn = false;
             }
-            // SelectedLocation must already be set by the location lookup; while it is null,
-            // reading Id throws.
             var PostTimeClock = new TimeClock
             {
                 LocationId = SelectedLocation.Id,

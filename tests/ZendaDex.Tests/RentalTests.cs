@@ -119,6 +119,8 @@ namespace ZendaDex.Tests
             Assert.Contains("[alert] Alert!: Please enter an account number", app.Run("tap Submit"));
             app.Run("answer", "type Account Number 000123456", "type Account Type Checking");
             Assert.Contains("[alert] Alert!: Please enter a valid routing number.", app.Run("tap Submit", "wait"));
+            // A refused submit leaves the form's inputs as they were, with no bank fields.
+            Assert.DoesNotContain(((ZendaDex.Core.ViewModels.ACHPaymentViewModel)app.Phone.CurrentPage.BindingContext).FormInputs, i => i.Key.StartsWith("AE_BANK"));
 
             app.Run("answer", "type Routing Number 125000024", "tap Submit", "wait");
             Assert.Contains("RentInstrumentCompletedView", app.Show());
